@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; it adds nothing when attached.
+/// </summary>
+public class AdMobInit : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Pooled marker: when spawned it resumes the waves and despawns itself after one second.
+/// </summary>
+public class ThemeChanger : MonoBehaviour {
+	
+	void OnSpawned () {
+		// Requires a scene object named WaveControl that has the director on it.
+		GameObject counter = GameObject.Find ("WaveControl");
+		EndlessWaveDirector thisScript = counter.GetComponent<EndlessWaveDirector>();
+		thisScript.BossDefeated();
+		PoolManager.Pools["SinglePool"].Despawn(transform, 1f);
+	}
+}

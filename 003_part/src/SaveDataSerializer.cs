@@ -1,0 +1,1375 @@
+using System;
+using System.Collections.Generic;
+using ProtoBuf;
+using ProtoBuf.Meta;
+using ProtoLibrary;
+
+/// <summary>
+/// Hand-written protobuf-net model covering SaveData, MissionClass and KeyValuePair&lt;string,
+/// int&gt;. Each type's key is its index in knownTypes, and the Serialize and Deserialize switches
+/// dispatch on that key.
+/// </summary>
+public sealed class SaveDataSerializer : TypeModel
+{
+    protected override int GetKeyImpl(Type type)
+    {
+        // Array.IndexOf gives -1 for any type not in knownTypes, which marks it as unsupported by
+        // this model.
+        return Array.IndexOf(knownTypes, type);
+    }
+
+    /// <summary>
+    /// The field numbers 1 to 46 and their wire types are the on-disk contract of a save. Changing
+    /// a number or a wire type makes existing saves decode into the wrong members or fail. New
+    /// members need a new, unused number.
+    /// </summary>
+    private static void Write(SaveData data, ProtoWriter writer)
+    {
+        var actualType = data.GetType();
+        // Only the exact type is accepted. A subclass instance raises an exception rather than
+        // losing its extra members silently.
+        if (actualType != typeof(SaveData))
+            TypeModel.ThrowUnexpectedSubtype(typeof(SaveData), actualType);
+    
+        var resolutionField = data.resolution;
+        // Zero, false and null values are never written. On read such a field is simply absent, so
+        // it keeps whatever value the new or supplied instance already holds. A SaveData
+        // constructor that sets a non-zero default would therefore turn a saved 0 back into that
+        // default.
+        if (resolutionField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(resolutionField, writer);
+        }
+        var qualityField = data.quality;
+        if (qualityField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(qualityField, writer);
+        }
+        var windowedField = data.windowed;
+        if (windowedField != default(bool))
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+            ProtoWriter.WriteBoolean(windowedField, writer);
+        }
+        var lastLevelField = data.lastLevel;
+        if (lastLevelField != null)
+        {
+            ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
+            ProtoWriter.WriteString(lastLevelField, writer);
+        }
+        var controlsField = data.controls;
+        if (controlsField != null)
+        {
+            ProtoWriter.WriteFieldHeader(5, WireType.String, writer);
+            ProtoWriter.WriteString(controlsField, writer);
+        }
+        var soundVolumeField = data.soundVolume;
+        if (soundVolumeField != 0)
+        {
+            // Floats go out as 4 fixed bytes. Since -0.0 == 0, negative zero is also omitted,
+            // while NaN compares unequal to 0 and is written.
+            ProtoWriter.WriteFieldHeader(6, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(soundVolumeField, writer);
+        }
+        var completedMissionsField = data.completedMissions;
+        if (completedMissionsField != null)
+        {
+            // Each mission is its own field-7 record with its own length prefix. An empty list
+            // writes nothing at all, so on read it cannot be told apart from a null list.
+            foreach(var instance in completedMissionsField)
+            {
+                ProtoWriter.WriteFieldHeader(7, WireType.String, writer);
+                // StartSubItem reserves the length prefix and EndSubItem fills it in. Every
+                // StartSubItem needs its matching EndSubItem, or the output is corrupt.
+                SubItemToken token = ProtoWriter.StartSubItem(instance, writer);
+                // Elements must be non-null, because the nested Write calls GetType on its
+                // argument and throws on null.
+                Write(instance, writer);
+                ProtoWriter.EndSubItem(token, writer);
+            }
+        }
+        var collectedTrophiesField = data.collectedTrophies;
+        if (collectedTrophiesField != null)
+        {
+            foreach(var item in collectedTrophiesField)
+            {
+                // Strings are written one header per element, in list order. The reader appends
+                // them in the same order, so order is preserved.
+                ProtoWriter.WriteFieldHeader(8, WireType.String, writer);
+                ProtoWriter.WriteString(item, writer);
+            }
+        }
+        var collectedWeaponField = data.collectedWeapon;
+        if (collectedWeaponField != null)
+        {
+            foreach(var item in collectedWeaponField)
+            {
+                ProtoWriter.WriteFieldHeader(9, WireType.String, writer);
+                ProtoWriter.WriteString(item, writer);
+            }
+        }
+        var collectedNoseField = data.collectedNose;
+        if (collectedNoseField != null)
+        {
+            foreach(var item in collectedNoseField)
+            {
+                ProtoWriter.WriteFieldHeader(10, WireType.String, writer);
+                ProtoWriter.WriteString(item, writer);
+            }
+        }
+        var collectedWingField = data.collectedWing;
+        if (collectedWingField != null)
+        {
+            foreach(var item in collectedWingField)
+            {
+                ProtoWriter.WriteFieldHeader(11, WireType.String, writer);
+                ProtoWriter.WriteString(item, writer);
+            }
+        }
+        var highestInfLevelField = data.highestInfLevel;
+        if (highestInfLevelField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(12, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(highestInfLevelField, writer);
+        }
+        var sparksField = data.sparks;
+        if (sparksField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(13, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(sparksField, writer);
+        }
+        var groundQuestsField = data.groundQuests;
+        if (groundQuestsField != null)
+        {
+            foreach(var item in groundQuestsField)
+            {
+                // Bool lists are written unpacked, with one header per value. The reader also
+                // accepts the packed form for these fields.
+                ProtoWriter.WriteFieldHeader(14, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var lastSpawnXField = data.lastSpawnX;
+        if (lastSpawnXField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(15, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(lastSpawnXField, writer);
+        }
+        var lastSpawnYField = data.lastSpawnY;
+        if (lastSpawnYField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(16, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(lastSpawnYField, writer);
+        }
+        var lastSpawnZField = data.lastSpawnZ;
+        if (lastSpawnZField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(17, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(lastSpawnZField, writer);
+        }
+        var homeSpawnXField = data.homeSpawnX;
+        if (homeSpawnXField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(18, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(homeSpawnXField, writer);
+        }
+        var homeSpawnYField = data.homeSpawnY;
+        if (homeSpawnYField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(19, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(homeSpawnYField, writer);
+        }
+        var homeSpawnZField = data.homeSpawnZ;
+        if (homeSpawnZField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(20, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(homeSpawnZField, writer);
+        }
+        var lastInfLevelField = data.lastInfLevel;
+        if (lastInfLevelField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(21, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(lastInfLevelField, writer);
+        }
+        var lastInfSparksField = data.lastInfSparks;
+        if (lastInfSparksField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(22, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(lastInfSparksField, writer);
+        }
+        var bestInfSparksField = data.bestInfSparks;
+        if (bestInfSparksField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(23, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(bestInfSparksField, writer);
+        }
+        var givenItemsField = data.givenItems;
+        if (givenItemsField != null)
+        {
+            foreach(var item in givenItemsField)
+            {
+                ProtoWriter.WriteFieldHeader(24, WireType.String, writer);
+                ProtoWriter.WriteString(item, writer);
+            }
+        }
+        var upgradeLevelsField = data.upgradeLevels;
+        if (upgradeLevelsField != null)
+        {
+            foreach(var item in upgradeLevelsField)
+            {
+                ProtoWriter.WriteFieldHeader(25, WireType.String, writer);
+                // Each dictionary entry becomes a nested message: key as field 1, value as field
+                // 2. Entries are written in the dictionary's enumeration order.
+                SubItemToken token = ProtoWriter.StartSubItem(null, writer);
+                Write(item, writer);
+                ProtoWriter.EndSubItem(token, writer);
+            }
+        }
+        var acheivementsUnlockedsField = data.acheivementsUnlockeds;
+        if (acheivementsUnlockedsField != null)
+        {
+            foreach(var item in acheivementsUnlockedsField)
+            {
+                ProtoWriter.WriteFieldHeader(26, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var joyStickTutorialsField = data.joyStickTutorials;
+        if (joyStickTutorialsField != null)
+        {
+            foreach(var item in joyStickTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(27, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var touchTutorialsField = data.touchTutorials;
+        if (touchTutorialsField != null)
+        {
+            foreach(var item in touchTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(28, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var mouseTutorialsField = data.mouseTutorials;
+        if (mouseTutorialsField != null)
+        {
+            foreach(var item in mouseTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(29, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var keyboardTutorialsField = data.keyboardTutorials;
+        if (keyboardTutorialsField != null)
+        {
+            foreach(var item in keyboardTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(30, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var gamepadTutorialsField = data.gamepadTutorials;
+        if (gamepadTutorialsField != null)
+        {
+            foreach(var item in gamepadTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(31, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var gameUnlockedField = data.gameUnlocked;
+        if (gameUnlockedField != default(bool))
+        {
+            ProtoWriter.WriteFieldHeader(32, WireType.Varint, writer);
+            ProtoWriter.WriteBoolean(gameUnlockedField, writer);
+        }
+        var currentWeap1Field = data.currentWeap1;
+        if (currentWeap1Field != 0)
+        {
+            ProtoWriter.WriteFieldHeader(33, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(currentWeap1Field, writer);
+        }
+        var currentWeap2Field = data.currentWeap2;
+        if (currentWeap2Field != 0)
+        {
+            ProtoWriter.WriteFieldHeader(34, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(currentWeap2Field, writer);
+        }
+        var currentNoseField = data.currentNose;
+        if (currentNoseField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(35, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(currentNoseField, writer);
+        }
+        var currentWingField = data.currentWing;
+        if (currentWingField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(36, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(currentWingField, writer);
+        }
+        var customizeTutorialsField = data.customizeTutorials;
+        if (customizeTutorialsField != null)
+        {
+            foreach(var item in customizeTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(37, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var firstRunField = data.firstRun;
+        if (firstRunField != default(bool))
+        {
+            ProtoWriter.WriteFieldHeader(38, WireType.Varint, writer);
+            ProtoWriter.WriteBoolean(firstRunField, writer);
+        }
+        var allyTutorialsField = data.allyTutorials;
+        if (allyTutorialsField != null)
+        {
+            foreach(var item in allyTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(39, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var platFormerTutorialsField = data.platFormerTutorials;
+        if (platFormerTutorialsField != null)
+        {
+            foreach(var item in platFormerTutorialsField)
+            {
+                ProtoWriter.WriteFieldHeader(40, WireType.Varint, writer);
+                ProtoWriter.WriteBoolean(item, writer);
+            }
+        }
+        var uniqueUserIDField = data.uniqueUserID;
+        if (uniqueUserIDField != null)
+        {
+            ProtoWriter.WriteFieldHeader(41, WireType.String, writer);
+            ProtoWriter.WriteString(uniqueUserIDField, writer);
+        }
+        var campaignCutsceneNeededField = data.campaignCutsceneNeeded;
+        if (campaignCutsceneNeededField != default(bool))
+        {
+            ProtoWriter.WriteFieldHeader(42, WireType.Varint, writer);
+            ProtoWriter.WriteBoolean(campaignCutsceneNeededField, writer);
+        }
+        var totalTimePlayedField = data.totalTimePlayed;
+        if (totalTimePlayedField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(43, WireType.Fixed32, writer);
+            ProtoWriter.WriteSingle(totalTimePlayedField, writer);
+        }
+        var totalInfPlaysField = data.totalInfPlays;
+        if (totalInfPlaysField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(44, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(totalInfPlaysField, writer);
+        }
+        var inkMultiplierField = data.inkMultiplier;
+        if (inkMultiplierField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(45, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(inkMultiplierField, writer);
+        }
+        var tokensField = data.tokens;
+        if (tokensField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(46, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(tokensField, writer);
+        }
+    }
+
+        /// <summary>
+        /// Reads one SaveData message until the reader reports the end of the message or sub-item.
+        /// When instance is non-null, decoded values are merged into it rather than replacing it
+        /// wholesale. When it is null, an instance is created on the first field.
+        /// </summary>
+        private static SaveData Read(SaveData instance, ProtoReader reader)
+        {
+            int fieldNumber;
+            // ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends
+            // the loop.
+            while((fieldNumber = reader.ReadFieldHeader()) > 0)
+            {
+                switch (fieldNumber)
+                {
+                    case 1:
+                        // Each case creates the instance on demand, whatever field comes first.
+                        // NoteObject registers the new object with the reader as soon as it
+                        // exists.
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.resolution = reader.ReadInt32();
+                        break;
+                    case 2:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.quality = reader.ReadInt32();
+                        break;
+                    case 3:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.windowed = reader.ReadBoolean();
+                        break;
+                    case 4:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        // A null result leaves the existing value in place rather than overwriting
+                        // it with null.
+                        var lastLevel = reader.ReadString();
+                        if(lastLevel != null)
+                            instance.lastLevel = lastLevel;
+                        break;
+                    case 5:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var controls = reader.ReadString();
+                        if(controls != null)
+                            instance.controls = controls;
+                        break;
+                    case 6:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.soundVolume = reader.ReadSingle();
+                        break;
+                    case 7:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        // If the instance already has a list, new missions are appended to it in
+                        // place. A fresh list is made only when the member was null.
+                        var oldCompletedMissions = instance.completedMissions;
+                        var newCompletedMissions = oldCompletedMissions;
+                        if(oldCompletedMissions == null)
+                            oldCompletedMissions = new List<MissionClass>();
+                        // Consecutive repeats of the same field number are consumed in one pass.
+                        // TryReadFieldHeader advances only when the next header carries this
+                        // number. A later, separated run of field 7 enters this case again and
+                        // keeps appending.
+                        int num = reader.FieldNumber;
+                        do
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            var missionClass = Read((MissionClass)null, reader);
+                            ProtoReader.EndSubItem(token, reader);
+                            oldCompletedMissions.Add(missionClass);
+                        } while(reader.TryReadFieldHeader(num));
+                        // The member is reassigned only when a new list was created here. An
+                        // existing list was already filled in place.
+                        var returnValue7 = newCompletedMissions == oldCompletedMissions ? null : oldCompletedMissions;
+                        if(returnValue7 != null)
+                            instance.completedMissions = returnValue7;
+                        break;
+                    case 8:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldCollectedTrophies = instance.collectedTrophies;
+                        var newCollectedTrophies = oldCollectedTrophies;
+                        if(oldCollectedTrophies == null)
+                            oldCollectedTrophies = new List<string>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            oldCollectedTrophies.Add(reader.ReadString());
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue8 = newCollectedTrophies == oldCollectedTrophies ? null : oldCollectedTrophies;
+                        if(returnValue8 != null)
+                            instance.collectedTrophies = returnValue8;
+                        break;
+                    case 9:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldCollectedWeapon = instance.collectedWeapon;
+                        var newCollectedWeapon = oldCollectedWeapon;
+                        if(oldCollectedWeapon == null)
+                            oldCollectedWeapon = new List<string>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            oldCollectedWeapon.Add(reader.ReadString());
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue9 = newCollectedWeapon == oldCollectedWeapon ? null : oldCollectedWeapon;
+                        if(returnValue9 != null)
+                            instance.collectedWeapon = returnValue9;
+                        break;
+                    case 10:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldCollectedNose = instance.collectedNose;
+                        var newCollectedNose = oldCollectedNose;
+                        if(oldCollectedNose == null)
+                            oldCollectedNose = new List<string>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            oldCollectedNose.Add(reader.ReadString());
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue10 = newCollectedNose == oldCollectedNose ? null : oldCollectedNose;
+                        if(returnValue10 != null)
+                            instance.collectedNose = returnValue10;
+                        break;
+                    case 11:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldCollectedWing = instance.collectedWing;
+                        var newCollectedWing = oldCollectedWing;
+                        if(oldCollectedWing == null)
+                            oldCollectedWing = new List<string>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            oldCollectedWing.Add(reader.ReadString());
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue11 = newCollectedWing == oldCollectedWing ? null : oldCollectedWing;
+                        if(returnValue11 != null)
+                            instance.collectedWing = returnValue11;
+                        break;
+                    case 12:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.highestInfLevel = reader.ReadInt32();
+                        break;
+                    case 13:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.sparks = reader.ReadInt32();
+                        break;
+                    case 14:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldGroundQuests = instance.groundQuests;
+                        var newGroundQuests = oldGroundQuests;
+                        if(oldGroundQuests == null)
+                            oldGroundQuests = new List<bool>();
+                        // WireType.String here means the packed encoding, one length-prefixed
+                        // block of varints. Any other wire type is the unpacked form, one header
+                        // per value. Both forms append to the same list.
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                oldGroundQuests.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                oldGroundQuests.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        var returnValue14 = newGroundQuests == oldGroundQuests ? null : oldGroundQuests;
+                        if(returnValue14 != null)
+                            instance.groundQuests = returnValue14;
+                        break;
+                    case 15:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.lastSpawnX = reader.ReadSingle();
+                        break;
+                    case 16:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.lastSpawnY = reader.ReadSingle();
+                        break;
+                    case 17:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.lastSpawnZ = reader.ReadSingle();
+                        break;
+                    case 18:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.homeSpawnX = reader.ReadSingle();
+                        break;
+                    case 19:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.homeSpawnY = reader.ReadSingle();
+                        break;
+                    case 20:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.homeSpawnZ = reader.ReadSingle();
+                        break;
+                    case 21:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.lastInfLevel = reader.ReadInt32();
+                        break;
+                    case 22:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.lastInfSparks = reader.ReadInt32();
+                        break;
+                    case 23:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.bestInfSparks = reader.ReadInt32();
+                        break;
+                    case 24:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldGivenItems = instance.givenItems;
+                        var newGivenItems = oldGivenItems;
+                        if(oldGivenItems == null)
+                            oldGivenItems = new List<string>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            oldGivenItems.Add(reader.ReadString());
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue24 = newGivenItems == oldGivenItems ? null : oldGivenItems;
+                        if(returnValue24 != null)
+                            instance.givenItems = returnValue24;
+                        break;
+                    case 25:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        // Entries are added into the existing dictionary when there is one, so
+                        // loading into a populated instance merges with its contents.
+                        var oldUpgradeLevels = instance.upgradeLevels;
+                        var newUpgradeLevels = oldUpgradeLevels;
+                        if(oldUpgradeLevels == null)
+                            oldUpgradeLevels = new Dictionary<string, int>();
+                        num = reader.FieldNumber;
+                        do
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            // Each entry starts from a default pair, so a missing key stays null
+                            // and a missing value stays 0.
+                            var returnValue25 = Read(default(KeyValuePair<string, int>), reader);
+                            ProtoReader.EndSubItem(token, reader);
+                            ((ICollection<KeyValuePair<string, int>>)oldUpgradeLevels).Add(returnValue25);
+                        } while(reader.TryReadFieldHeader(num));
+                        var returnValue25_ = newUpgradeLevels == oldUpgradeLevels ? null : oldUpgradeLevels;
+                        if(returnValue25_ != null)
+                            instance.upgradeLevels = returnValue25_;
+                        break;
+                    case 26:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldAcheivementsUnlockeds = instance.acheivementsUnlockeds;
+                        // Array members cannot grow, so values are first gathered into a list and
+                        // then joined onto the old array.
+                        var newAcheivementsUnlockeds = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newAcheivementsUnlockeds.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newAcheivementsUnlockeds.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        // The new array holds the old elements followed by the newly read ones. So
+                        // reading into an instance that already has flags appends rather than
+                        // replaces. For example, an old length of 3 plus 2 decoded values gives a
+                        // length-5 array: old values at 0 to 2, new ones at 3 and 4.
+                        int oldAcheivementsUnlockedsLength;
+                        if (oldAcheivementsUnlockeds == null)
+                            oldAcheivementsUnlockedsLength = 0;
+                        else
+                            oldAcheivementsUnlockedsLength = oldAcheivementsUnlockeds.Length;
+                        // num is reused here as the copy offset, equal to the old array's length.
+                        num = oldAcheivementsUnlockedsLength;
+                        var newAcheivementsUnlockedsArray = new bool[oldAcheivementsUnlockedsLength + newAcheivementsUnlockeds.Count];
+                        // A null or empty old array contributes nothing, so the copy is skipped.
+                        if(num != 0)
+                            oldAcheivementsUnlockeds.CopyTo(newAcheivementsUnlockedsArray, 0);
+                        newAcheivementsUnlockeds.CopyTo(newAcheivementsUnlockedsArray, num);
+                        var returnValue26 = newAcheivementsUnlockedsArray;
+                        if(returnValue26 != null)
+                            instance.acheivementsUnlockeds = returnValue26;
+                        break;
+                    case 27:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldJoyStickTutorials = instance.joyStickTutorials;
+                        var newJoyStickTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newJoyStickTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newJoyStickTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldJoyStickTutorialsLength;
+                        if (oldJoyStickTutorials == null)
+                            oldJoyStickTutorialsLength = 0;
+                        else
+                            oldJoyStickTutorialsLength = oldJoyStickTutorials.Length;
+                        num = oldJoyStickTutorialsLength;
+                        var newJoyStickTutorialsArray = new bool[oldJoyStickTutorialsLength + newJoyStickTutorials.Count];
+                        if(num != 0)
+                            oldJoyStickTutorials.CopyTo(newJoyStickTutorialsArray, 0);
+                        newJoyStickTutorials.CopyTo(newJoyStickTutorialsArray, num);
+                        var returnValue27 = newJoyStickTutorialsArray;
+                        if(returnValue27 != null)
+                            instance.joyStickTutorials = returnValue27;
+                        break;
+                    case 28:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldTouchTutorials = instance.touchTutorials;
+                        var newTouchTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newTouchTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newTouchTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldTouchTutorialsLength;
+                        if (oldTouchTutorials == null)
+                            oldTouchTutorialsLength = 0;
+                        else
+                            oldTouchTutorialsLength = oldTouchTutorials.Length;
+                        num = oldTouchTutorialsLength;
+                        var newTouchTutorialsArray = new bool[oldTouchTutorialsLength + newTouchTutorials.Count];
+                        if(num != 0)
+                            oldTouchTutorials.CopyTo(newTouchTutorialsArray, 0);
+                        newTouchTutorials.CopyTo(newTouchTutorialsArray, num);
+                        var returnValue28 = newTouchTutorialsArray;
+                        if(returnValue28 != null)
+                            instance.touchTutorials = returnValue28;
+                        break;
+                    case 29:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldMouseTutorials = instance.mouseTutorials;
+                        var newMouseTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newMouseTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newMouseTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldMouseTutorialsLength;
+                        if (oldMouseTutorials == null)
+                            oldMouseTutorialsLength = 0;
+                        else
+                            oldMouseTutorialsLength = oldMouseTutorials.Length;
+                        num = oldMouseTutorialsLength;
+                        var newMouseTutorialsArray = new bool[oldMouseTutorialsLength + newMouseTutorials.Count];
+                        if(num != 0)
+                            oldMouseTutorials.CopyTo(newMouseTutorialsArray, 0);
+                        newMouseTutorials.CopyTo(newMouseTutorialsArray, num);
+                        var returnValue29 = newMouseTutorialsArray;
+                        if(returnValue29 != null)
+                            instance.mouseTutorials = returnValue29;
+                        break;
+                    case 30:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldKeyboardTutorials = instance.keyboardTutorials;
+                        var newKeyboardTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newKeyboardTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newKeyboardTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldKeyboardTutorialsLength;
+                        if (oldKeyboardTutorials == null)
+                            oldKeyboardTutorialsLength = 0;
+                        else
+                            oldKeyboardTutorialsLength = oldKeyboardTutorials.Length;
+                        num = oldKeyboardTutorialsLength;
+                        var newKeyboardTutorialsArray = new bool[oldKeyboardTutorialsLength + newKeyboardTutorials.Count];
+                        if(num != 0)
+                            oldKeyboardTutorials.CopyTo(newKeyboardTutorialsArray, 0);
+                        newKeyboardTutorials.CopyTo(newKeyboardTutorialsArray, num);
+                        var returnValue30 = newKeyboardTutorialsArray;
+                        if(returnValue30 != null)
+                            instance.keyboardTutorials = returnValue30;
+                        break;
+                    case 31:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldGamepadTutorials = instance.gamepadTutorials;
+                        var newGamepadTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newGamepadTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newGamepadTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldGamepadTutorialsLength;
+                        if (oldGamepadTutorials == null)
+                            oldGamepadTutorialsLength = 0;
+                        else
+                            oldGamepadTutorialsLength = oldGamepadTutorials.Length;
+                        num = oldGamepadTutorialsLength;
+                        var newGamepadTutorialsArray = new bool[oldGamepadTutorialsLength + newGamepadTutorials.Count];
+                        if(num != 0)
+                            oldGamepadTutorials.CopyTo(newGamepadTutorialsArray, 0);
+                        newGamepadTutorials.CopyTo(newGamepadTutorialsArray, num);
+                        var returnValue31 = newGamepadTutorialsArray;
+                        if(returnValue31 != null)
+                            instance.gamepadTutorials = returnValue31;
+                        break;
+                    case 32:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.gameUnlocked = reader.ReadBoolean();
+                        break;
+                    case 33:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.currentWeap1 = reader.ReadInt32();
+                        break;
+                    case 34:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.currentWeap2 = reader.ReadInt32();
+                        break;
+                    case 35:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.currentNose = reader.ReadInt32();
+                        break;
+                    case 36:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.currentWing = reader.ReadInt32();
+                        break;
+                    case 37:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldCustomizeTutorials = instance.customizeTutorials;
+                        var newCustomizeTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newCustomizeTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newCustomizeTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldCustomizeTutorialsLength;
+                        if (oldCustomizeTutorials == null)
+                            oldCustomizeTutorialsLength = 0;
+                        else
+                            oldCustomizeTutorialsLength = oldCustomizeTutorials.Length;
+                        num = oldCustomizeTutorialsLength;
+                        var newCustomizeTutorialsArray = new bool[oldCustomizeTutorialsLength + newCustomizeTutorials.Count];
+                        if(num != 0)
+                            oldCustomizeTutorials.CopyTo(newCustomizeTutorialsArray, 0);
+                        newCustomizeTutorials.CopyTo(newCustomizeTutorialsArray, num);
+                        var returnValue37 = newCustomizeTutorialsArray;
+                        if(returnValue37 != null)
+                            instance.customizeTutorials = returnValue37;
+                        break;
+                    case 38:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.firstRun = reader.ReadBoolean();
+                        break;
+                    case 39:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldAllyTutorials = instance.allyTutorials;
+                        var newAllyTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newAllyTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newAllyTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldAllyTutorialsLength;
+                        if (oldAllyTutorials == null)
+                            oldAllyTutorialsLength = 0;
+                        else
+                            oldAllyTutorialsLength = oldAllyTutorials.Length;
+                        num = oldAllyTutorialsLength;
+                        var newAllyTutorialsArray = new bool[oldAllyTutorialsLength + newAllyTutorials.Count];
+                        if(num != 0)
+                            oldAllyTutorials.CopyTo(newAllyTutorialsArray, 0);
+                        newAllyTutorials.CopyTo(newAllyTutorialsArray, num);
+                        var returnValue39 = newAllyTutorialsArray;
+                        if(returnValue39 != null)
+                            instance.allyTutorials = returnValue39;
+                        break;
+                    case 40:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var oldPlatFormerTutorials = instance.platFormerTutorials;
+                        var newPlatFormerTutorials = new List<bool>();
+                        if(reader.WireType == WireType.String)
+                        {
+                            SubItemToken token = ProtoReader.StartSubItem(reader);
+                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                                newPlatFormerTutorials.Add(reader.ReadBoolean());
+                            ProtoReader.EndSubItem(token, reader);
+                        }
+                        else
+                        {
+                            num = reader.FieldNumber;
+                            do
+                            {
+                                newPlatFormerTutorials.Add(reader.ReadBoolean());
+                            } while(reader.TryReadFieldHeader(num));
+                        }
+                        int oldPlatFormerTutorialsLength;
+                        if (oldPlatFormerTutorials == null)
+                            oldPlatFormerTutorialsLength = 0;
+                        else
+                            oldPlatFormerTutorialsLength = oldPlatFormerTutorials.Length;
+                        num = oldPlatFormerTutorialsLength;
+                        var newPlatFormerTutorialsArray = new bool[oldPlatFormerTutorialsLength + newPlatFormerTutorials.Count];
+                        if(num != 0)
+                            oldPlatFormerTutorials.CopyTo(newPlatFormerTutorialsArray, 0);
+                        newPlatFormerTutorials.CopyTo(newPlatFormerTutorialsArray, num);
+                        var returnValue40 = newPlatFormerTutorialsArray;
+                        if(returnValue40 != null)
+                            instance.platFormerTutorials = returnValue40;
+                        break;
+                    case 41:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var uniqueUserID = reader.ReadString();
+                        if(uniqueUserID != null)
+                            instance.uniqueUserID = uniqueUserID;
+                        break;
+                    case 42:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.campaignCutsceneNeeded = reader.ReadBoolean();
+                        break;
+                    case 43:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.totalTimePlayed = reader.ReadSingle();
+                        break;
+                    case 44:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.totalInfPlays = reader.ReadInt32();
+                        break;
+                    case 45:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.inkMultiplier = reader.ReadInt32();
+                        break;
+                    case 46:
+                        if(instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.tokens = reader.ReadInt32();
+                        break;
+                    default:
+                        if (instance == null)
+                        {
+                            instance = new SaveData();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        // Unknown field numbers are skipped, so data carrying extra fields still
+                        // loads with those fields ignored.
+                        reader.SkipField();
+                        break;
+                }
+            }
+            // An empty message still yields a default SaveData rather than null.
+            if(instance == null)
+            {
+                instance = new SaveData();
+                ProtoReader.NoteObject(instance, reader);
+            }
+            return instance;
+        }
+
+    /// <summary>
+    /// Writes one mission as fields 1 (name), 2 (scene) and 3 (high score). Null strings and a zero
+    /// score are omitted.
+    /// </summary>
+    private static void Write(MissionClass instance, ProtoWriter writer)
+    {
+        var actualType = instance.GetType();
+        // Exact-type check, the same as for SaveData.
+        if (actualType != typeof(MissionClass))
+            TypeModel.ThrowUnexpectedSubtype(typeof(MissionClass), actualType);
+
+        var mNameField = instance.mName;
+        if (mNameField != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+            ProtoWriter.WriteString(mNameField, writer);
+        }
+        var mSceneField = instance.mScene;
+        if (mSceneField != null)
+        {
+            ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
+            ProtoWriter.WriteString(mSceneField, writer);
+        }
+        var highScoreField = instance.highScore;
+        if (highScoreField != 0)
+        {
+            ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+            ProtoWriter.WriteInt32(highScoreField, writer);
+        }
+    }
+
+        /// <summary>
+        /// Reads one mission with the same merge-into-existing and create-on-first-field rules as
+        /// the SaveData reader.
+        /// </summary>
+        private static MissionClass Read(MissionClass instance, ProtoReader reader)
+        {
+            int fieldNumber;
+            while((fieldNumber = reader.ReadFieldHeader()) > 0)
+            {
+                switch (fieldNumber)
+                {
+                    case 1:
+                        if(instance == null)
+                        {
+                            instance = new MissionClass();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var mName = reader.ReadString();
+                        if(mName != null)
+                            instance.mName = mName;
+                        break;
+                    case 2:
+                        if(instance == null)
+                        {
+                            instance = new MissionClass();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        var mScene = reader.ReadString();
+                        if(mScene != null)
+                            instance.mScene = mScene;
+                        break;
+                    case 3:
+                        if(instance == null)
+                        {
+                            instance = new MissionClass();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        instance.highScore = reader.ReadInt32();
+                        break;
+                    default:
+                        if (instance == null)
+                        {
+                            instance = new MissionClass();
+                            ProtoReader.NoteObject(instance, reader);
+                        }
+                        reader.SkipField();
+                        break;
+                }
+            }
+            // An empty mission record still produces a MissionClass, so the completed-missions
+            // list never receives a null from here.
+            if(instance == null)
+            {
+                instance = new MissionClass();
+                ProtoReader.NoteObject(instance, reader);
+            }
+            return instance;
+        }
+
+    /// <summary>
+    /// Writes a dictionary entry as a two-field message.
+    /// </summary>
+    private static void Write(KeyValuePair<string, int> instance, ProtoWriter writer)
+    {
+        var keyField = instance.Key;
+        // A null key is omitted.
+        if (keyField != null)
+        {
+            ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
+            ProtoWriter.WriteString(keyField, writer);
+        }
+        var valueField = instance.Value;
+        // Unlike the other numeric fields, the value is always written, even when it is 0. An
+        // entry with level 0 still carries an explicit value field.
+        ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+        ProtoWriter.WriteInt32(valueField, writer);
+    }
+
+        /// <summary>
+        /// Starts from the supplied pair's key and value and overrides only those fields present in
+        /// the data. Fields missing from the data keep the supplied values.
+        /// </summary>
+        private static KeyValuePair<string, int> Read(KeyValuePair<string, int> instance, ProtoReader reader)
+        {
+            var key = instance.Key;
+            var value = instance.Value;
+            int fieldNumber;
+            while((fieldNumber = reader.ReadFieldHeader()) > 0)
+            {
+                switch (fieldNumber)
+                {
+                    case 1:
+                        var key_ = reader.ReadString();
+                        if(key_ != null)
+                            key = key_;
+                        break;
+                    case 2:
+                        value = reader.ReadInt32();
+                        break;
+                    default:
+                        reader.SkipField();
+                        break;
+                }
+            }
+            // KeyValuePair is immutable, so the result is a new pair built from the merged key and
+            // value.
+            instance = new KeyValuePair<string, int>(key, value);
+            return instance;
+        }
+
+    /// <summary>
+    /// Dispatches on the key from GetKeyImpl. A key outside 0 to 2 falls through and writes
+    /// nothing.
+    /// </summary>
+    protected override void Serialize(int key, object value, ProtoWriter writer)
+    {
+        switch (key)
+        {
+            case 0: Write((SaveData) value, writer); break;
+            case 1: Write((MissionClass) value, writer); break;
+            case 2: Write((KeyValuePair<string, int>) value, writer); break;
+        }
+    }
+
+    /// <summary>
+    /// Returns null for a key outside 0 to 2.
+    /// </summary>
+    protected override object Deserialize(int key, object value, ProtoReader reader)
+    {
+        switch (key)
+        {
+            case 0: return Read((SaveData) value, reader);
+            case 1: return Read((MissionClass) value, reader);
+            // This goes through a helper because unboxing a null object straight to KeyValuePair
+            // would throw NullReferenceException.
+            case 2: return ReadKeyValuePair(value, reader);
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// value is a boxed pair or null. Null reads into a default pair, so absent fields come back as
+    /// a null key and a value of 0.
+    /// </summary>
+    internal static object ReadKeyValuePair(object value, ProtoReader reader)
+    {
+        if (value != null)
+            return Read((KeyValuePair<string, int>) value, reader);
+        return Read(default(KeyValuePair<string, int>), reader);
+    }
+
+    /// <summary>
+    /// The order here fixes the keys 0, 1 and 2 that GetKeyImpl returns and the switches in
+    /// Serialize and Deserialize expect. Reordering or inserting a type means updating both
+    /// switches to match.
+    /// </summary>
+    private static readonly Type[] knownTypes = new Type[]{ typeof(SaveData), typeof(MissionClass), typeof(KeyValuePair<string, int>) };
+}
