@@ -2,6 +2,12 @@ using UnityEngine;
 
 public class MainMenu_touch : MonoBehaviour {
 	public int currentState;
+	/// <summary>
+	/// Named values of currentState.
+	/// </summary>
+	public static class MenuState {
+		public const int Front = 1;
+	}
 	public bool fadeOut;
 	public bool atMain = true;
 	/// <summary>

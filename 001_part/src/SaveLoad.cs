@@ -709,4 +709,30 @@ public class SaveLoad
 		return 0;
 		
 	}
+
+	/// <summary>
+	/// Summary of a slot file for the debug console. The tokens are the account's, read from
+	/// account.bps.
+	/// </summary>
+	public static void LoadConsoleSaveData(string filePath, out float timePlayed, out int ink, out int tokens, out int trophies, out string lastLevel, out Vector3 lastPosition, out int farthestWave, out int weaponCount, out int wingCount, out int noseCount)
+	{
+		ProtoLibrary.SaveData data = ReadSaveFile(Application.dataPath+"/CloudSaves/"+filePath);
+		timePlayed = data.totalTimePlayed;
+		ink = data.sparks;
+		tokens = ReadSaveFile(Application.dataPath+"/CloudSaves/account.bps").tokens;
+		trophies = data.collectedTrophies != null ? data.collectedTrophies.Count : 0;
+		lastLevel = data.lastLevel;
+		lastPosition = new Vector3(data.lastSpawnX, data.lastSpawnY, data.lastSpawnZ);
+		farthestWave = data.highestInfLevel;
+		weaponCount = data.collectedWeapon != null ? data.collectedWeapon.Count : 0;
+		wingCount = data.collectedWing != null ? data.collectedWing.Count : 0;
+		noseCount = data.collectedNose != null ? data.collectedNose.Count : 0;
+	}
+	
+	static ProtoLibrary.SaveData ReadSaveFile(string file)
+	{
+		string jsonString = File.Exists(file) ? File.ReadAllText(file) : string.Empty;
+		MemoryStream m = new MemoryStream(Convert.FromBase64String(jsonString));
+		return (ProtoLibrary.SaveData)new SaveDataSerializer().Deserialize(m,null,typeof(ProtoLibrary.SaveData));
+	}
 }

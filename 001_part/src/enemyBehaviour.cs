@@ -13,7 +13,8 @@ public enum moveEnum
 	Oscillate,
 	Mount,
 	Animated,
-	Strafe
+	Strafe,
+	SineWave
 };
 	public moveEnum movementType;
 	

@@ -38,19 +38,19 @@ public sealed class SaveDataSerializer : TypeModel
         // default.
         if (resolutionField != 0)
         {
-            ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
             ProtoWriter.WriteInt32(resolutionField, writer);
         }
         var qualityField = data.quality;
         if (qualityField != 0)
         {
-            ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
             ProtoWriter.WriteInt32(qualityField, writer);
         }
         var windowedField = data.windowed;
         if (windowedField != default(bool))
         {
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(windowedField, writer);
         }
         var lastLevelField = data.lastLevel;
@@ -131,13 +131,13 @@ public sealed class SaveDataSerializer : TypeModel
         var highestInfLevelField = data.highestInfLevel;
         if (highestInfLevelField != 0)
         {
-            ProtoWriter.WriteFieldHeader(12, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(12, WireType.Variant, writer);
             ProtoWriter.WriteInt32(highestInfLevelField, writer);
         }
         var sparksField = data.sparks;
         if (sparksField != 0)
         {
-            ProtoWriter.WriteFieldHeader(13, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(13, WireType.Variant, writer);
             ProtoWriter.WriteInt32(sparksField, writer);
         }
         var groundQuestsField = data.groundQuests;
@@ -147,7 +147,7 @@ public sealed class SaveDataSerializer : TypeModel
             {
                 // Bool lists are written unpacked, with one header per value. The reader also
                 // accepts the packed form for these fields.
-                ProtoWriter.WriteFieldHeader(14, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(14, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -190,19 +190,19 @@ public sealed class SaveDataSerializer : TypeModel
         var lastInfLevelField = data.lastInfLevel;
         if (lastInfLevelField != 0)
         {
-            ProtoWriter.WriteFieldHeader(21, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(21, WireType.Variant, writer);
             ProtoWriter.WriteInt32(lastInfLevelField, writer);
         }
         var lastInfSparksField = data.lastInfSparks;
         if (lastInfSparksField != 0)
         {
-            ProtoWriter.WriteFieldHeader(22, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(22, WireType.Variant, writer);
             ProtoWriter.WriteInt32(lastInfSparksField, writer);
         }
         var bestInfSparksField = data.bestInfSparks;
         if (bestInfSparksField != 0)
         {
-            ProtoWriter.WriteFieldHeader(23, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(23, WireType.Variant, writer);
             ProtoWriter.WriteInt32(bestInfSparksField, writer);
         }
         var givenItemsField = data.givenItems;
@@ -232,7 +232,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in acheivementsUnlockedsField)
             {
-                ProtoWriter.WriteFieldHeader(26, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(26, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -241,7 +241,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in joyStickTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(27, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(27, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -250,7 +250,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in touchTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(28, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(28, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -259,7 +259,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in mouseTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(29, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(29, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -268,7 +268,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in keyboardTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(30, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(30, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -277,38 +277,38 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in gamepadTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(31, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(31, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
         var gameUnlockedField = data.gameUnlocked;
         if (gameUnlockedField != default(bool))
         {
-            ProtoWriter.WriteFieldHeader(32, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(32, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(gameUnlockedField, writer);
         }
         var currentWeap1Field = data.currentWeap1;
         if (currentWeap1Field != 0)
         {
-            ProtoWriter.WriteFieldHeader(33, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(33, WireType.Variant, writer);
             ProtoWriter.WriteInt32(currentWeap1Field, writer);
         }
         var currentWeap2Field = data.currentWeap2;
         if (currentWeap2Field != 0)
         {
-            ProtoWriter.WriteFieldHeader(34, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(34, WireType.Variant, writer);
             ProtoWriter.WriteInt32(currentWeap2Field, writer);
         }
         var currentNoseField = data.currentNose;
         if (currentNoseField != 0)
         {
-            ProtoWriter.WriteFieldHeader(35, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(35, WireType.Variant, writer);
             ProtoWriter.WriteInt32(currentNoseField, writer);
         }
         var currentWingField = data.currentWing;
         if (currentWingField != 0)
         {
-            ProtoWriter.WriteFieldHeader(36, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(36, WireType.Variant, writer);
             ProtoWriter.WriteInt32(currentWingField, writer);
         }
         var customizeTutorialsField = data.customizeTutorials;
@@ -316,14 +316,14 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in customizeTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(37, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(37, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
         var firstRunField = data.firstRun;
         if (firstRunField != default(bool))
         {
-            ProtoWriter.WriteFieldHeader(38, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(38, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(firstRunField, writer);
         }
         var allyTutorialsField = data.allyTutorials;
@@ -331,7 +331,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in allyTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(39, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(39, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -340,7 +340,7 @@ public sealed class SaveDataSerializer : TypeModel
         {
             foreach(var item in platFormerTutorialsField)
             {
-                ProtoWriter.WriteFieldHeader(40, WireType.Varint, writer);
+                ProtoWriter.WriteFieldHeader(40, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
@@ -353,7 +353,7 @@ public sealed class SaveDataSerializer : TypeModel
         var campaignCutsceneNeededField = data.campaignCutsceneNeeded;
         if (campaignCutsceneNeededField != default(bool))
         {
-            ProtoWriter.WriteFieldHeader(42, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(42, WireType.Variant, writer);
             ProtoWriter.WriteBoolean(campaignCutsceneNeededField, writer);
         }
         var totalTimePlayedField = data.totalTimePlayed;
@@ -365,19 +365,19 @@ public sealed class SaveDataSerializer : TypeModel
         var totalInfPlaysField = data.totalInfPlays;
         if (totalInfPlaysField != 0)
         {
-            ProtoWriter.WriteFieldHeader(44, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(44, WireType.Variant, writer);
             ProtoWriter.WriteInt32(totalInfPlaysField, writer);
         }
         var inkMultiplierField = data.inkMultiplier;
         if (inkMultiplierField != 0)
         {
-            ProtoWriter.WriteFieldHeader(45, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(45, WireType.Variant, writer);
             ProtoWriter.WriteInt32(inkMultiplierField, writer);
         }
         var tokensField = data.tokens;
         if (tokensField != 0)
         {
-            ProtoWriter.WriteFieldHeader(46, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(46, WireType.Variant, writer);
             ProtoWriter.WriteInt32(tokensField, writer);
         }
     }
@@ -591,7 +591,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 oldGroundQuests.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -737,7 +737,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newAcheivementsUnlockeds.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -780,7 +780,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newJoyStickTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -817,7 +817,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newTouchTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -854,7 +854,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newMouseTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -891,7 +891,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newKeyboardTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -928,7 +928,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newGamepadTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -1005,7 +1005,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newCustomizeTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -1050,7 +1050,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newAllyTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -1087,7 +1087,7 @@ public sealed class SaveDataSerializer : TypeModel
                         if(reader.WireType == WireType.String)
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
-                            while (ProtoReader.HasSubValue(WireType.Varint, reader))
+                            while (ProtoReader.HasSubValue(WireType.Variant, reader))
                                 newPlatFormerTutorials.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
@@ -1210,7 +1210,7 @@ public sealed class SaveDataSerializer : TypeModel
         var highScoreField = instance.highScore;
         if (highScoreField != 0)
         {
-            ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
             ProtoWriter.WriteInt32(highScoreField, writer);
         }
     }
@@ -1289,7 +1289,7 @@ public sealed class SaveDataSerializer : TypeModel
         var valueField = instance.Value;
         // Unlike the other numeric fields, the value is always written, even when it is 0. An
         // entry with level 0 still carries an explicit value field.
-        ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+        ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
         ProtoWriter.WriteInt32(valueField, writer);
     }
 

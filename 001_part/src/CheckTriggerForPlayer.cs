@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Added by NotifyGUI to its child trigger: the player coming in or going out switches the
+/// parent's NotifyGUI on or off (active and notify).
+/// </summary>
+public class CheckTriggerForPlayer : MonoBehaviour {
+
+	void OnTriggerEnter (Collider other) {
+		if (other.transform.tag == "Player") {
+			SetNotify(true);
+		}
+	}
+
+	void OnTriggerExit (Collider other) {
+		if (other.transform.tag == "Player") {
+			SetNotify(false);
+		}
+	}
+
+	void SetNotify (bool near) {
+		NotifyGUI notifyScript = transform.parent.GetComponent<NotifyGUI>();
+		notifyScript.active = near;
+		notifyScript.notify = near;
+	}
+}
