@@ -23,7 +23,7 @@ public static class Scenes
 			EngineHost.RegisterResource ("LoadablePrefabs/" + partNames [i], MakePart (partNames [i], partIndexes [i]));
 		GameObject singleton = MakeSingletonPrefab ();
 		EngineHost.RegisterScene ("menu", () => BuildMenu (singleton));
-		EngineHost.RegisterScene ("loading", () => new GameObject ("loader").AddComponent<LoadSceneAdd> ());
+		EngineHost.RegisterScene ("loading", BuildLoading);
 		EngineHost.RegisterScene ("homeGarden", BuildHomeGarden);
 	}
 
@@ -112,10 +112,11 @@ public static class Scenes
 		return go.AddComponent<UISprite> ();
 	}
 
-	/// <summary>The "menu" scene: the Initiator, a camera and the NGUI main menu on "guiObject".</summary>
+	/// <summary>The "menu" scene: the Initiator, the player remover, a camera and the NGUI main menu on "guiObject".</summary>
 	public static void BuildMenu (GameObject singletonPrefab)
 	{
 		new GameObject ("Initiator").AddComponent<Initiator> ().singleton = singletonPrefab;
+		new GameObject ("menuCleaner").AddComponent<DieDoodleDie> ();
 		GameObject cam = new GameObject ("Main Camera");
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera> ();
@@ -169,6 +170,13 @@ public static class Scenes
 		roll.AddClip (new AnimationClip ("menuCredits", 2f), "menuCredits");
 		menu.sceneNames = new string[] { "homeGarden", "entrino_spring1" };
 		menu.niceLevelNames = new string[] { "Home Garden", "Entrino Spring" };
+	}
+
+	/// <summary>The "loading" scene: its camera and the script that loads Singleton.levelToLoad.</summary>
+	public static void BuildLoading ()
+	{
+		new GameObject ("Main Camera").AddComponent<Camera> ().tag = "MainCamera";
+		new GameObject ("loader").AddComponent<LoadSceneAdd> ();
 	}
 
 	/// <summary>The "homeGarden" scene: its camera and the ground the player lands on.</summary>

@@ -1,5 +1,9 @@
 // Test helper: a fresh engine stand-in with its own data folders for each test.
+using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,11 +14,44 @@ static class Fresh
 	/// <summary>Resets the engine, points the data folders at a new temporary folder, registers the start's scenes.</summary>
 	public static string Engine ()
 	{
+		GameStatics ();
 		EngineHost.Reset ();
 		EngineHost.echo = false;
 		string root = Path.Combine (Path.GetTempPath (), "gametests", Path.GetRandomFileName ());
 		EngineHost.SetDataPaths (Path.Combine (root, "Data"), Path.Combine (root, "Persistent"));
 		Scenes.Register ();
 		return root;
+	}
+
+	static List<KeyValuePair<FieldInfo, object>> firstValues;
+
+	/// <summary>
+	/// Puts the static fields of the game and its libraries back to their values at the first
+	/// test, as a new run of the program would have them.
+	/// </summary>
+	static void GameStatics ()
+	{
+		if (firstValues == null) {
+			firstValues = new List<KeyValuePair<FieldInfo, object>> ();
+			foreach (Type t in typeof(Singleton).Assembly.GetTypes ()) {
+				if (t.ContainsGenericParameters)
+					continue;
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor (t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						firstValues.Add (new KeyValuePair<FieldInfo, object> (f, Copy (f.GetValue (null))));
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> v in firstValues)
+			v.Key.SetValue (null, Copy (v.Value));
+	}
+
+	static object Copy (object value)
+	{
+		if (value is Array)
+			return ((Array)value).Clone ();
+		if (value is IList || value is IDictionary)
+			return Activator.CreateInstance (value.GetType (), value);
+		return value;
 	}
 }

@@ -114,11 +114,24 @@ public class AcheivementList : MonoBehaviour {
 	
     void ReportAcheivement(int index)
     {
+        if (acheivementReported[index] || acheivementNames[index].StartsWith("Infinite"))
+        {
+            return;
+        }
+        acheivementReported[index] = true;
+        if (steamNames[index].campFlightAchievement)
+        {
+            Singleton.steamCall.ReportSteamStats(steamNames[index].missionName, 5);
+        }
+        else
+        {
+            Singleton.steamCall.ReportSteamStats(acheivementNames[index], 1);
+        }
     }
 
     int FindIndexOfAchID(string achID)
     {
-        return 0;
+        return System.Array.IndexOf(acheivementIDs, achID);
     }
 
     /// <summary>

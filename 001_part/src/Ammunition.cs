@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A projectile from the pool. It flies along its local left at speed, through its rigidbody when
+/// A projectile from the pool. It flies along its local up at speed, through its rigidbody when
 /// it has one; a missile (turnRate above 0) turns toward its target by turnRate degrees a second.
 /// A pellet of a spread is switched off and tells its shotGunColor parent; any other round goes
 /// back to the pool.
@@ -67,7 +67,7 @@ public class Ammunition : MonoBehaviour {
 	}
 
 	Vector3 Heading () {
-		return transform.TransformDirection(Vector3.left);
+		return transform.TransformDirection(Vector3.up);
 	}
 
 	void Update () {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Added by NotifyGUI to its child trigger: the player coming in or going out switches the
-/// parent's NotifyGUI on or off (active and notify).
+/// parent's NotifyGUI prompt on or off (active and notify).
 /// </summary>
 public class CheckTriggerForPlayer : MonoBehaviour {
 
@@ -18,9 +18,11 @@ public class CheckTriggerForPlayer : MonoBehaviour {
 		}
 	}
 
+	// active stays on after leaving: NotifyGUI's OnGUI, which runs only while active, takes the
+	// prompt down once notify is off.
 	void SetNotify (bool near) {
 		NotifyGUI notifyScript = transform.parent.GetComponent<NotifyGUI>();
-		notifyScript.active = near;
+		notifyScript.active = true;
 		notifyScript.notify = near;
 	}
 }

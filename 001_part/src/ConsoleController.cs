@@ -303,11 +303,12 @@ public class ConsoleController : MonoBehaviour {
 				textList.Add("Tokens: "+Singleton.tokens);
 				textList.Add("Trophies: "+Singleton.trophyList.Count);
 				textList.Add("Last Level: "+Singleton.campaignScene);
-				textList.Add("Last Postion: ("+Singleton.doodleCampaignPlacing.x+","+Singleton.doodleCampaignPlacing.y+","+Singleton.doodleCampaignPlacing.y+")");
+				textList.Add("Last Postion: ("+Singleton.doodleCampaignPlacing.x+","+Singleton.doodleCampaignPlacing.y+","+Singleton.doodleCampaignPlacing.z+")");
 				textList.Add("Furthest Infinite Wave: "+Singleton.farthestInfWave);
-				// Indices 0 and 1 are weapons, 2 is the nose and 3 is the wings.
+				// Indices 0 and 1 are weapons, 2 is the nose and 3 is the wings. The second weapon
+				// slot is empty while only one weapon is owned.
 				textList.Add("Weapon 1: "+Singleton.currentShip[0].name);
-				textList.Add("Weapon 2: "+Singleton.currentShip[1].name);
+				textList.Add("Weapon 2: "+(Singleton.currentShip[1] != null ? Singleton.currentShip[1].name : ""));
 				textList.Add("Wings: "+Singleton.currentShip[3].name);
 				textList.Add("Nose: "+Singleton.currentShip[2].name);
 				int questIndex = 0;

@@ -139,8 +139,8 @@ public class DirkShop : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// shopPosition becomes the number of inventory items the player already owns and is then used
-	/// as the index of the item to offer, so items are expected to be bought in inventory order.
+	/// shopPosition becomes the index of the first inventory item the player does not own (the
+	/// count when all are owned) and is then used as the index of the item to offer.
 	/// </summary>
 	void CheckItemList(){		
 		shopPosition = 0;
@@ -148,6 +148,8 @@ public class DirkShop : MonoBehaviour {
 		for(int itemIndex = 0; itemIndex < myShop.inventory.Count; itemIndex++){
 			if(CheckThisItem(myShop.inventory[itemIndex].pickupItem.GetComponent<ItemActual>().linkedItem.gameObject.name)){
 				shopPosition++;
+			}else{
+				break;
 			}
 		}			
 	}
@@ -545,7 +547,7 @@ public class DirkShop : MonoBehaviour {
 			dialogue = new List<string>(1);
 			dialogue.Add("Not sure what you're getting at here, sir, but you haven't got enough ink there for this fine piece.");
 			
-			if(!Singleton.beta){
+			if(!Singleton.beta && (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)){
 				if(mainStore!=null){
 					mainStore.ActivateStore(false, false, true);
 					mainStoreIsActive = true;

@@ -172,7 +172,7 @@ public class DirkShopGambler : MonoBehaviour {
 	
 	public void TalkToMe(){
         
-        // The dialogue opens only when the spinner's spinPhase is at least 2.
+        // The dialogue opens only when the spinner's spinPhase is at least 2; otherwise the press stops the wheel.
         if (spinnerScript.spinPhase >= 2)
         {
             alreadySpinning = false;
@@ -181,6 +181,7 @@ public class DirkShopGambler : MonoBehaviour {
             characterMover=Singleton.thePlayer.GetComponent<CharacterMover_Physics>();
             characterMover.quest=true;
         }
+        else spinnerScript.SpinTheWheel(1);
 	}
 	
 	void CheckInput(){

@@ -244,7 +244,7 @@ public class EndlessWaveDirector : MonoBehaviour {
 			
 			//select background of that theme from possible themes (excluding last)
 			currBackGround = themeLevelList[randomTheme];
-			currentThemeName = currBackGround.name;
+			Singleton.themeName = currentThemeName = currBackGround.name;
 						
 			// Put back only after the draw, so it stays out of this pick but can be chosen for
 			// later themes.

@@ -257,10 +257,9 @@ public class FlightGui : bpuGUI {
 						if(nose.kills > 0 && nose.storedCombos != nose.maxCombos)
 						{
 							comboSprites[nextStar].enabled = true;
-							// Integer division runs before the ceiling, so it rounds down; for
-							// example 2 kills with comboSize 5 gives 12 / 5 = 2, shown as
-							// "starsGui_02". A comboSize of zero throws.
-							int stars = Mathf.CeilToInt((nose.kills * 6) / nose.comboSize);
+							// Six star steps per combo, rounded up; for example 2 kills with
+							// comboSize 5 gives ceil(12 / 5) = 3, shown as "starsGui_03".
+							int stars = Mathf.CeilToInt((nose.kills * 6) / (float)nose.comboSize);
 							if(stars == 0)
 							{
 								stars = 1;

@@ -225,7 +225,7 @@ public class HealthScript : MonoBehaviour
     void StartSmoke()
     {
         //start pool fix
-        if (Application.platform != RuntimePlatform.IPhonePlayer || Application.platform != RuntimePlatform.Android)
+        if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android)
         {
             GameObject smokePre = Resources.Load("start_smoke") as GameObject;
             startSmoke = smokePre.transform;
@@ -545,7 +545,7 @@ public class HealthScript : MonoBehaviour
         wephandler.ShieldRaise(true);
         wephandler.shieldCharging = false;
 
-        StopCoroutine("ShieldCharge");
+        StopCoroutine("ShieldRecharge");
     }
 
     void OnDespawned()
@@ -668,9 +668,9 @@ public class HealthScript : MonoBehaviour
         else if (!offScreen)
         {
             TutorialCheckPlayer();
-            // Damage is applied only if HP can cover it; otherwise HP is left as is and the object
-            // is flagged dead for Update.
-            if (HP >= healthLost)
+            // Damage is applied only while HP stays above it; damage equal to HP or more leaves HP
+            // as is and flags the object dead for Update.
+            if (HP > healthLost)
             {
                 HP -= healthLost;
                 flashing = true;

@@ -27,6 +27,8 @@ public class JukeBox : MonoBehaviour {
 			// waited out.
 			float songLength = AudioManager.currentMusic.audio.clip.length - AudioManager.currentMusic.audio.time;
 			currentSong = AudioManager.currentMusic.audio;
+			currentClip = currentSong.clip;
+			songs.Remove (currentClip);
 			print ("Song Time Remaining = " + songLength);
 			StartCoroutine(SongCounter(songLength));
 		}

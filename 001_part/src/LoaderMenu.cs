@@ -27,6 +27,13 @@ public class LoaderMenu : MonoBehaviour
 		}
 	}
 	
+	void OnGUI ()
+	{
+		if(!isActive) return;
+		for(int i = 0; i < explorationLevels.Length; i++) BuildExplorationButton(i, explorationLevels[i], explorationScenes[i]);
+		for(int i = 0; i < flightLevels.Length; i++) BuildFlightButton(i, flightLevels[i], flightScenes[i]);
+	}
+	
 	void BuildExplorationButton(int position, string levelName, string sceneName)
 	{
 		// Buttons stack downward by position: y is 30 times position plus 60, e.g. position 2 sits

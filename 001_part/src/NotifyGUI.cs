@@ -150,7 +150,7 @@ public class NotifyGUI : MonoBehaviour
 
 	public void OnTouchBehavior ()
 	{
-		if (transform.parent.GetComponent<Bridges> () != null && transform.parent.GetComponent<Bridges> ().canMove) {
+		if (transform.parent != null && transform.parent.GetComponent<Bridges> () != null && transform.parent.GetComponent<Bridges> ().canMove) {
 			transform.parent.GetComponent<Bridges> ().InitiateBridge ();
 		}
 

@@ -7,7 +7,7 @@ public class RandomTrophy : MonoBehaviour
 	
 	void Start ()
 	{
-		trophyCount = Singleton.trophyObjects.Count - 1;
+		trophyCount = Singleton.trophyObjects.Count;
 		
 		myTrophy = Random.Range(0, trophyCount);
 		

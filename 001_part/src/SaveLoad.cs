@@ -524,56 +524,54 @@ public class SaveLoad
 		Singleton.doodleCampaignPlacing = tempLastSpawn;
 		
 		Vector3 tempHomeSpawn = new Vector3(data.homeSpawnX, data.homeSpawnY, data.homeSpawnZ);
-		// Every tutorial set missing from the save gets this same six-element array. A write
-		// through one of them shows in all the others.
-		bool[] baseArray = new bool[6];
+		// Every tutorial set missing from the save gets its own six-element array.
 
 		if(data.gamepadTutorials != null){
 			Singleton.gamepadTutorials = data.gamepadTutorials;
 		} else {
-			Singleton.gamepadTutorials = baseArray;
+			Singleton.gamepadTutorials = new bool[6];
 		}
 		
 		if(data.joyStickTutorials != null){
 			Singleton.joystickTutorials = data.joyStickTutorials;
 		} else {
-			Singleton.joystickTutorials = baseArray;
+			Singleton.joystickTutorials = new bool[6];
 		}
 		
 		if(data.keyboardTutorials != null){
 			Singleton.keyboardTutorials = data.keyboardTutorials;
 		} else {
-			Singleton.keyboardTutorials = baseArray;
+			Singleton.keyboardTutorials = new bool[6];
 		}
 		
 		if(data.mouseTutorials != null){
 			Singleton.mouseTutorials = data.mouseTutorials;
 		} else {
-			Singleton.mouseTutorials = baseArray;
+			Singleton.mouseTutorials = new bool[6];
 		}
 		
 		if(data.touchTutorials != null){
 			Singleton.touchTutorials = data.touchTutorials;
 		} else {
-			Singleton.touchTutorials = baseArray;
+			Singleton.touchTutorials = new bool[6];
 		}
 		
 		if(data.customizeTutorials != null){
 			Singleton.customizeTutorials = data.customizeTutorials;
 		} else {
-			Singleton.customizeTutorials = baseArray;
+			Singleton.customizeTutorials = new bool[6];
 		}
 		
 		if(data.platFormerTutorials != null){
 			Singleton.platformerTutorials = data.platFormerTutorials;
 		} else {
-			Singleton.platformerTutorials = baseArray;
+			Singleton.platformerTutorials = new bool[6];
 		}
 		
 		if(data.allyTutorials != null){
 			Singleton.allyTutorials = data.allyTutorials;
 		} else {
-			Singleton.allyTutorials = baseArray;
+			Singleton.allyTutorials = new bool[6];
 		}
 		
 		Singleton.sparks = data.sparks;
@@ -641,8 +639,17 @@ public class SaveLoad
 	{
 	}
 	
+	/// <summary>
+	/// Deletes every save that Save and SaveAccount wrote under the cloud folder.
+	/// </summary>
 	public static void ClearAll()
 	{
+		string dir = Application.dataPath+"/CloudSaves";
+		if(Directory.Exists(dir)){
+			foreach(string s in Directory.GetFiles(dir)){
+				File.Delete(s);
+			}
+		}
 	}
 	
 	/// <summary>

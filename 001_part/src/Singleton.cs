@@ -898,8 +898,11 @@ public class Singleton : AudioManager {
 			levelUpGUIController = 0f;
 		}
 	}
+	static float timePlayedMark = 0f;
 	static public float TimePlayed(){
-		totalTimePlayed += Time.time;
+		// Only the time since the last call is added.
+		totalTimePlayed += Time.time - timePlayedMark;
+		timePlayedMark = Time.time;
 		return totalTimePlayed;
 	}
 	static public void PrepNPC(string scene){
@@ -1145,10 +1148,11 @@ public class Singleton : AudioManager {
 					if(!finalMission){
 					
 						
-						// Reads all four currentShip slots and their upgrade stats.
+						// Reads all four currentShip slots and their upgrade stats; the second weapon
+						// slot is empty when only one weapon is owned.
 						logEvent("GameOver_"+Application.loadedLevelName+"_wave:_"+currentInfWave,"Equip: " 
 							+ currentShip[0].name + "_"+currentShip[0].GetComponent<UpgradeStats>().GetUpgradeLevel() 
-							+ ", " + currentShip[1].name + "_"+currentShip[1].GetComponent<UpgradeStats>().GetUpgradeLevel() 
+							+ ", " + (currentShip[1] != null ? currentShip[1].name + "_"+currentShip[1].GetComponent<UpgradeStats>().GetUpgradeLevel() : "")
 							+ ", " + currentShip[2].name + "_"+currentShip[2].GetComponent<UpgradeStats>().GetUpgradeLevel() 
 							+ ", " + currentShip[3].name + "_"+currentShip[3].GetComponent<UpgradeStats>().GetUpgradeLevel(),
 							totalInfPlays);

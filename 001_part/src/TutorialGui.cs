@@ -412,8 +412,9 @@ public class TutorialGui:bpuGUI
 	}
 
 	/// <summary>
-	/// Lessons 4 and 5 depend on a sword or shield in either of the two currentShip slots. Lessons
-	/// 13-15 depend on each ally having a level above 0.
+	/// Lessons 4 and 5 depend on a sword or shield in either of the two currentShip slots (the second
+	/// is empty when only one weapon is owned). Lessons 13-15 depend on each ally having a level
+	/// above 0.
 	/// </summary>
 	void CheckForTutorials ()
 	{
@@ -421,10 +422,10 @@ public class TutorialGui:bpuGUI
 			// COMBAT TUTORIALS
 			ShowTutorial(1, true);
 			
-			if(Singleton.currentShip[0].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Sword || Singleton.currentShip[1].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Sword) {
+			if(Singleton.currentShip[0].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Sword || (Singleton.currentShip[1] != null && Singleton.currentShip[1].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Sword)) {
 				ShowTutorial(4, true);
 			}
-			if(Singleton.currentShip[0].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Shield || Singleton.currentShip[1].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Shield) {
+			if(Singleton.currentShip[0].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Shield || (Singleton.currentShip[1] != null && Singleton.currentShip[1].GetComponent<WeaponScript>().weaponType == WeaponScript.weaponEnum.Shield)) {
 				ShowTutorial (5, true);
 			}
 

@@ -90,9 +90,8 @@ public class weaponHandler : MonoBehaviour
         if (Singleton.currentShip[1] != null) {
 			mainGun2 = Instantiate (Singleton.currentShip[1], attachmentJoints[1].position, Singleton.currentShip[1].transform.localRotation) as GameObject;
 			mainGun2.transform.parent = attachmentJoints[1];
+			ForceUpdatePart(mainGun2);
         }
-
-        ForceUpdatePart(mainGun2);
 
         specialAttachment = Instantiate (Singleton.currentShip[2], attachmentJoints[2].position, Singleton.currentShip[2].transform.localRotation) as GameObject;
 		specialAttachment.transform.parent = attachmentJoints[2];
@@ -215,12 +214,14 @@ public class weaponHandler : MonoBehaviour
 		if (weapon1.weaponType == WeaponScript.weaponEnum.Sword)
 			weapon1Type = "blade";
 		
-		if (weapon2.weaponType.ToString() == "Blaster")
-			weapon2Type = "gun";
-		if (weapon2.weaponType.ToString() == "Shield")
-			weapon2Type = "shield";
-		if (weapon2.weaponType.ToString() == "Sword")
-			weapon2Type = "blade";
+		if (Singleton.currentShip[1] != null) {
+			if (weapon2.weaponType.ToString() == "Blaster")
+				weapon2Type = "gun";
+			if (weapon2.weaponType.ToString() == "Shield")
+				weapon2Type = "shield";
+			if (weapon2.weaponType.ToString() == "Sword")
+				weapon2Type = "blade";
+		}
 		
 		foundTypes = true;
 	}
@@ -236,7 +237,8 @@ public class weaponHandler : MonoBehaviour
 	public void SetShotsPerSecond ()
 	{
 		shotsPerSecond1 = weapon1.shotsPerSecond;
-		shotsPerSecond2 = weapon2.shotsPerSecond;
+		if (Singleton.currentShip[1] != null)
+			shotsPerSecond2 = weapon2.shotsPerSecond;
 	}
 	
 	/// <summary>

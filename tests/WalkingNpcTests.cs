@@ -1,0 +1,380 @@
+// Jobs 10 (walking levels) and 11 (NPC dialogue, quests and rewards), run on the stand-ins.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WalkingNpcTests
+{
+	// ---- scene builders ----
+
+	static GameObject Box (string name, Vector3 pos, Vector3 size, bool trigger)
+	{
+		GameObject go = new GameObject (name);
+		go.transform.position = pos;
+		go.transform.localScale = size;
+		go.AddComponent<BoxCollider> ().isTrigger = trigger;
+		return go;
+	}
+
+	static LevelEnd Exit (string name, Vector3 pos, float offset, string next, int nextExit)
+	{
+		LevelEnd end = Box (name, pos, Vector3.one, true).AddComponent<LevelEnd> ();
+		end.offset = offset;
+		end.nextLevel = next;
+		end.nextLevelExit = nextExit;
+		return end;
+	}
+
+	/// <summary>A walking level: its camera, the ground (top at y 0, z -20..20) and its exits.</summary>
+	static void Level (params LevelEnd[] exits)
+	{
+		GameObject cam = new GameObject ("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera> ();
+		cam.AddComponent<Animation> ();
+		if (GameObject.Find ("guiObject") == null) // FadeToBlack wants the pause menu on guiObject
+			cam.AddComponent<FadeToBlack> ();
+		cam.AddComponent<PlatCam> ().distance = 30;
+		Box ("ground", new Vector3 (0, -5, 0), new Vector3 (400, 10, 40), false);
+		new GameObject ("sceneControl").AddComponent<SceneControl> ().levelExits = exits.Select (e => e.transform).ToArray ();
+	}
+
+	/// <summary>Starts the game, registers the levels and walks into the first from the menu, with the player standing at x, 0.5, z.</summary>
+	static GameObject Enter (string level, Vector3 at)
+	{
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step (2);
+		Singleton.controls = "keyboard";
+		Singleton.groundQuests = new bool[15];
+		Singleton.canSaveNow = true;
+		Singleton.Instance.doodle.rigidbody.mass = 10;
+		Singleton.doodleCampaignPlacing = at;
+		Singleton.LoadNextLevelFromMenu (level);
+		Arrive (level);
+		Camera.main.SendMessage ("EndAnimation"); // the intro animation's end event
+		Stand (at);
+		return Singleton.thePlayer;
+	}
+
+	/// <summary>No collision response here: the player is put on the ground and gravity is off.</summary>
+	static void Stand (Vector3 at)
+	{
+		Physics.gravity = Vector3.zero;
+		Singleton.thePlayer.rigidbody.velocity = Vector3.zero;
+		Singleton.thePlayer.transform.position = at;
+		EngineHost.Step (12);
+	}
+
+	/// <summary>Steps until the level has loaded and the loading scene's script has set gravity and gone.</summary>
+	static void Arrive (string level)
+	{
+		StepUntil (() => Application.loadedLevelName == level && GameObject.Find ("loader") == null);
+	}
+
+	static void StepUntil (System.Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done (); i++)
+			EngineHost.Step ();
+		Assert.True (done ());
+	}
+
+	// ---- job 10: walking levels ----
+
+	[Fact]
+	public void PlayerWalksJumpsCrossesABridgeSavesAtACheckpointRespawnsAndLeavesByTheExit ()
+	{
+		string root = Fresh.Engine ();
+		Bridges bridge = null;
+		EngineHost.RegisterScene ("walkA", () => {
+			Level (Exit ("startA", new Vector3 (0, 0.5f, 0), 3, "walkB", 0), Exit ("exitA", new Vector3 (60, 0.5f, 0), 0, "walkB", 1));
+			Checkpoint point = Box ("checkpoint", new Vector3 (40, 0.5f, 0), Vector3.one, true).AddComponent<Checkpoint> ();
+			point.mainQuest = true;
+			point.whichQuest = 2;
+			Box ("deathBox", new Vector3 (-40, 0.5f, 0), Vector3.one, true).AddComponent<DeathBox> ();
+			bridge = Box ("bridge", new Vector3 (20, 0.5f, 0), Vector3.one, true).AddComponent<Bridges> ();
+		});
+		EngineHost.RegisterScene ("walkB", () => Level (Exit ("startB", new Vector3 (0, 0.5f, 0), 3, "walkA", 0), Exit ("fromA", new Vector3 (100, 0.5f, 5), -3, "walkA", 1)));
+		GameObject player = Enter ("walkA", new Vector3 (3, 0.5f, 0));
+		CharacterMover_Physics mover = player.GetComponent<CharacterMover_Physics> ();
+		Assert.True (mover.grounded);
+
+		EngineHost.SetAxis ("Horizontal", 1);
+		EngineHost.Run (0.5f);
+		EngineHost.SetAxis ("Horizontal", 0);
+		Assert.True (player.transform.position.x > 6, "walked right: " + player.transform.position);
+		Assert.Equal (1, mover.spriteObject.GetComponent<tk2dAnimatedSprite> ().scale.x);
+		Assert.InRange (Camera.main.transform.position.x, player.transform.position.x - 1, player.transform.position.x + 1);
+		EngineHost.TapButton ("Jump");
+		EngineHost.Step (5);
+		Assert.True (player.transform.position.y > 1 && !mover.grounded);
+
+		Stand (new Vector3 (20, 0.5f, 0));
+		Assert.True (Singleton.nearBridge);
+		EngineHost.TapButton ("Interact");
+		EngineHost.Run (1.2f);
+		Assert.Equal (20, player.transform.position.z);
+		Assert.False (bridge.canMove);
+
+		Stand (new Vector3 (40, 0.5f, 0));
+		Assert.True (Singleton.groundQuests [2]);
+		Assert.Equal ("walkA", Singleton.campaignScene);
+		Assert.Equal (new Vector3 (40, 0.5f, 0), Singleton.doodleReturn);
+		Assert.True (File.Exists (Path.Combine (root, "Data", "CloudSaves", "save0")));
+
+		Stand (new Vector3 (-20, 0.5f, 0));
+		Stand (new Vector3 (-40, 0.5f, 0));
+		Assert.False (Singleton.canSaveNow);
+		Assert.True (Camera.main.GetComponent<FadeToBlack> ().fadeOut);
+		EngineHost.Run (2.1f);
+		Assert.Equal (new Vector3 (40, 10.5f, 0), player.transform.position);
+
+		Stand (new Vector3 (60, 0.5f, 0));
+		Arrive ("walkB");
+		Assert.Same (player, Singleton.thePlayer);
+		Assert.Equal (97, player.transform.position.x, 3);
+		Assert.Equal (5, player.transform.position.z, 3);
+		Assert.Equal (5, mover.depth);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	// ---- job 11: NPC dialogue, quests and rewards ----
+
+	static GameObject Thing (string name)
+	{
+		GameObject go = EngineHost.Prefab (name);
+		go.AddComponent<BoxCollider> ();
+		return go;
+	}
+
+	/// <summary>A mission-giving NPC as its prefab holds it: dialogue, prompt, reward drops, take-off.</summary>
+	static AllInteractions Npc (GameObject go)
+	{
+		go.AddComponent<MeshRenderer> ();
+		AllInteractions npc = go.AddComponent<AllInteractions> ();
+		npc.questGiver = true;
+		npc.missionScene = "mission1";
+		npc.missionName = "Greg's Mission";
+		npc.baseDialogue = new[] { "Hello.", "Will you help?", "/quest" };
+		npc.rewards = new[] { Thing ("gold"), Thing ("silver"), Thing ("bronze") };
+		npc.deathParticle = EngineHost.Prefab ("poof");
+		go.AddComponent<NotifyGUI> ().notifyPos = go;
+		go.AddComponent<GiveItem> ().tossOffset = new Vector3 (0, 2, 0);
+		GameObject takeOff = EngineHost.Prefab ("takeOff");
+		takeOff.AddComponent<Animation> ().clip = new AnimationClip ("takeOff", 1f);
+		go.AddComponent<QuestAnimaton> ().takeOffAnimation = takeOff;
+		return npc;
+	}
+
+	/// <summary>The "village" level: guiObject's prompt panel and the NPC greg at x 10; the player arrives at x 3.</summary>
+	static void Village ()
+	{
+		GameObject force = EngineHost.Prefab ("forceTalkCollider");
+		force.AddComponent<BoxCollider> ().isTrigger = true;
+		force.AddComponent<ForceToTalkToMe> ();
+		EngineHost.RegisterResource ("forceTalkCollider", force);
+		EngineHost.RegisterScene ("customizer", () => new GameObject ("Main Camera").AddComponent<Camera> ().tag = "MainCamera");
+		EngineHost.RegisterScene ("village", () => {
+			GameObject gui = new GameObject ("guiObject");
+			NotificationGui notes = gui.AddComponent<NotificationGui> ();
+			notes.notifyPanel = gui.AddComponent<UIPanel> ();
+			notes.notifyPosition = new GameObject ("notifyPosition").transform;
+			notes.notifyTween = gui.AddComponent<TweenAlpha> ();
+			GameObject button = new GameObject ("NotifyButton");
+			notes.notifyCollider = button.AddComponent<BoxCollider> ();
+			UIButton b = button.AddComponent<UIButton> ();
+			b.buttonTarget = notes;
+			b.buttonMessage = "Click";
+			Level (Exit ("start", new Vector3 (0, 0.5f, 0), 3, "village", 0));
+			GameObject greg = new GameObject ("npc_greg");
+			greg.transform.position = new Vector3 (10, 0.5f, 0);
+			Npc (greg);
+		});
+	}
+
+	[Fact]
+	public void WalkingUpToTheNpcShowsThePromptTalkingAcceptsTheMissionAndTheReturnGivesTheTierRewards ()
+	{
+		string root = Fresh.Engine ();
+		Village ();
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step (2);
+		Singleton.Instance.FlightLevels = new System.Collections.Generic.List<string> { "customizer", "mission1" };
+		GameObject manager = new GameObject ("NPCManager"); // kept on the Singleton object
+		manager.transform.parent = Singleton.Instance.transform;
+		NPCManager npcs = manager.AddComponent<NPCManager> ();
+		npcs.actualNPC = false;
+		npcs.allNPCs = new[] { Npc (EngineHost.Prefab ("npc_greg")).gameObject };
+		Enter ("village", new Vector3 (3, 0.5f, 0));
+		AllInteractions greg = GameObject.Find ("npc_greg").GetComponent<AllInteractions> ();
+		UIPanel prompt = GameObject.Find ("guiObject").GetComponent<NotificationGui> ().notifyPanel;
+		Assert.True (prompt.enabled);
+		Stand (new Vector3 (25, 0.5f, 0));
+		Assert.False (prompt.enabled);
+		Stand (new Vector3 (3, 0.5f, 0));
+		Assert.True (prompt.enabled);
+
+		GameObject.Find ("NotifyButton").SendMessage ("OnClick");
+		EngineHost.Step (12);
+		Assert.True (greg.dialogueBox);
+		Assert.Contains (EngineHost.GuiDraws, d => d.text == "Hello.");
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (12);
+		Assert.Contains (EngineHost.GuiDraws, d => d.text == "Will you help?");
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (3);
+		Assert.Contains (EngineHost.GuiDraws, d => d.style == "yesBtn");
+		EngineHost.Click ("yesBtn");
+		EngineHost.Step ();
+		Assert.Equal ("mission1", Singleton.missionScene);
+		Assert.Equal ("npc_greg", Singleton.lastNPC);
+		Assert.Equal ("village", Singleton.lastExpLevel);
+		Assert.Equal (new Vector3 (3, 0.5f, 0), Singleton.doodleReturn);
+		Assert.NotNull (GameObject.Find ("takeOff(Clone)"));
+		StepUntil (() => Application.loadedLevelName == "customizer");
+		Assert.True (Singleton.customize);
+
+		Singleton.lives = 3; // the mission ends with 3 lives left
+		Singleton.Instance.ReturnToPlanet ();
+		Arrive ("village");
+		Stand (new Vector3 (3, 0.5f, 0));
+		AllInteractions back = GameObject.Find ("npc_greg(Clone)").GetComponent<AllInteractions> ();
+		Assert.True (back.dialogueBox);
+		Assert.Contains (EngineHost.GuiDraws, d => d.text == "you won!");
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (3);
+		Assert.True (back.scoreGui);
+		EngineHost.Run (10);
+		Assert.Null (GameObject.Find ("gold(Clone)"));
+		Assert.NotNull (GameObject.Find ("silver(Clone)"));
+		Assert.NotNull (GameObject.Find ("bronze(Clone)"));
+		Assert.Equal (3, Singleton.allMissions.Single (m => m.mName == "Greg's Mission").highScore);
+		Assert.True (File.Exists (Path.Combine (root, "Data", "CloudSaves", "save0")));
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData (0, 5, "gold silver bronze")]
+	[InlineData (0, 3, "silver bronze")]
+	[InlineData (0, 1, "bronze")]
+	[InlineData (3, 5, "gold")]
+	public void TheScoreScreenGivesEachTierTheLivesLeftReachOnce (int highScore, int lives, string given)
+	{
+		Fresh.Engine ();
+		Village ();
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step (2);
+		Singleton.allMissions [0].mName = "Greg's Mission";
+		Singleton.allMissions [0].highScore = highScore;
+		Enter ("village", new Vector3 (3, 0.5f, 0));
+		AllInteractions greg = GameObject.Find ("npc_greg").GetComponent<AllInteractions> ();
+		greg.returnedFromMission = true;
+		Singleton.lives = lives;
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (12);
+		EngineHost.TapButton ("Interact");
+		EngineHost.Run (10);
+		Assert.Equal (given, string.Join (" ", new[] { "gold", "silver", "bronze" }.Where (r => GameObject.Find (r + "(Clone)") != null)));
+		Assert.Equal (lives, Singleton.allMissions [0].highScore);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AQuestGiverTakesOneMissionSlotPerMissionName ()
+	{
+		Fresh.Engine ();
+		Village ();
+		Singleton.allMissions = Enumerable.Range (0, 50).Select (i => new MissionClass ()).ToArray ();
+		EngineHost.Build (() => {
+			new GameObject ("Main Camera").AddComponent<Camera> ().tag = "MainCamera";
+			foreach (string mission in new[] { "Greg's Mission", "Other", "Greg's Mission" })
+				Npc (new GameObject ("npc")).missionName = mission;
+		});
+		EngineHost.Step ();
+		Assert.Equal (new[] { "Greg's Mission", "Other", "notUsed" }, Singleton.allMissions.Take (3).Select (m => m.mName));
+		Assert.Equal ("mission1", Singleton.allMissions [0].mScene);
+	}
+
+	[Theory]
+	[InlineData (true)]
+	[InlineData (false)]
+	public void TheCampaignDoorOpensAndItsNpcLeavesOnlyOnceTheCampaignIsUnlocked (bool unlocked)
+	{
+		Fresh.Engine ();
+		Singleton.campaignUnlocked = unlocked;
+		GameObject player = null;
+		Animation door = null;
+		EngineHost.Build (() => {
+			door = Box ("campaignDoor", Vector3.zero, Vector3.one, true).AddComponent<Animation> ();
+			door.AddClip (new AnimationClip ("campaignDoor", 1f), "campaignDoor");
+			door.gameObject.AddComponent<CampaignDoor> ();
+			new GameObject ("campaignNPC").AddComponent<CampaignNPC> ();
+			player = Box ("player", new Vector3 (5, 0, 0), Vector3.one, false);
+			player.tag = "Player";
+			player.AddComponent<Rigidbody> ().useGravity = false;
+		});
+		EngineHost.Step ();
+		player.transform.position = Vector3.zero;
+		EngineHost.Step ();
+		Assert.Equal (unlocked, door.IsPlaying ("campaignDoor"));
+		Assert.Equal (unlocked, GameObject.Find ("campaignNPC") == null);
+	}
+
+	[Fact]
+	public void TriggersActWhileThePlayerIsInsideAndAGroundQuestMovesTheWorldOnTheNextLoad ()
+	{
+		Fresh.Engine ();
+		GameObject player = null, platform = null, lamp = null, door = null;
+		EngineHost.Build (() => {
+			player = Box ("player", new Vector3 (50, 0, 0), Vector3.one, false);
+			player.tag = "Player";
+			player.AddComponent<Rigidbody> ().useGravity = false;
+			Box ("quest", Vector3.zero, Vector3.one, true).AddComponent<SetGroundQuest> ();
+			platform = new GameObject ("platform");
+			platform.AddComponent<OscillatePlatform> ();
+			platform.AddComponent<Rotate> ();
+			Box ("components", new Vector3 (10, 0, 0), Vector3.one, true).AddComponent<TriggerComponents> ().whichObjects = new[] { platform };
+			lamp = new GameObject ("lamp");
+			ActivateGameObject activate = Box ("activate", new Vector3 (20, 0, 0), Vector3.one, true).AddComponent<ActivateGameObject> ();
+			activate.myGO = new[] { lamp };
+			activate.otherTrigger = player;
+			door = new GameObject ("door");
+			OnOffLerp lerp = door.AddComponent<OnOffLerp> ();
+			lerp.onPosition = new Vector3 (0, 5, 0);
+			lerp.lerpSpeed = 100;
+			Box ("lerp", new Vector3 (30, 0, 0), Vector3.one, true).AddComponent<TriggerLerp> ().lerpingObject = door;
+		});
+		System.Func<float, string> at = x => {
+			player.transform.position = new Vector3 (x, 0, 0);
+			EngineHost.Step (2);
+			return platform.GetComponent<OscillatePlatform> ().enabled + " " + platform.GetComponent<Rotate> ().enabled + " " + lamp.active + " " + door.transform.position.y;
+		};
+		Assert.Equal ("False False False 0", at (50));
+		Assert.Equal ("True True False 0", at (10));
+		Assert.Equal ("False False True 0", at (20));
+		Assert.Equal ("False False False 5", at (30));
+		Assert.False (Singleton.groundQuests [0]);
+		Assert.Equal ("False False False 0", at (0));
+		Assert.True (Singleton.groundQuests [0]);
+
+		GameObject moved = null, dug = null;
+		SimpleMover cart = null;
+		EngineHost.Build (() => {
+			ExcavatorDestination destination = new GameObject ("destination").AddComponent<ExcavatorDestination> ();
+			destination.excavator = moved = new GameObject ("excavator");
+			destination.excPosition = new GameObject ("spot").transform;
+			destination.excPosition.position = new Vector3 (7, 7, 7);
+			new GameObject ("trigger").AddComponent<ExcavatorTrigger> ().excavator = dug = new GameObject ("excavator");
+			cart = new GameObject ("cart").AddComponent<SimpleMover> ();
+			cart.gameObject.AddComponent<Rigidbody> ().useGravity = false;
+			cart.moveDirection = SimpleMover.dirEnum.horizontal;
+			cart.linkedToQuest = true;
+			cart.moveForce = cart.maxSpeed = 5;
+		});
+		EngineHost.Step (3);
+		Assert.Equal (new Vector3 (7, 7, 7), moved.transform.position);
+		Assert.True (dug == null);
+		Assert.NotEqual (0, cart.rigidbody.velocity.x);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+}
