@@ -137,6 +137,13 @@ public class FlightBossTests
 		flightGui.healthLabel = Go ("lives", gui.transform).AddComponent<UILabel> ();
 		flightGui.comboBackground = Go ("stars", gui.transform).AddComponent<UISprite> ();
 		flightGui.comboSprites = Enumerable.Range (0, 3).Select (i => Go ("star" + i, gui.transform).AddComponent<UISprite> ()).ToArray ();
+		TutorialGui tutorials = gui.AddComponent<TutorialGui> ();	// its lessons all seen (see FlyTo): it only checks the loadout
+		tutorials.oldTutorials = Go ("oldTutorials", gui.transform);
+		tutorials.tutorialFade = Go ("tutorialFade", gui.transform).AddComponent<UISprite> ();
+		tutorials.tutorialFade.gameObject.AddComponent<BoxCollider> ();
+		tutorials.tutorialBuyButton = Go ("tutorialBuy", gui.transform).AddComponent<UIButton> ();
+		tutorials.tutorialBuyButton.gameObject.AddComponent<BoxCollider> ();
+		Go ("buySprite", tutorials.tutorialBuyButton.transform).AddComponent<UISprite> ();
 
 		GameObject handler = Go ("waveHandler");
 		handler.tag = "waveHandler";
@@ -144,22 +151,22 @@ public class FlightBossTests
 		handler.AddComponent<waveHandler> ().waves = waves;
 	}
 
-	/// <summary>
-	/// Starts the game, owns the given weapon (and the start's nose and wing), then launches the
-	/// mission "flight1" from the customizer as its launch button does and waits for the ship.
-	/// </summary>
 	static void Fly (WeaponScript weapon, params GameObject[] waves)
 	{
 		FlyTo (weapon, "flight1", () => BuildFlight (waves));
 	}
 
+	/// <summary>
+	/// Starts the game, owns the given weapon (and the start's nose and wing), then launches the
+	/// mission from the customizer as its launch button does and waits for the ship.
+	/// </summary>
 	static void FlyTo (WeaponScript weapon, string mission, System.Action buildMission)
 	{
 		EngineHost.RegisterResource ("start_smoke", EngineHost.Prefab ("start_smoke"));
 		EngineHost.RegisterResource ("damage_smoke", EngineHost.Prefab ("damage_smoke"));
 		EngineHost.RegisterResource ("particle_playerDamage", EngineHost.Prefab ("particle_playerDamage"));
 		SpecialScript nose = ((GameObject)Resources.Load ("LoadablePrefabs/nose_basic")).AddComponent<SpecialScript> ();
-		nose.comboSize = 2;
+		nose.comboSize = 4;
 		nose.maxCombos = 3;
 		EngineHost.RegisterScene ("customizer", () => {
 			MainCamera ().AddComponent<FadeToBlack> ();
@@ -174,6 +181,9 @@ public class FlightBossTests
 		EngineHost.Step (2);
 
 		Singleton.controls = "keyboard";
+		Singleton.firstRun = false;
+		for (int i = 0; i < 6; i++)
+			Singleton.keyboardTutorials [i] = Singleton.allyTutorials [i] = true;
 		Singleton.Instance.playerShip = Ship ();
 		Singleton.Instance.AddItem (weapon.gameObject);
 		Singleton.Instance.AddItem (nose.gameObject);
@@ -185,7 +195,7 @@ public class FlightBossTests
 		Singleton.missionScene = mission;
 		Singleton.lastExpLevel = "homeGarden";
 		Singleton.loadMission = true;
-		for (int i = 0; i < 400 && Application.loadedLevelName != "flight1"; i++)
+		for (int i = 0; i < 400 && Application.loadedLevelName != mission; i++)
 			EngineHost.Step ();
 		EngineHost.Step (5);
 	}
@@ -229,11 +239,13 @@ public class FlightBossTests
 		HealthScript[] enemies = GameObject.Find ("wave").GetComponentsInChildren<HealthScript> ();
 		EngineHost.PressButton ("Fire1");
 		RunUntil (() => !enemies [0].gameObject.active);
+		EngineHost.Step (2);
+		Assert.Equal ("starsGui_02", GameObject.Find ("star0").GetComponent<UISprite> ().spriteName);	// one kill of four: ceil(6 / 4)
 		RunUntil (() => !enemies [1].gameObject.active);
 		EngineHost.ReleaseButton ("Fire1");
 		RunUntil (() => Singleton.sparks == 14, 150);
 		Assert.Equal (14, Singleton.sparks);
-		Assert.Equal (1, Player.GetComponentInChildren<SpecialScript> ().storedCombos);
+		Assert.Equal (2, Player.GetComponentInChildren<SpecialScript> ().kills);
 		Assert.True (Singleton.missionEnd);
 
 		RunUntil (() => Application.loadedLevelName == "homeGarden", 600);
@@ -358,8 +370,9 @@ public class FlightBossTests
 		battle.monolithAch.AddComponent<AcheivementHitBox> ().achievementName = "The Monolith";
 		achievements.steamNames.Add (battle.monolithAch.GetComponent<AcheivementHitBox> ());	// in step with "acheivements"
 
-		Box (Go ("sheetView", null, 0f, 0f), 100f, true);
-		GameObject.Find ("sheetView").AddComponent<SpaceCamAngle> ();
+		GameObject view = Go ("sheetView");
+		Box (view, 100f, true);
+		view.AddComponent<SpaceCamAngle> ();
 		for (int i = 0; i < 2; i++) {
 			GameObject sketch = Go ("sketch" + i, null, 1f, 31f);
 			sketch.tag = "sketch";
@@ -493,59 +506,5 @@ public class FlightBossTests
 		EngineHost.Step (3);
 		Assert.True (lord == null);
 		Assert.Empty (EngineHost.Exceptions);
-	}
-
-	[Fact]
-	public void ScratchRun ()
-	{
-		Fresh.Engine ();
-		Fly (Gun (WeaponScript.weaponEnum.Blaster, Round ("Player", 8, 10f, 600f)));
-		GameObject bombFx = EngineHost.Prefab ("boom");
-		GameObject minion = EngineHost.Prefab ("minion"); Health (minion, "enemy", 50f);
-		EngineHost.Build (() => {
-			// EnemyStack boss with 2 guns
-			GameObject stackBoss = Go ("stackBoss", null, 300f, 100f);
-			HealthScript bossHp = Health (Go ("stackCore", stackBoss.transform), "enemy", 500f); bossHp.boss = true;
-			enemyBehaviour mover = stackBoss.AddComponent<enemyBehaviour> (); mover.movementType = enemyBehaviour.moveEnum.Strafe; mover.inactiveSpeed = 0;
-			GameObject stack = Go ("stack", stackBoss.transform);
-			for (int i = 0; i < 2; i++) Health (Go ("stackGun" + i, stack.transform, 0, 30 * i), "enemy", 10f);
-			EnemyStack es = stack.AddComponent<EnemyStack> (); es.objToDestroy = bossHp.gameObject; es.bossMovementBehaviour = mover;
-			GameObject bw = Go ("bossWave"); bw.AddComponent<waveGizmo> ();
-			// time bomb
-			GameObject bomb = Go ("bomb", bw.transform, 100f, -100f); Health (bomb, "enemy", 30f);
-			enemyBehaviour bb = bomb.AddComponent<enemyBehaviour> (); bb.movementType = enemyBehaviour.moveEnum.Mount;
-			TimeBomb tb = bomb.AddComponent<TimeBomb> (); tb.deathTime = 1f; tb.boomCalls = new[] { bombFx };
-			// cargo holder
-			GameObject holder = Go ("cargoHolder", null, -100f, -100f);
-			GameObject guide = Go ("guide", holder.transform, 10f); Go ("frame", holder.transform);
-			GameObject rope = Go ("rope", holder.transform);
-			GameObject cargo = Go ("cargo", null, -100f, -150f); enemyBehaviour ce = cargo.AddComponent<enemyBehaviour> (); ce.movementType = enemyBehaviour.moveEnum.Strafe; ce.inactiveSpeed = 0;
-			CargoHolder ch = holder.AddComponent<CargoHolder> (); ch.guide = guide; ch.cargo = cargo; ch.endMission = false;
-			// summoner
-			GameObject summoner = Go ("summoner", bw.transform, 200f, -200f); Health (summoner, "enemy", 10f);
-			WaveSummoner ws = summoner.AddComponent<WaveSummoner> (); ws.summons = new[] { minion, minion }; ws.summoning = true; ws.summonFrequencySeconds = 1; ws.topSummonOffset = new Vector3 (250, -200, 0);
-			// skullfish
-			GameObject fish = Go ("skullfish", bw.transform, 250f, 150f); Health (fish, "enemy", 2000f);
-			enemyBehaviour fe = fish.AddComponent<enemyBehaviour> (); fe.movementType = enemyBehaviour.moveEnum.Strafe;
-			SkullfishActions sf = fish.AddComponent<SkullfishActions> (); sf.retreatStrafe = 300; sf.attackTime = 1; sf.retreatTime = 1;
-			// grapple
-			GameObject grapple = Go ("grapple", null, 150f, 1f); grapple.AddComponent<Animation> ().AddClip (new AnimationClip ("grapple", 1f), "grapple");
-			enemyBehaviour ge = grapple.AddComponent<enemyBehaviour> (); ge.movementType = enemyBehaviour.moveEnum.Mount;
-			GrappleShip gs = grapple.AddComponent<GrappleShip> (); gs.hook = grapple; gs.hookDistance = 500;
-			// tetris
-			GameObject tetris = Go ("tetris", null, 100f, 250f); tetris.AddComponent<Animation> ();
-			tetris.AddComponent<enemyBehaviour> ().movementType = enemyBehaviour.moveEnum.Oscillate;
-			tetris.AddComponent<TetrisBoss> ().minX = 500;
-		});
-		EngineHost.Step (5);
-		GameObject.Find ("rope").transform.parent = null; Object.Destroy (GameObject.Find ("rope"));
-		foreach (string g in new[] { "stackGun0", "stackGun1" }) Object.Destroy (GameObject.Find (g));
-		EngineHost.Run (2.5f);
-		GameObject.Find ("summoner").GetComponent<HealthScript> ().HealthLoss (100);
-		EngineHost.Run (2.5f);
-		System.Console.WriteLine ("stackBoss " + (GameObject.Find ("stackBoss") != null) + " bomb " + (GameObject.Find ("bomb") != null) + " cargo y " + (GameObject.Find ("cargo") ? GameObject.Find ("cargo").transform.position.y.ToString () : "gone")
-			+ " summoner " + GameObject.Find ("summoner") + " minions " + Singleton.Instance.transform.Find ("PoolObj").Cast<Transform> ().Count (t => t.name.StartsWith ("minion") && t.gameObject.active)
-			+ " fish " + GameObject.Find ("skullfish") + " grapple " + GameObject.Find ("grapple").animation.IsPlaying ("grapple") + " tetris " + GameObject.Find ("tetris").animation.enabled);
-		System.Console.WriteLine ("EXC\n" + string.Join ("\n---\n", EngineHost.Exceptions.Select (e => e.ToString ().Split ('\n').Take (4).Aggregate ((a, b) => a + "\n" + b))));
 	}
 }

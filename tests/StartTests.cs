@@ -25,4 +25,21 @@ public class StartTests
 		Assert.Equal (50, Singleton.allMissions.Length);
 		Assert.Empty (EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void TheSingletonEquipsItsAddInventoryAtStart ()
+	{
+		Fresh.Engine ();
+		GameObject gun = (GameObject)Resources.Load ("LoadablePrefabs/gun_basic");
+		GameObject prefab = EngineHost.Prefab ("Singleton");
+		prefab.tag = "singleton";
+		prefab.AddComponent<Singleton> ().addInventory = new[] { gun };
+		EngineHost.RegisterScene ("menu", () => new GameObject ("Initiator").AddComponent<Initiator> ().singleton = prefab);
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step ();
+
+		Assert.Same (gun, Singleton.currentShip [0]);
+		Assert.Contains (gun, Singleton.weaponInventory);
+		Assert.Empty (EngineHost.Exceptions);
+	}
 }

@@ -304,6 +304,7 @@ public class Singleton : AudioManager {
 					noseInventory = new List<GameObject>();
 					wingInventory = new List<GameObject>();
 					allEquips = new List<GameObject>();
+					inventory = new List<GameObject>();
 					
 					allWeapons = new List<GameObject>();
 					allNoses = new List<GameObject>();
@@ -350,13 +351,14 @@ public class Singleton : AudioManager {
 					// still havnt found a better way to shift between testing/real without
 					// rebuilding lol
 					flight = flightswitch;
+					// The ship slots exist before addInventory is equipped into them.
+					currentShip = new GameObject[4];
+					previewShip = new GameObject[4];
 					for(int i = 0; i < addInventory.Length; i++){
 						AddItem(addInventory[i]);
 						
 					}
 					
-					currentShip = new GameObject[4];
-					previewShip = new GameObject[4];
 					if(flightswitch && test){
 						currentShip = new GameObject[4];
 						for(int i = 0; i < 4; i++){
