@@ -160,7 +160,7 @@ public class FlightBossTests
 	/// Starts the game, owns the given weapon (and the start's nose and wing), then launches the
 	/// mission from the customizer as its launch button does and waits for the ship.
 	/// </summary>
-	static void FlyTo (WeaponScript weapon, string mission, System.Action buildMission)
+	static void FlyTo (WeaponScript weapon, string mission, System.Action buildMission, System.Action fitOut = null)
 	{
 		EngineHost.RegisterResource ("start_smoke", EngineHost.Prefab ("start_smoke"));
 		EngineHost.RegisterResource ("damage_smoke", EngineHost.Prefab ("damage_smoke"));
@@ -188,6 +188,8 @@ public class FlightBossTests
 		Singleton.Instance.AddItem (weapon.gameObject);
 		Singleton.Instance.AddItem (nose.gameObject);
 		Singleton.Instance.AddItem ((GameObject)Resources.Load ("LoadablePrefabs/wing_basic"));
+		if (fitOut != null)
+			fitOut ();
 
 		Singleton.customize = true;
 		Application.LoadLevel ("customizer");
@@ -337,6 +339,97 @@ public class FlightBossTests
 			RunUntil (() => Application.loadedLevelName == "homeGarden", 600);
 			Assert.Equal ("homeGarden", Application.loadedLevelName);
 		}
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void PickupsAddALifeAndFillTheNosesCombosTheBoundaryKillsAStrayAndTheGuiShowsHealthLivesAndStars ()
+	{
+		Fresh.Engine ();
+		GameObject wave = Wave (50f);
+		wave.GetComponent<waveGizmo> ().lastWave = false;
+		Fly (Gun (WeaponScript.weaponEnum.Blaster, Round ("Player", 8, 10f, 600f)), wave);
+		Singleton.lives = 2;
+		EngineHost.Run (3.5f);
+		CallAnimationEvent ("waveHandler", "SpawnTimedWave");
+		EngineHost.Build (() => {
+			GameObject up = Go ("oneUp", null, Player.position.x, Player.position.y);
+			Box (up, 10f, true);
+			up.AddComponent<MeshRenderer> ();
+			up.AddComponent<OneUp> ().myParticle = EngineHost.Prefab ("upBurst");
+			GameObject star = Go ("overload", null, Player.position.x + 300f, Player.position.y);
+			Box (star, 10f, true);
+			OverloadStar overload = star.AddComponent<OverloadStar> ();
+			overload.speed = 400f;
+			overload.endParticle = EngineHost.Prefab ("starBurst");
+			GameObject edge = Go ("boundary", null, 200f, 31f);
+			Box (edge, 50f, true);
+			edge.AddComponent<Rigidbody> ().isKinematic = true;
+			edge.AddComponent<SpaceBoundary> ();
+		});
+		GameObject stray = GameObject.Find ("enemy0");
+		EngineHost.Step (60);
+		Assert.Equal (3, Singleton.lives);
+		Assert.Equal ("x 3", GameObject.Find ("lives").GetComponent<UILabel> ().text);
+		Assert.Equal (1, Player.GetComponentInChildren<SpecialScript> ().storedCombos);
+		Assert.Equal ("starsGui_06", GameObject.Find ("star0").GetComponent<UISprite> ().spriteName);
+		Assert.False (stray.active);
+
+		Player.Find ("core_position").GetComponent<HealthScript> ().HealthLoss (50f, false);
+		EngineHost.Step (30);
+		Assert.Equal ("life05", GameObject.Find ("life").GetComponent<UISprite> ().spriteName);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	static T Mod<T> (string name, UpgradeStats part) where T : Module
+	{
+		T mod = P (name, Singleton.Instance.playerShip.transform).AddComponent<T> ();
+		mod.upStatReference = part;
+		return mod;
+	}
+
+	[Fact]
+	public void ModulesTakeTheUpgradedLevelOfTheirPartAndTheWingAllyOfThatLevelFollowsTheShip ()
+	{
+		Fresh.Engine ();
+		GameObject missile = Round ("Player", 8, 0f, 0f);
+		GameObject[] allies = { EngineHost.Prefab ("ally1"), EngineHost.Prefab ("ally2") };
+		foreach (GameObject ally in allies)
+			Health (ally, "Player", 10f).gameObject.AddComponent<AllyBehavoir> ();
+		FlyTo (Gun (WeaponScript.weaponEnum.Blaster, Round ("Player", 8, 10f, 600f)), "flight1", () => BuildFlight (new[] { Wave (1000f) }), () => {
+			GameObject wing = (GameObject)Resources.Load ("LoadablePrefabs/wing_basic");
+			((GameObject)Object.Instantiate (wing)).GetComponent<UpgradeStats> ().Upgrade ();	// the customizer upgrades its copy
+			UpgradeStats part = wing.GetComponent<UpgradeStats> ();
+			Mod_AfterBurn burn = Mod<Mod_AfterBurn> ("afterBurn", part);
+			Box (burn.gameObject, 10f, true);
+			burn.damage = new[] { 1, 2, 3 };
+			burn.flameSizeMultiplier = new[] { 80f, 160f, 240f };
+			Mod_Magnet magnet = Mod<Mod_Magnet> ("magnet", part);
+			magnet.gameObject.AddComponent<SphereCollider> ().isTrigger = true;
+			magnet.radiusOfInfluence = new[] { 10f, 20f, 30f };
+			Mod_Missile launcher = Mod<Mod_Missile> ("launcher", part);
+			launcher.missile = missile;
+			launcher.secondsBetweenMissile = new[] { 1f, 0.5f, 0.2f };
+			launcher.missileDamage = new[] { 1, 2, 3 };
+			launcher.missileSpeed = new[] { 100f, 200f, 300f };
+			launcher.missileTurnRate = new[] { 1f, 2f, 3f };
+			AllyManager allyManager = Singleton.Instance.playerShip.transform.Find ("core_position").gameObject.AddComponent<AllyManager> ();
+			allyManager.weaponAllies = allyManager.noseAllies = new GameObject[0];
+			allyManager.wingAllies = allies;
+		});
+		Assert.Equal (2, Singleton.wingAllyLevel);
+		Assert.Equal (2, Player.GetComponentInChildren<Mod_AfterBurn> ().currentDamage);
+		Assert.Equal (new Vector3 (2f, 0.8f, 10f / 80f), Player.Find ("afterBurn").localScale);
+		Assert.Equal (20f, Player.GetComponentInChildren<SphereCollider> ().radius);
+		Assert.Equal (2f, missile.GetComponent<Ammunition> ().damage);
+		Transform pool = Singleton.Instance.transform.Find ("PoolObj");
+		Transform ally2 = pool.Find ("ally2(Clone)");
+		Assert.Null (pool.Find ("ally1(Clone)"));
+
+		CallAnimationEvent ("waveHandler", "SpawnTimedWave");
+		EngineHost.Run (2f);
+		Assert.True (Vector3.Distance (ally2.position, Player.position) < 200f);
+		Assert.Contains (pool.Cast<Transform> (), t => t.name == "round_Player(Clone)" && t.GetComponent<Ammunition> ().speed == 200f);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

@@ -381,6 +381,37 @@ public class MenuSaveConsoleTests
 		Assert.InRange (time, 119.9f, 120.1f);
 	}
 
+	[Fact]
+	public void CloudCopiesPushOnlyFilesOver1200BytesAndPullOnlyNewerFiles ()
+	{
+		Fresh.Engine ();
+		string local = Application.persistentDataPath + "/";
+		Directory.CreateDirectory (local);
+		Directory.CreateDirectory (Cloud (""));
+		System.DateTime then = new System.DateTime (2020, 1, 1);
+		File.WriteAllText (local + "big.bps", new string ('a', 1201));
+		File.WriteAllText (local + "small.bps", new string ('a', 1200));
+		File.WriteAllText (Cloud ("big.bps"), "old");
+		File.SetLastWriteTime (Cloud ("big.bps"), System.DateTime.Now.AddDays (1)); // pushed over even a newer copy
+		SaveLoad.CopyToCloudDirectory ();
+		Assert.Equal (1201, File.ReadAllText (Cloud ("big.bps")).Length);
+		Assert.False (File.Exists (Cloud ("small.bps")));
+
+		foreach (string name in new[] { "newer", "equal", "older", "new" })
+			File.WriteAllText (Cloud (name + ".bps"), "cloud");
+		foreach (string name in new[] { "newer", "equal", "older" })
+			File.WriteAllText (local + name + ".bps", "local");
+		File.SetLastWriteTime (Cloud ("newer.bps"), then.AddDays (1));
+		File.SetLastWriteTime (local + "newer.bps", then);
+		File.SetLastWriteTime (Cloud ("equal.bps"), then);
+		File.SetLastWriteTime (local + "equal.bps", then);
+		File.SetLastWriteTime (Cloud ("older.bps"), then);
+		File.SetLastWriteTime (local + "older.bps", then.AddDays (1));
+		SaveLoad.CopyFromCloudDirectory ();
+		Assert.Equal (new[] { "cloud", "local", "local", "cloud" }, new[] { "newer", "equal", "older", "new" }.Select (n => File.ReadAllText (local + n + ".bps")));
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
 	/// <summary>The console as a scene holds it: the input field and the controller on one object, its text list, its tween.</summary>
 	static UIInput Console ()
 	{

@@ -332,6 +332,18 @@ public class PauseEndlessAchievementTests
 		Go ("Main Camera", null).AddComponent<Camera> ().gameObject.tag = "MainCamera";
 		EndlessWaveDirector d = Go ("WaveControl", null).AddComponent<EndlessWaveDirector> ();
 		List<EndlessEnemy> theme = new List<EndlessEnemy> { Entry ("grunt", 5, 1, 100), Entry ("elite", 5, 3, 100), Entry ("boss", 1000, 999, 999) };
+		foreach (string r in new[] { "start_smoke", "damage_smoke" })
+			EngineHost.RegisterResource (r, EngineHost.Prefab (r));
+		// the boss's hull dies through HealthScript: its death calls are the theme changer and the remains (with the shop door)
+		HealthScript hull = EngineHost.Prefab ("hull", theme [2].prefab.transform).AddComponent<HealthScript> ();
+		hull.tag = "enemy";
+		hull.infiniteBoss = hull.boss = true;
+		hull.deathCalls = new[] { EngineHost.Prefab ("themeChanger"), EngineHost.Prefab ("bossRemains") };
+		hull.deathCalls [0].AddComponent<ThemeChanger> ();
+		hull.deathCalls [1].AddComponent<DeadInfBoss> ().shopDoor = EngineHost.Prefab ("shopDoor");
+		Camera.main.gameObject.AddComponent<SpaceCamera> ().enabled = false;
+		Singleton.currentShip [2] = EngineHost.Prefab ("nose");
+		Go ("nose(Clone)", null).AddComponent<SpecialScript> ().enabled = false;
 		d.seedEnemies = theme;
 		d.logicEnemies = new List<EndlessEnemy> (theme);
 		d.copEnemies = d.strangeEnemies = d.knightEnemies = d.divineEnemies = new List<EndlessEnemy> ();
@@ -401,13 +413,11 @@ public class PauseEndlessAchievementTests
 		Assert.Equal (1, Count ("boss(Clone)"));
 		Assert.Equal (4, Singleton.currentInfWave);
 
-		// the boss's death spawns the theme changer and its remains, which open the shop door
-		GameObject changer = EngineHost.Prefab ("themeChanger"), remains = EngineHost.Prefab ("bossRemains");
-		changer.AddComponent<ThemeChanger> ();
-		remains.AddComponent<DeadInfBoss> ().shopDoor = EngineHost.Prefab ("shopDoor");
-		PoolManager.Pools ["SinglePool"].Spawn (changer.transform, Vector3.zero, Quaternion.identity);
-		PoolManager.Pools ["SinglePool"].Spawn (remains.transform, Vector3.zero, Quaternion.identity);
-		EngineHost.Step ();
+		Singleton.Instance.playerShip = EngineHost.Prefab ("PlayerShip");
+		Singleton.flight = true;
+		GameObject.Find ("hull").GetComponent<HealthScript> ().HealthLoss (1000f);
+		EngineHost.Step (2);
+		Assert.Null (GameObject.Find ("boss(Clone)"));
 		Assert.Equal (new Vector3 (1000f, 160f, 0f), GameObject.Find ("shopDoor(Clone)").transform.position);
 		Assert.Equal (5, Singleton.currentInfWave);
 		Assert.NotEqual (firstTheme, EndlessWaveDirector.currentThemeName);
@@ -473,6 +483,67 @@ public class PauseEndlessAchievementTests
 		Application.LoadLevel ("infLevel");
 		EngineHost.Step (2);
 		Assert.NotEqual (theme, EndlessWaveDirector.currentThemeName);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void KnightsTakeTheFormationSlotsInOrderAndMoveUpWhenOneLeaves ()
+	{
+		StartEndless (1);
+		EngineHost.Step ();
+		EndlessWaveDirector d = GameObject.Find ("WaveControl").GetComponent<EndlessWaveDirector> ();
+		d.swordKnightFormations = new List<Vector3> { new Vector3 (700f, 300f, 0f) };
+		GameObject knight = EngineHost.Prefab ("knight");
+		knight.AddComponent<enemyBehaviour> ().weapons = new GameObject[0];
+		knight.AddComponent<EnemyAutoFormation> ();
+		SpawnPool pool = PoolManager.Pools ["SinglePool"];
+		enemyBehaviour[] k = new[] { 0, 1 }.Select (i => pool.Spawn (knight.transform, Vector3.zero, Quaternion.identity).GetComponent<enemyBehaviour> ()).ToArray ();
+		Assert.Equal (new Vector2 (700f, 300f), k [0].strafeStartOffset);
+		Assert.InRange (k [1].strafeStartOffset.x, 600f, 1000f); // past the slots: random
+		pool.Despawn (k [0].transform);
+		EngineHost.Step (25);
+		Assert.Equal (new[] { k [1].gameObject }, d.swordKnights);
+		Assert.Equal (new Vector2 (700f, 300f), k [1].strafeStartOffset);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData (RuntimePlatform.LinuxPlayer, 2, 1)]
+	[InlineData (RuntimePlatform.LinuxPlayer, 4, 0)]
+	[InlineData (RuntimePlatform.Android, 2, 0)]
+	public void DropsFallByTheirChanceAndATokenIsThereOnlyOnAWinningRollOffMobile (RuntimePlatform platform, int diceSides, int gained)
+	{
+		Boot ("drops", () => { }, platform);
+		Singleton.tokens = 0;
+		GameObject token = EngineHost.Prefab ("token"), ink = EngineHost.Prefab ("gem");
+		token.AddComponent<BoxCollider> ().isTrigger = true;
+		Go ("mesh", token.transform).AddComponent<MeshRenderer> ();
+		Token t = token.AddComponent<Token> ();
+		t.diceSides = diceSides;
+		t.tokenParticle = EngineHost.Prefab ("tokenParticle");
+		Random.seed = 5; // after the drop's rolls, the token's Range (1, 4) gives 3
+		GameObject collector = null;
+		EngineHost.Build (() => {
+			InfiniteDrop drop = Go ("dropper", null).AddComponent<InfiniteDrop> ();
+			drop.transform.position = new Vector3 (100f, 50f, 0f);
+			drop.asset = new[] { token, ink };
+			drop.assetSpawnChance = new[] { 100, 0 };
+			collector = Go ("collector", null);
+			collector.tag = "InkCollector";
+			collector.transform.position = new Vector3 (5000f, 0f, 0f);
+			collector.AddComponent<BoxCollider> ().size = Vector3.one * 100f;
+			collector.AddComponent<Rigidbody> ();
+		});
+		EngineHost.Step (2);
+		Assert.Equal (0, Count ("gem(Clone)"));
+		Assert.Equal (platform == RuntimePlatform.Android ? 0 : 1, Count ("token(Clone)"));
+		collector.transform.position = new Vector3 (100f, 50f, 0f);
+		EngineHost.Step (2);
+		Assert.Equal (gained, Singleton.tokens);
+		Assert.Equal (gained == 1, File.Exists (Path.Combine (root, "Data", "CloudSaves", "save1")));
+		Assert.Equal (gained, Count ("tokenParticle(Clone)"));
+		EngineHost.Run (10f);
+		Assert.Equal (0, Count ("token(Clone)"));
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

@@ -185,6 +185,7 @@ public class ShopCustomizeTests
 		c.storeTotalLabel = Add<UILabel> ("cartTotal", gui);
 		c.errorLabel = Add<UILabel> ("errorLabel", gui);
 		c.errorSprite = Add<UISprite> ("errorSprite", gui);
+		gui.gameObject.AddComponent<LoadMission_btn> ();
 		foreach (string b in new[] { "BuyAllButton", "BuyItemButton", "BuySparksButton", "CancelSparksButton", "LoadMissionButton" })
 			Button (b, gui, c);
 	}
@@ -265,6 +266,10 @@ public class ShopCustomizeTests
 		Assert.Empty (EngineHost.Exceptions);
 
 		Click ("LoadMissionButton");
+		Assert.True (GameObject.Find ("customizeShip").animation.IsPlaying ("customShipLaunch"));
+		EngineHost.Click ("ButtonYes"); // the older OnGUI launch button raises the same flag
+		EngineHost.Step ();
+		Assert.True (Singleton.loadMission);
 		for (int frame = 0; frame < 400 && Application.loadedLevelName != "testMission"; frame++)
 			EngineHost.Step ();
 		Assert.Equal ("testMission", Application.loadedLevelName);
@@ -423,6 +428,7 @@ public class ShopCustomizeTests
 		dealer.camTarget = camTarget;
 		dealer.wanda = wanda;
 		dealer.currentPrice = 50;
+		dealer.noMoneyDialogue = new List<string> { "Short of ink, friend.", "/openShop" };
 		dealer.spinner = Node ("wheel", null).gameObject;
 		dealer.spinner.transform.position = new Vector3 (3f, 0f, 0f);
 		DirkSpinner wheel = dealer.spinner.AddComponent<DirkSpinner> ();
@@ -483,34 +489,58 @@ public class ShopCustomizeTests
 	public void DirkSellsTheNextMissingPartForItsPriceAndItsPickupGivesThePart ()
 	{
 		Start ();
-		Singleton.sparks = 400;
+		Singleton.sparks = 900;
 		EnterShop (false);
 		Talk ();
 		Gui ("nextBtn", 3);
 		Assert.Contains ("[For 300 Ink.]", EngineHost.GuiText ());
 		Gui ("yesBtn");
-		Assert.Equal (100, Singleton.sparks);
+		Assert.Equal (600, Singleton.sparks);
 		Assert.DoesNotContain (laser, Singleton.weaponInventory);
+		EngineHost.Run (1f); // the talk closes before the pickup is taken
 		Walk (new Vector3 (3f, 0f, 0f));
 		Assert.Contains (laser, Singleton.weaponInventory);
+
+		// The same visit: next the wing at its own price, the last item; taken at once, then nothing is left to sell.
+		Walk (Vector3.zero);
+		Talk ();
+		Gui ("nextBtn", 3);
+		Assert.Contains ("[For 500 Ink.]", EngineHost.GuiText ());
+		Gui ("yesBtn");
+		Assert.Equal (100, Singleton.sparks);
+		Walk (new Vector3 (3f, 0f, 0f));
+		Assert.Contains (wingFancy, Singleton.wingInventory);
+		EngineHost.Run (1f);
+		Walk (Vector3.zero);
+		Talk ();
+		Gui ("nextBtn", 3);
+		Assert.Contains ("defaulth2", EngineHost.GuiText ());
+		Assert.DoesNotContain ("yesBtn", EngineHost.GuiText ());
+		Assert.Equal (100, Singleton.sparks);
 		Assert.False (StoreGui.storeOpen);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
 	[Theory]
-	[InlineData (RuntimePlatform.LinuxPlayer, false, false)]
-	[InlineData (RuntimePlatform.IPhonePlayer, false, true)]
-	[InlineData (RuntimePlatform.Android, true, false)]
-	public void DirkSaysSoWhenInkIsShortAndOpensTheStoreOnlyOnMobileOutsideBeta (RuntimePlatform platform, bool beta, bool store)
+	[InlineData (false, RuntimePlatform.LinuxPlayer, false, false)]
+	[InlineData (false, RuntimePlatform.IPhonePlayer, false, true)]
+	[InlineData (false, RuntimePlatform.Android, true, false)]
+	[InlineData (true, RuntimePlatform.LinuxPlayer, false, false)]
+	[InlineData (true, RuntimePlatform.IPhonePlayer, false, true)]
+	[InlineData (true, RuntimePlatform.Android, true, false)]
+	public void DirkOrTheGamblerSaysSoWhenInkIsShortAndOpensTheStoreOnlyOnMobileOutsideBeta (bool gambler, RuntimePlatform platform, bool beta, bool store)
 	{
 		Start (platform, beta);
-		Singleton.sparks = 299;
-		EnterShop (false);
+		Singleton.sparks = 49;
+		EnterShop (gambler);
 		Talk ();
-		Gui ("nextBtn", 3);
+		Gui ("nextBtn", gambler ? 2 : 3);
 		Gui ("yesBtn");
-		Assert.Contains ("haven't got enough ink", EngineHost.GuiText ());
-		Assert.Equal (299, Singleton.sparks);
+		Assert.Contains (gambler ? "Short of ink" : "haven't got enough ink", EngineHost.GuiText ());
+		if (gambler)
+			Gui ("nextBtn"); // on to the "/openShop" page
+		EngineHost.Step (2);
+		Assert.Equal (49, Singleton.sparks);
 		Assert.DoesNotContain (laser, Singleton.weaponInventory);
 		Assert.Equal (store, StoreGui.storeOpen);
 		Assert.Equal (store, Shown ("storeTween"));

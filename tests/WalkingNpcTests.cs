@@ -87,7 +87,11 @@ public class WalkingNpcTests
 		string root = Fresh.Engine ();
 		Bridges bridge = null;
 		EngineHost.RegisterScene ("walkA", () => {
-			Level (Exit ("startA", new Vector3 (0, 0.5f, 0), 3, "walkB", 0), Exit ("exitA", new Vector3 (60, 0.5f, 0), 0, "walkB", 1));
+			LevelEnd exitA = Exit ("exitA", new Vector3 (60, 0.5f, 0), 0, "nowhere", 1);
+			GatewaySwap swap = exitA.gameObject.AddComponent<GatewaySwap> ();
+			swap.standardScene = "walkB";
+			swap.mobileScene = "walkM";
+			Level (Exit ("startA", new Vector3 (0, 0.5f, 0), 3, "walkB", 0), exitA);
 			Checkpoint point = Box ("checkpoint", new Vector3 (40, 0.5f, 0), Vector3.one, true).AddComponent<Checkpoint> ();
 			point.mainQuest = true;
 			point.whichQuest = 2;
@@ -166,8 +170,8 @@ public class WalkingNpcTests
 		return npc;
 	}
 
-	/// <summary>The "village" level: guiObject's prompt panel and the NPC greg at x 10; the player arrives at x 3.</summary>
-	static void Village ()
+	/// <summary>The "village" level: guiObject's prompt panel and store, and the NPC greg at x 10 (setup as the inspector sets him); the player arrives at x 3.</summary>
+	static void Village (System.Action<AllInteractions> setup = null)
 	{
 		GameObject force = EngineHost.Prefab ("forceTalkCollider");
 		force.AddComponent<BoxCollider> ().isTrigger = true;
@@ -185,10 +189,13 @@ public class WalkingNpcTests
 			UIButton b = button.AddComponent<UIButton> ();
 			b.buttonTarget = notes;
 			b.buttonMessage = "Click";
+			gui.AddComponent<StoreGui> ().storeTween = gui.AddComponent<TweenPosition> ();
 			Level (Exit ("start", new Vector3 (0, 0.5f, 0), 3, "village", 0));
 			GameObject greg = new GameObject ("npc_greg");
 			greg.transform.position = new Vector3 (10, 0.5f, 0);
-			Npc (greg);
+			AllInteractions npc = Npc (greg);
+			if (setup != null)
+				setup (npc);
 		});
 	}
 
@@ -375,6 +382,150 @@ public class WalkingNpcTests
 		Assert.Equal (new Vector3 (7, 7, 7), moved.transform.position);
 		Assert.True (dug == null);
 		Assert.NotEqual (0, cart.rigidbody.velocity.x);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData (RuntimePlatform.Android, "mobile")]
+	[InlineData (RuntimePlatform.IPhonePlayer, "mobile")]
+	[InlineData (RuntimePlatform.OSXPlayer, "standard")]
+	public void AGatewayExitLeadsToTheLevelForThePlatform (RuntimePlatform platform, string level)
+	{
+		Fresh.Engine ();
+		EngineHost.SetPlatform (platform);
+		LevelEnd end = null;
+		EngineHost.Build (() => {
+			end = Exit ("exit", Vector3.zero, 0, "nowhere", 0);
+			GatewaySwap swap = end.gameObject.AddComponent<GatewaySwap> ();
+			swap.standardScene = "standard";
+			swap.mobileScene = "mobile";
+		});
+		EngineHost.Step ();
+		Assert.Equal (level, end.nextLevel);
+	}
+
+	[Fact]
+	public void ACameraZoneTurnsTheCameraWhileThePlayerIsInsideAndBackWhenItLeaves ()
+	{
+		Fresh.Engine ();
+		GameObject player = null;
+		PlatCam cam = null;
+		EngineHost.Build (() => {
+			GameObject camera = new GameObject ("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera> ();
+			cam = camera.AddComponent<PlatCam> ();
+			cam.enabled = false; // not following anyone: only the zone moves the camera
+			cam.distance = 30;
+			CamAngle zone = Box ("zone", Vector3.zero, Vector3.one, true).AddComponent<CamAngle> ();
+			zone.newAngle = new Vector3 (20, 0, 0);
+			zone.newDist = 50;
+			zone.resetAngleOnExit = true;
+			player = Box ("player", new Vector3 (5, 0, 0), Vector3.one, false);
+			player.tag = "Player";
+			player.AddComponent<Rigidbody> ().useGravity = false;
+		});
+		EngineHost.Step ();
+		System.Func<float, float, string> stay = (x, seconds) => {
+			player.transform.position = new Vector3 (x, 0, 0);
+			EngineHost.Run (seconds);
+			return Mathf.Round (cam.transform.eulerAngles.x) + " " + Mathf.Round (cam.distance);
+		};
+		Assert.Equal ("20 50", stay (0, 1.2f));
+		Assert.Equal ("0 30", stay (5, 1.2f));
+		stay (0, 0.4f); // out again before the turn ends, and back in before the turn back ends
+		stay (5, 0.3f);
+		Assert.Equal ("20 50", stay (0, 1.2f));
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	/// <summary>Talks to greg (no quest of his own) standing next to him, paging once past the first line.</summary>
+	static AllInteractions Talk (string[] dialogue, System.Action<AllInteractions> setup)
+	{
+		Fresh.Engine ();
+		Village (g => {
+			g.questGiver = false;
+			g.baseDialogue = dialogue;
+			setup (g);
+		});
+		Enter ("village", new Vector3 (3, 0.5f, 0));
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (12);
+		EngineHost.TapButton ("Interact");
+		EngineHost.Step (3);
+		return GameObject.Find ("npc_greg").GetComponent<AllInteractions> ();
+	}
+
+	[Theory]
+	[InlineData (0, "Fly?", 1)]
+	[InlineData (10, "Again?", 9)]
+	public void TheEndlessNpcOffersAStartOrAContinueByTheFarthestWave (int farthest, string line, int wave)
+	{
+		Singleton.currentInfWave = 0;
+		Talk (new[] { "default" }, g => {
+			Singleton.farthestInfWave = farthest; // after the save has loaded
+			g.infiniteMission = true;
+			g.missionScene = "infLevel";
+			ChangeDialogue change = g.gameObject.AddComponent<ChangeDialogue> ();
+			change.wavesForDialogue = new[] { 0, 5, 99, 99, 99, 99 };
+			change.dialogue1 = new[] { "Fly?", "/startInf" };
+			change.dialogue2 = new[] { "Again?", "/continueInf" };
+		});
+		Assert.Contains (EngineHost.GuiDraws, d => d.text == line);
+		Assert.Contains (EngineHost.GuiDraws, d => d.style == "yesBtn");
+		Assert.Equal (wave, Singleton.currentInfWave);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData ("/giveAch", RuntimePlatform.Android, "True False False")]
+	[InlineData ("/switch", RuntimePlatform.Android, "False True False")]
+	[InlineData ("/openShop", RuntimePlatform.Android, "False False True")]
+	[InlineData ("/openShop", RuntimePlatform.WindowsPlayer, "False False False")]
+	public void TheDialogueKeywordsGiveTheAchievementThrowTheSwitchOrOpenTheStoreOnMobile (string keyword, RuntimePlatform platform, string done)
+	{
+		StoreGui.storeOpen = false;
+		GameObject lamp = null;
+		AllInteractions greg = Talk (new[] { "Look.", keyword }, g => {
+			EngineHost.SetPlatform (platform);
+			AcheivementList.acheivementNames = new[] { "friend" };
+			AcheivementList.acheivementUnlocked = new bool[1];
+			AcheivementList.newAchievementsPending = new System.Collections.Generic.List<string> ();
+			AcheivementList.achievmentIntsPending = new System.Collections.Generic.List<int> ();
+			AcheivementHitBox friend = new GameObject ("friend").AddComponent<AcheivementHitBox> ();
+			friend.achievementName = "friend";
+			g.gameObject.AddComponent<AchievementGiver> ().achievements = new[] { friend };
+			lamp = new GameObject ("lamp");
+			lamp.active = false;
+			g.gameObject.AddComponent<ThrowSwitch> ().switchedObjects = new[] { lamp };
+		});
+		EngineHost.Run (1);
+		Assert.Equal (done, AcheivementList.acheivementUnlocked [0] + " " + lamp.active + " " + StoreGui.storeOpen);
+		Assert.False (greg.dialogueBox);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData (false, true, true)]
+	[InlineData (true, false, true)]
+	[InlineData (true, true, false)]
+	public void AForcedTalkStartsWhenThePlayerWalksInUnlessItIsForTheBeginningAndTheCustomizerWasSeen (bool beginningOnly, bool seen, bool talks)
+	{
+		Fresh.Engine ();
+		Village (g => {
+			g.questGiver = false;
+			ForceToTalkToMe force = Box ("force", new Vector3 (6, 0.5f, 0), Vector3.one, true).AddComponent<ForceToTalkToMe> ();
+			force.whichNPC = g.gameObject;
+			force.beginningOnly = beginningOnly;
+		});
+		Enter ("village", new Vector3 (3, 0.5f, 0));
+		Singleton.customizeTutorials [0] = seen;
+		Singleton.doodleHomeGardenPlace = Vector3.zero;
+		Singleton.doodleHomeGardenPlace2 = Vector3.one;
+		Stand (new Vector3 (6, 0.5f, 0));
+		AllInteractions greg = GameObject.Find ("npc_greg").GetComponent<AllInteractions> ();
+		Assert.Equal (talks, greg.dialogueBox);
+		Assert.Equal (!beginningOnly, Singleton.doodleHomeGardenPlace == Vector3.one);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 }

@@ -16,9 +16,9 @@ public class CamAngle : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		StopCoroutine("MoveToNewAngle()");
 		if(other.transform.tag == "Player")
 		{
+			StopAllCoroutines();
 			// Only records the pre-entry camera state when it will be restored on exit.
 			if(resetAngleOnExit)
 			{

@@ -140,7 +140,8 @@ public class DirkShop : MonoBehaviour {
 	
 	/// <summary>
 	/// shopPosition becomes the index of the first inventory item the player does not own (the
-	/// count when all are owned) and is then used as the index of the item to offer.
+	/// count when all are owned, which sets haveAllWeapons) and is then used as the index of the
+	/// item to offer.
 	/// </summary>
 	void CheckItemList(){		
 		shopPosition = 0;
@@ -152,6 +153,7 @@ public class DirkShop : MonoBehaviour {
 				break;
 			}
 		}			
+		haveAllWeapons = shopPosition == myShop.inventory.Count;
 	}
 	
 	bool CheckThisItem(string itemName){		
@@ -264,13 +266,16 @@ public class DirkShop : MonoBehaviour {
 	
 	public void TalkToMe(){
 		PauseMenuGui.needsPauseButtonTween = true;
-		dialogueBox = true;
-		// The displayed item is destroyed after a sale, so the next item is looked up and spawned
-		// on the next talk.
-		if(newShopItem == null && !haveAllWeapons){
+		// The displayed item is destroyed after a sale, so the next item is looked up, spawned
+		// and priced when the next talk opens.
+		if(newShopItem == null && !haveAllWeapons && !dialogueBox){
 			CheckItemList();
-			PrepItemForSale();
+			if(!haveAllWeapons){
+				PrepItemForSale();
+			}
+			CombineDialogue(introDialogue, itemDialogue);
 		}
+		dialogueBox = true;
 		characterMover = Singleton.thePlayer.GetComponent<CharacterMover_Physics>();
 		characterMover.quest = true;
 	}
@@ -360,7 +365,9 @@ public class DirkShop : MonoBehaviour {
 				if(!haveAllWeapons){
 					SetRandomStartDialogue();
 					CheckItemList();
-					PrepareItemDialogue();
+					if(!haveAllWeapons){
+						PrepareItemDialogue();
+					}
 					CombineDialogue(introDialogue, itemDialogue);
 				}
 			}

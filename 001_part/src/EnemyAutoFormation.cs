@@ -27,11 +27,10 @@ public class EnemyAutoFormation : MonoBehaviour {
 		EWD = GameObject.Find("WaveControl").GetComponent<EndlessWaveDirector>();
 		eBehave = gameObject.GetComponent<enemyBehaviour>();
 		
-		// The first call only hooks up the director's shared lists, because positionList is still
-		// empty. The second call then joins the knight list. If the director's formation list is
-		// empty, the knight never joins.
+		// Only hooks up the director's shared lists, because positionList is still empty; the
+		// pool's OnSpawned then joins the knight list. If the director's formation list is empty,
+		// the knight never joins.
 		CheckType(false);
-		CheckType(true);
 		
 	}
 	

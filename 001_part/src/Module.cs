@@ -5,8 +5,8 @@ public class Module : MonoBehaviour
 {
 
     /// <summary>
-    /// Copied from upStatReference in CheckUpgradeLevel; subclasses subtract one to index their
-    /// arrays.
+    /// Read from the part's saved level through upStatReference in CheckUpgradeLevel; subclasses
+    /// subtract one to index their arrays.
     /// </summary>
     public int currentUpgradeLevel; //player's current upgradelevel from 1 to 3;
     public UpgradeStats upStatReference;
@@ -17,7 +17,7 @@ public class Module : MonoBehaviour
     //called in start to initiate other modules
     public void CheckUpgradeLevel()
     {
-        currentUpgradeLevel = upStatReference.myUpgradeLevel;
+        currentUpgradeLevel = upStatReference.GetUpgradeLevel();
     }    
 
 }
