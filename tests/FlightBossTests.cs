@@ -428,7 +428,8 @@ public class FlightBossTests
 
 		CallAnimationEvent ("waveHandler", "SpawnTimedWave");
 		EngineHost.Run (2f);
-		Assert.True (Vector3.Distance (ally2.position, Player.position) < 200f);
+		// Start and OnSpawned each add an offset of up to maxDist (80) on x and on y.
+		Assert.True (Vector3.Distance (ally2.position, Player.position) < 230f);
 		Assert.Contains (pool.Cast<Transform> (), t => t.name == "round_Player(Clone)" && t.GetComponent<Ammunition> ().speed == 200f);
 		Assert.Empty (EngineHost.Exceptions);
 	}

@@ -17,6 +17,7 @@ static class Fresh
 		GameStatics ();
 		EngineHost.Reset ();
 		EngineHost.echo = false;
+		UnityEngine.Random.seed = 1;
 		string root = Path.Combine (Path.GetTempPath (), "gametests", Path.GetRandomFileName ());
 		EngineHost.SetDataPaths (Path.Combine (root, "Data"), Path.Combine (root, "Persistent"));
 		Scenes.Register ();
