@@ -15,7 +15,7 @@ public class UIFollowTarget : MonoBehaviour {
 		if (gameCamera == null || uiCamera == null)
 			return;
 		Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
-		bool visible = (gameCamera.orthographic || pos.z > 0f) && pos.x > 0f && pos.x < 1f && pos.y > 0f && pos.y < 1f;
+		bool visible = pos.z > 0f && pos.x > 0f && pos.x < 1f && pos.y > 0f && pos.y < 1f;
 		if (visible != mVisible) {
 			mVisible = visible;
 			foreach (UIWidget w in GetComponentsInChildren<UIWidget>())

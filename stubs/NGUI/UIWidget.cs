@@ -5,15 +5,8 @@ public abstract class UIWidget : MonoBehaviour {
 
 	// Which point of the widget sits on its transform's position.
 	public enum Pivot {
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
 		Center,
 		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	[SerializeField] Color mColor = Color.white;

@@ -16,12 +16,6 @@ public static class SecuredPlayerPrefs {
 		return PlayerPrefs.HasKey(StoredName(key));
 	}
 
-	// Not called by the game, which only reads these prefs; this writes what GetString reads.
-	public static void SetString (string key, string value) {
-		byte[] plain = Encoding.UTF8.GetBytes(value ?? "");
-		PlayerPrefs.SetString(StoredName(key), Convert.ToBase64String(Cipher(plain, key)));
-	}
-
 	public static string GetString (string key, string defaultValue) {
 		string name = StoredName(key);
 		if (!PlayerPrefs.HasKey(name))

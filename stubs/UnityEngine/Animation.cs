@@ -8,8 +8,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -24,8 +22,7 @@ namespace UnityEngine
 	public enum AnimationPlayMode
 	{
 		Stop = 0,
-		Queue = 1,
-		Mix = 2
+		Queue = 1
 	}
 
 	public class AnimationClip : Object
@@ -208,14 +205,6 @@ namespace UnityEngine
 			else
 				queued.Add (animation);
 			return s;
-		}
-
-		// Stops every clip and rewinds it; the queue is emptied.
-		public void Stop ()
-		{
-			queued.Clear ();
-			foreach (AnimationState s in states)
-				s.End ();
 		}
 
 		public void Rewind ()

@@ -94,14 +94,11 @@ namespace UnityEngine
 		public WWW (string url) { this.url = url; }
 
 		public bool isDone { get { return true; } }
-
-		public string error { get { return "no network"; } }
 	}
 
 	public static class Time
 	{
 		internal static float scaledTime, frameDelta, realTime, levelTime;
-		internal static int frames;
 		internal static bool inFixedStep;
 
 		public static float time { get { return scaledTime; } }
@@ -115,8 +112,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return realTime; } }
 
 		public static float timeSinceLevelLoad { get { return levelTime; } }
-
-		public static int frameCount { get { return frames; } }
 	}
 
 	public static class Resources
@@ -127,14 +122,6 @@ namespace UnityEngine
 		{
 			foreach (KeyValuePair<string, Object> a in assets)
 				if (a.Key == path)
-					return a.Value;
-			return null;
-		}
-
-		public static Object Load (string path, Type type)
-		{
-			foreach (KeyValuePair<string, Object> a in assets)
-				if (a.Key == path && type.IsInstanceOfType (a.Value))
 					return a.Value;
 			return null;
 		}
@@ -160,21 +147,11 @@ namespace UnityEngine
 	{
 		public static void Log (object message) { EngineHost.Write (message == null ? "Null" : message.ToString ()); }
 
-		public static void Log (object message, Object context) { Log (message); }
-
 		public static void LogWarning (object message) { EngineHost.Write ("Warning: " + message); }
 
 		public static void LogError (object message) { EngineHost.Write ("Error: " + message); }
 
-		public static void LogException (Exception exception) { EngineHost.Write ("Exception: " + exception); }
-
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
-
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
-
-		public static void DrawLine (Vector3 start, Vector3 end) { }
-
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 	}
 
 	/// <summary>Kept in memory and in one file beside (not inside) persistentDataPath.</summary>
@@ -205,8 +182,6 @@ namespace UnityEngine
 
 		public static bool HasKey (string key) { return Values.ContainsKey (key); }
 
-		public static void SetString (string key, string value) { Values [key] = value; Save (); }
-
 		public static string GetString (string key) { return GetString (key, ""); }
 
 		public static string GetString (string key, string defaultValue)
@@ -214,65 +189,10 @@ namespace UnityEngine
 			string v;
 			return Values.TryGetValue (key, out v) ? v : defaultValue;
 		}
-
-		public static void SetInt (string key, int value) { SetString (key, value.ToString ()); }
-
-		public static int GetInt (string key) { return GetInt (key, 0); }
-
-		public static int GetInt (string key, int defaultValue)
-		{
-			int v;
-			return int.TryParse (GetString (key, null), out v) ? v : defaultValue;
-		}
-
-		public static void SetFloat (string key, float value) { SetString (key, value.ToString ("R", System.Globalization.CultureInfo.InvariantCulture)); }
-
-		public static float GetFloat (string key) { return GetFloat (key, 0f); }
-
-		public static float GetFloat (string key, float defaultValue)
-		{
-			float v;
-			return float.TryParse (GetString (key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-		}
-
-		public static void DeleteKey (string key) { Values.Remove (key); Save (); }
-
-		public static void DeleteAll () { Values.Clear (); Save (); }
-
-		public static void Save ()
-		{
-			List<string> lines = new List<string> ();
-			foreach (KeyValuePair<string, string> kv in Values)
-				lines.Add (Uri.EscapeDataString (kv.Key) + "\t" + Uri.EscapeDataString (kv.Value));
-			File.WriteAllLines (FilePath, lines);
-		}
 	}
 
 	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
-	}
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		readonly Type first, second;
-
-		public RequireComponent (Type requiredComponent) { first = requiredComponent; }
-
-		public RequireComponent (Type requiredComponent, Type requiredComponent2) { first = requiredComponent; second = requiredComponent2; }
-
-		internal IEnumerable<Type> Types ()
-		{
-			if (first != null)
-				yield return first;
-			if (second != null)
-				yield return second;
-		}
 	}
 }

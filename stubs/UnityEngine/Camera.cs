@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		float fov = 60f;
 		float near = 0.3f;
-		bool ortho;
-		float orthoSize = 5f;
 		Color background = new Color (0.192f, 0.302f, 0.475f, 0f);
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
@@ -25,27 +23,9 @@ namespace UnityEngine
 		/// <summary>Unity 3 name of Camera.main.</summary>
 		public static Camera mainCamera { get { return main; } }
 
-		/// <summary>Vertical field of view in degrees.</summary>
-		public float fieldOfView {
-			get { return fov; }
-			set { fov = value; }
-		}
-
 		/// <summary>Distance of the near plane, where ScreenPointToRay starts its rays.</summary>
 		public float nearClipPlane {
 			get { return near; }
-			set { near = value; }
-		}
-
-		/// <summary>An orthographic camera (as NGUI's UI camera is) maps the screen to a box orthographicSize high from its centre.</summary>
-		public bool orthographic {
-			get { return ortho; }
-			set { ortho = value; }
-		}
-
-		public float orthographicSize {
-			get { return orthoSize; }
-			set { orthoSize = value; }
 		}
 
 		public Color backgroundColor {
@@ -92,13 +72,13 @@ namespace UnityEngine
 		public Ray ScreenPointToRay (Vector3 position)
 		{
 			Vector3 start = ScreenToWorldPoint (new Vector3 (position.x, position.y, near));
-			return new Ray (start, ortho ? transform.forward : start - transform.position);
+			return new Ray (start, start - transform.position);
 		}
 
 		// half the size of the view at the given depth
 		void HalfView (float depth, out float halfWidth, out float halfHeight)
 		{
-			halfHeight = ortho ? orthoSize : depth * (float)System.Math.Tan (fov * 0.5f * Mathf.Deg2Rad);
+			halfHeight = depth * (float)System.Math.Tan (fov * 0.5f * Mathf.Deg2Rad);
 			halfWidth = halfHeight * pixelWidth / pixelHeight;
 		}
 	}

@@ -31,21 +31,9 @@ namespace UnityEngine
 
 		public bool CompareTag (string tag) { return owner.CompareTag (tag); }
 
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-
 		public T GetComponent<T> () where T : Component { return owner.GetComponent<T> (); }
 
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
-
-		public Component[] GetComponents (Type type) { return owner.GetComponents (type); }
-
-		public T[] GetComponents<T> () where T : Component { return owner.GetComponents<T> (); }
-
-		public Component GetComponentInChildren (Type type) { return owner.GetComponentInChildren (type); }
-
 		public T GetComponentInChildren<T> () where T : Component { return owner.GetComponentInChildren<T> (); }
-
-		public Component[] GetComponentsInChildren (Type type, bool includeInactive = false) { return owner.GetComponentsInChildren (type, includeInactive); }
 
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : Component { return owner.GetComponentsInChildren<T> (includeInactive); }
 
@@ -53,24 +41,11 @@ namespace UnityEngine
 		public Collider collider { get { return owner.collider; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public Animation animation { get { return owner.animation; } }
-		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
-		public Light light { get { return owner.light; } }
-		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
 
 		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
-
-		public void SendMessage (string methodName, SendMessageOptions options) { owner.SendMessage (methodName, options); }
-
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
-
-		public void BroadcastMessage (string methodName) { owner.BroadcastMessage (methodName); }
-
-		public void BroadcastMessage (string methodName, object parameter) { owner.BroadcastMessage (methodName, parameter); }
-
-		public void BroadcastMessage (string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage (methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component
@@ -87,7 +62,5 @@ namespace UnityEngine
 					Messages.Call (this, value ? "OnEnable" : "OnDisable", null, false);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
 	}
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
 			deferredAwake = null;
 			fixedAccumulator = 0f;
 			Time.scaledTime = Time.frameDelta = Time.realTime = Time.levelTime = 0f;
-			Time.frames = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			frameTime = 0.02f;
@@ -147,7 +146,6 @@ namespace UnityEngine
 
 		static void Frame ()
 		{
-			Time.frames++;
 			Time.realTime += frameTime;
 			Time.frameDelta = frameTime * Time.timeScale;
 			Time.scaledTime += Time.frameDelta;

@@ -29,12 +29,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject (string name, params Type[] components) : this (name)
-		{
-			foreach (Type t in components)
-				AddComponent (t);
-		}
-
 		internal GameObject (string name, bool prefab)
 		{
 			this.name = name;
@@ -124,10 +118,6 @@ namespace UnityEngine
 		{
 			if (componentType == typeof(Transform))
 				return ownTransform;
-			foreach (object a in componentType.GetCustomAttributes (typeof(RequireComponent), true))
-				foreach (Type need in ((RequireComponent)a).Types ())
-					if (GetComponent (need) == null)
-						AddComponent (need);
 			Component c = (Component)Activator.CreateInstance (componentType, true);
 			Attach (c);
 			if (isPrefab || EngineHost.Building)
@@ -160,12 +150,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : Component { return GetComponent (typeof(T)) as T; }
 
-		public Component GetComponent (string type)
-		{
-			Type t = EngineHost.FindComponentType (type);
-			return t == null ? null : GetComponent (t);
-		}
-
 		public Component[] GetComponents (Type type)
 		{
 			List<Component> list = new List<Component> ();
@@ -174,8 +158,6 @@ namespace UnityEngine
 					list.Add (c);
 			return list.ToArray ();
 		}
-
-		public T[] GetComponents<T> () where T : Component { return Array.ConvertAll (GetComponents (typeof(T)), c => (T)c); }
 
 		/// <summary>Searches this object and then its children, depth first; active objects only.</summary>
 		public Component GetComponentInChildren (Type type)
@@ -216,8 +198,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation> (); } }
 		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 		public Camera camera { get { return GetComponent<Camera> (); } }
-		public Light light { get { return GetComponent<Light> (); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter> (); } }
 
 		// messages
 
@@ -238,10 +218,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage (string methodName) { BroadcastMessage (methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void BroadcastMessage (string methodName, object parameter) { BroadcastMessage (methodName, parameter, SendMessageOptions.RequireReceiver); }
 
 		public void BroadcastMessage (string methodName, SendMessageOptions options) { BroadcastMessage (methodName, null, options); }
 
@@ -271,8 +247,6 @@ namespace UnityEngine
 					return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 
 		public static GameObject FindGameObjectWithTag (string tag)
 		{

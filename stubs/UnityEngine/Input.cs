@@ -169,7 +169,6 @@ namespace UnityEngine
 	/// <summary>The keys the game reads (the engine's numbering is not needed here).</summary>
 	public enum KeyCode
 	{
-		None,
 		Return,
 		Escape,
 		Space,

@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		// 1 for zero and positive values, -1 for negative ones.
@@ -95,17 +94,11 @@ namespace UnityEngine {
 
 		public Vector3 origin {
 			get { return m_Origin; }
-			set { m_Origin = value; }
 		}
 
 		// Always of length 1.
 		public Vector3 direction {
 			get { return m_Direction; }
-			set { m_Direction = value.normalized; }
-		}
-
-		public Vector3 GetPoint(float distance) {
-			return m_Origin + m_Direction * distance;
 		}
 
 		public override string ToString() {
@@ -114,15 +107,5 @@ namespace UnityEngine {
 	}
 
 	public struct Plane {
-		Vector3 m_Normal;
-		float m_Distance;
-
-		public Plane(Vector3 inNormal, Vector3 inPoint) {
-			m_Normal = inNormal.normalized;
-			m_Distance = -Vector3.Dot(m_Normal, inPoint);
-		}
-
-		public Vector3 normal { get { return m_Normal; } }
-		public float distance { get { return m_Distance; } }
 	}
 }

@@ -72,9 +72,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
 			}
-			set {
-				this = Euler(value);
-			}
 		}
 
 		static float WrapDegrees(double radians) {
@@ -83,10 +80,6 @@ namespace UnityEngine {
 			if (d < 0.0) d += 360.0;
 			float f = (float)d + 0f;
 			return f >= 360f ? 0f : f;
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) {
-			return LookRotation(forward, Vector3.up);
 		}
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {

@@ -26,10 +26,6 @@ namespace UnityEngine {
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		}
 
-		public bool Contains(Vector3 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
 		public static bool operator ==(Rect a, Rect b) {
 			return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
 		}

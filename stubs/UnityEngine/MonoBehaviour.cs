@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -29,22 +28,12 @@ namespace UnityEngine
 			return routine == null ? null : Coroutines.Start (this, routine, methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto (IEnumerator routine) { return StartCoroutine (routine); }
-
 		/// <summary>Stops the coroutines of this behaviour that were started by this method name.</summary>
 		public void StopCoroutine (string methodName) { Coroutines.Stop (this, methodName); }
 
 		public void StopAllCoroutines () { Coroutines.Stop (this, null); }
 
-		public void Invoke (string methodName, float time) { Coroutines.AddInvoke (this, methodName, time, -1f); }
-
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { Coroutines.AddInvoke (this, methodName, time, repeatRate); }
-
-		public void CancelInvoke () { Coroutines.CancelInvoke (this, null); }
-
-		public void CancelInvoke (string methodName) { Coroutines.CancelInvoke (this, methodName); }
-
-		public bool IsInvoking (string methodName) { return Coroutines.IsInvoking (this, methodName); }
+		public void Invoke (string methodName, float time) { Coroutines.AddInvoke (this, methodName, time); }
 
 		public static void print (object message) { Debug.Log (message); }
 	}
@@ -132,7 +121,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float at;
-			public float repeat;
 		}
 
 		internal static void Reset ()
@@ -243,24 +231,13 @@ namespace UnityEngine
 			running.RemoveAll (co => co.done);
 		}
 
-		internal static void AddInvoke (MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke (MonoBehaviour owner, string method, float time)
 		{
 			InvokeCall call = new InvokeCall ();
 			call.owner = owner;
 			call.method = method;
 			call.at = Time.time + time;
-			call.repeat = repeat;
 			invokes.Add (call);
-		}
-
-		internal static void CancelInvoke (MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll (i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking (MonoBehaviour owner, string method)
-		{
-			return invokes.Exists (i => i.owner == (object)owner && i.method == method);
 		}
 
 		internal static void RunInvokes ()
@@ -268,15 +245,9 @@ namespace UnityEngine
 			foreach (InvokeCall call in invokes.ToArray ()) {
 				if (!invokes.Contains (call) || Time.time < call.at)
 					continue;
-				if (call.owner.destroyed) {
-					invokes.Remove (call);
-					continue;
-				}
-				if (call.repeat > 0f)
-					call.at += call.repeat;
-				else
-					invokes.Remove (call);
-				Messages.Call (call.owner, call.method, null, false);
+				invokes.Remove (call);
+				if (!call.owner.destroyed)
+					Messages.Call (call.owner, call.method, null, false);
 			}
 		}
 	}

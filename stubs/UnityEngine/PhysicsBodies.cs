@@ -155,12 +155,6 @@ namespace UnityEngine
 		Vector3 sphereCenter = Vector3.zero;
 		float sphereRadius = 0.5f;
 
-		/// <summary>Centre of the sphere in the object's local space.</summary>
-		public Vector3 center {
-			get { return sphereCenter; }
-			set { sphereCenter = value; }
-		}
-
 		/// <summary>Radius in local space; the world radius uses the largest axis of the object's scale.</summary>
 		public float radius {
 			get { return sphereRadius; }

@@ -22,12 +22,6 @@ namespace UnityEngine
 		JointMotor hingeMotor;
 		bool motorOn;
 
-		/// <summary>The axis of the hinge in the object's local space.</summary>
-		public Vector3 axis {
-			get { return hingeAxis; }
-			set { hingeAxis = value; }
-		}
-
 		public bool useMotor {
 			get { return motorOn; }
 			set { motorOn = value; }

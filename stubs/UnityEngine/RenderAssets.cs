@@ -104,7 +104,6 @@ namespace UnityEngine
 		// Texture coordinates, one per vertex (a copy, as the engine gives).
 		public Vector2[] uv {
 			get { return (Vector2[])uvs.Clone (); }
-			set { uvs = value != null ? (Vector2[])value.Clone () : new Vector2[0]; }
 		}
 	}
 }

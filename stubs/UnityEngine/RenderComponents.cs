@@ -5,8 +5,7 @@ namespace UnityEngine
 	public enum LightShadows
 	{
 		None = 0,
-		Hard = 1,
-		Soft = 2
+		Hard = 1
 	}
 
 	public class MeshFilter : Component
@@ -20,7 +19,6 @@ namespace UnityEngine
 					filterMesh = new Mesh ();
 				return filterMesh;
 			}
-			set { filterMesh = value; }
 		}
 	}
 

@@ -12,12 +12,6 @@ namespace UnityEngine
 			set { isEnabled = value; }
 		}
 
-		// The material as assigned (the asset, shared with other renderers).
-		public Material sharedMaterial {
-			get { return assigned; }
-			set { assigned = value; }
-		}
-
 		// This renderer's own copy of its material, made on first use so that changing it leaves
 		// the shared asset alone ("Name (Instance)"). With no material a blank default one is used.
 		public Material material {

@@ -65,12 +65,10 @@ namespace UnityEngine
 
 		public int width {
 			get { return modeWidth; }
-			set { modeWidth = value; }
 		}
 
 		public int height {
 			get { return modeHeight; }
-			set { modeHeight = value; }
 		}
 	}
 }

@@ -60,15 +60,10 @@ namespace UnityEngine
 
 		public Vector3 forward {
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation (value); }
 		}
 
 		public Vector3 right {
 			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
 		}
 
 		public Transform parent {
@@ -124,20 +119,6 @@ namespace UnityEngine
 
 		public Transform FindChild (string name) { return Find (name); }
 
-		public bool IsChildOf (Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == parent)
-					return true;
-			return false;
-		}
-
-		public void DetachChildren ()
-		{
-			foreach (Transform child in children.ToArray ())
-				child.parent = null;
-		}
-
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
 		public Vector3 TransformPoint (Vector3 p)
@@ -157,8 +138,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
-
 		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
 
 		public void Translate (Vector3 translation, Space relativeTo)
@@ -167,13 +146,6 @@ namespace UnityEngine
 		}
 
 		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z), Space.Self); }
-
-		public void Translate (float x, float y, float z, Space relativeTo) { Translate (new Vector3 (x, y, z), relativeTo); }
-
-		public void Translate (Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo == null ? translation : relativeTo.TransformDirection (translation);
-		}
 
 		public void Rotate (Vector3 eulerAngles) { Rotate (eulerAngles, Space.Self); }
 
@@ -188,28 +160,13 @@ namespace UnityEngine
 
 		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z), Space.Self); }
 
-		public void Rotate (float x, float y, float z, Space relativeTo) { Rotate (new Vector3 (x, y, z), relativeTo); }
-
-		public void Rotate (Vector3 axis, float angle) { Rotate (axis, angle, Space.Self); }
-
 		public void Rotate (Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis (angle, relativeTo == Space.Self ? TransformDirection (axis) : axis);
 			rotation = q * rotation;
 		}
 
-		public void RotateAround (Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis (angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
 		public void LookAt (Transform target) { LookAt (target.position, Vector3.up); }
-
-		public void LookAt (Vector3 worldPosition) { LookAt (worldPosition, Vector3.up); }
-
-		public void LookAt (Transform target, Vector3 worldUp) { LookAt (target.position, worldUp); }
 
 		public void LookAt (Vector3 worldPosition, Vector3 worldUp)
 		{
