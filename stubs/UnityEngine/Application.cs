@@ -46,16 +46,16 @@ namespace UnityEngine
 		public static bool quitRequested { get; internal set; }
 
 		public static string dataPath {
-			get { return Folder (dataFolder, "Data"); }
+			get { return dataFolder ?? (dataFolder = Made (Path.Combine (Directory.GetCurrentDirectory (), "UnityData", "Data"))); }
 		}
 
 		public static string persistentDataPath {
-			get { return Folder (persistentFolder, "Persistent"); }
+			get { return persistentFolder ?? (persistentFolder = Made (Path.Combine (Directory.GetCurrentDirectory (), "UnityData", "Persistent"))); }
 		}
 
-		static string Folder (string set, string fallback)
+		/// <summary>Creates a data folder once, when it is first set or used.</summary>
+		internal static string Made (string path)
 		{
-			string path = set ?? Path.Combine (Directory.GetCurrentDirectory (), "UnityData", fallback);
 			Directory.CreateDirectory (path);
 			return path;
 		}

@@ -77,8 +77,8 @@ namespace UnityEngine
 		/// <summary>Folders behind Application.dataPath and persistentDataPath (PlayerPrefs sits beside the latter).</summary>
 		public static void SetDataPaths (string dataPath, string persistentDataPath)
 		{
-			Application.dataFolder = dataPath;
-			Application.persistentFolder = persistentDataPath;
+			Application.dataFolder = Application.Made (dataPath);
+			Application.persistentFolder = Application.Made (persistentDataPath);
 			PlayerPrefs.Forget ();
 		}
 

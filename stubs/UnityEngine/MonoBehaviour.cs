@@ -70,11 +70,11 @@ namespace UnityEngine
 	/// <summary>Finds and calls the engine's messages (Awake, Update, OnTriggerEnter...) by name.</summary>
 	static class Messages
 	{
-		static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo> ();
+		static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo> ();
 
 		internal static MethodInfo Find (Type type, string name, int argCount)
 		{
-			string key = type.FullName + "|" + name + "|" + argCount;
+			var key = (type, name, argCount);
 			MethodInfo found;
 			if (cache.TryGetValue (key, out found))
 				return found;
