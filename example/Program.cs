@@ -54,17 +54,19 @@ public static class Scenes
 		return prefab;
 	}
 
-	/// <summary>The walking player.</summary>
+	/// <summary>The walking player: the inspector's mass, and quest off (PlatCam sets it while the intro runs).</summary>
 	static GameObject MakeDoodlePrefab ()
 	{
 		GameObject doodle = EngineHost.Prefab ("doodle");
 		doodle.tag = "Player";
-		doodle.AddComponent<Rigidbody> ();
+		doodle.AddComponent<Rigidbody> ().mass = 10;
 		doodle.AddComponent<BoxCollider> ();
 		GameObject sprite = EngineHost.Prefab ("sprite", doodle.transform);
 		sprite.AddComponent<tk2dAnimatedSprite> ();
 		sprite.AddComponent<MeshRenderer> ();
-		doodle.AddComponent<CharacterMover_Physics> ().spriteObject = sprite;
+		CharacterMover_Physics mover = doodle.AddComponent<CharacterMover_Physics> ();
+		mover.spriteObject = sprite;
+		mover.quest = false;
 		return doodle;
 	}
 
@@ -112,9 +114,10 @@ public static class Scenes
 		return go.AddComponent<UISprite> ();
 	}
 
-	/// <summary>The "menu" scene: the Initiator, the player remover, a camera and the NGUI main menu on "guiObject".</summary>
+	/// <summary>The "menu" scene: the new game's reset (its Awake first), the Initiator, the player remover, a camera and the NGUI main menu on "guiObject".</summary>
 	public static void BuildMenu (GameObject singletonPrefab)
 	{
+		new GameObject ("singletonResetter").AddComponent<SingletonResetter> ();
 		new GameObject ("Initiator").AddComponent<Initiator> ().singleton = singletonPrefab;
 		new GameObject ("menuCleaner").AddComponent<DieDoodleDie> ();
 		GameObject cam = new GameObject ("Main Camera");

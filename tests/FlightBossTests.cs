@@ -180,6 +180,7 @@ public class FlightBossTests
 		EngineHost.LoadScene ("menu");
 		EngineHost.Step (2);
 
+		Singleton.thisSaveFile = "save0"; // the slot the menu chose
 		Singleton.controls = "keyboard";
 		Singleton.firstRun = false;
 		for (int i = 0; i < 6; i++)
@@ -496,10 +497,11 @@ public class FlightBossTests
 			Go ("bossDeath").AddComponent<FinalBossDeathCall> ().cutscene = "credits";
 		});
 		EngineHost.RegisterScene ("credits", () => MainCamera ());
-		Singleton.groundQuests [3] = true;
-		Singleton.campaignScene = "homeGarden";
 
-		FlyTo (gun, "finalBattle", BuildFinalBattle);
+		FlyTo (gun, "finalBattle", BuildFinalBattle, () => {
+			Singleton.groundQuests [3] = true;
+			Singleton.campaignScene = "homeGarden";
+		});
 		Assert.True (SketchGun.full);
 		EngineHost.Step (30);
 		Assert.Equal (30f, Camera.main.GetComponent<SpaceCamera> ().gotoYAngle);

@@ -91,6 +91,15 @@ public class MenuSaveConsoleTests
 		Assert.Equal (new[] { "gun_basic", "gun_spread" }, Singleton.weaponInventory.Select (p => p.name));
 		GoOn ();
 		Assert.Equal ("homeGarden", Application.loadedLevelName);
+
+		Application.LoadLevel ("menu");
+		EngineHost.Step (2);
+		Scenes.Click ("newGamePg");
+		Scenes.Click ("Game1StartButton");
+		GoOn ();
+		Assert.Equal ("save0.bps", Singleton.thisSaveFile);
+		Assert.Equal (new[] { 0, 0 }, new[] { Singleton.sparks, Singleton.farthestInfWave });
+		Assert.Empty (Singleton.weaponInventory);
 	}
 
 	/// <summary>The desktop menu: the 3D items under "introMenu" that carry the NGUI buttons, the menu camera.</summary>
@@ -367,7 +376,7 @@ public class MenuSaveConsoleTests
 	}
 
 	[Fact]
-	public void SavedPlayTimeGrowsOnlyByTheTimeBetweenSaves ()
+	public void SavedPlayTimeGrowsOnlyByTheTimeSinceTheLastSaveOrLoad ()
 	{
 		Fresh.Engine ();
 		Menu ();
@@ -377,8 +386,12 @@ public class MenuSaveConsoleTests
 		SaveLoad.Save ("save0.bps");
 		EngineHost.Run (10f);
 		SaveLoad.Save ("save0.bps");
+		EngineHost.Run (10f); // not in this slot
+		SaveLoad.Load ("save0.bps");
+		EngineHost.Run (5f);
+		SaveLoad.Save ("save0.bps");
 		SaveLoad.LoadConsoleSaveData ("save0.bps", out float time, out int _, out int _, out int _, out string _, out Vector3 _, out int _, out int _, out int _, out int _);
-		Assert.InRange (time, 119.9f, 120.1f);
+		Assert.InRange (time, 124.9f, 125.1f);
 	}
 
 	[Fact]

@@ -271,7 +271,7 @@ public class PauseEndlessAchievementTests
 		if (level == null)
 			Assert.True (Application.quitRequested);
 		else {
-			Assert.Equal (level, Singleton.levelToLoad);
+			Assert.Equal (level, Application.loadedLevelName);
 			Assert.Equal (1f, Time.timeScale);
 			Assert.False (PauseMenuGui.isPaused || Singleton.customize);
 		}
@@ -424,6 +424,7 @@ public class PauseEndlessAchievementTests
 		Assert.Equal (EndlessWaveDirector.currentThemeName, Singleton.themeName);
 		Assert.Equal (new[] { 5, 40 }, new[] { Singleton.farthestInfWave, Singleton.bestInfSparks });
 
+		EngineHost.RegisterResource ("acheivements/InfiniteWave5", EngineHost.Prefab ("InfiniteWave5"));
 		EngineHost.RegisterScene ("homeGarden", () => {
 			Scenes.BuildHomeGarden ();
 			BuildScoreboard (BuildPauseMenu ().gameObject);
@@ -438,6 +439,10 @@ public class PauseEndlessAchievementTests
 		Assert.True (board.scoreboardPanel.gameObject.active);
 		Assert.Equal (new[] { "5", "2", "5", "40", "7", "40" }, new[] { board.currentWaveLabel, board.lastWaveLabel, board.bestWaveLabel, board.currentSparksLabel, board.lastSparksLabel, board.bestSparksLabel }.Select (l => l.text));
 		Assert.Contains ("Steam stat stored: infiniteProgress = 5", EngineHost.Log);
+		Assert.Equal (1, Count ("InfiniteWave5(Clone)"));
+		AcheivementList.acheivementUnlocked = new bool[1];
+		SaveLoad.LoadAccount ();
+		Assert.True (AcheivementList.acheivementUnlocked [0]);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
@@ -455,8 +460,14 @@ public class PauseEndlessAchievementTests
 		board.lastSparksLabel = Label ("lastSparks", panel);
 		board.bestWaveLabel = Label ("bestWave", panel);
 		board.bestSparksLabel = Label ("bestSparks", panel);
-		board.infAcheivements = new GameObject[0];
-		board.waveForAch = new int[0];
+		AcheivementList list = gui.AddComponent<AcheivementList> ();
+		list.spawnArea = Go ("achievementArea", gui.transform);
+		list.spawnArea.AddComponent<Animation> ();
+		AcheivementHitBox wave5 = Go ("InfiniteWave5", gui.transform).AddComponent<AcheivementHitBox> ();
+		wave5.achievementName = "InfiniteWave5";
+		list.steamNames = new List<AcheivementHitBox> { wave5 };
+		board.infAcheivements = new[] { wave5.gameObject };
+		board.waveForAch = new[] { 5 };
 	}
 
 	[Theory]

@@ -40,6 +40,8 @@ public class ShopCustomizeTests
 			part.GetComponent<UpgradeStats> ().upgradePrices = new int[] { 300, 200, 400 };
 			part.GetComponent<UpgradeStats> ().upgradeDescriptions = new string[] { "Faster", "Stronger" };
 		}
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step (2);
 		Singleton.beta = beta;
 		Singleton.campaignUnlocked = true;
 		Singleton.customize = Singleton.flight = Singleton.loadMission = Singleton.spawnedDoodle = StoreGui.storeOpen = false;
@@ -48,8 +50,6 @@ public class ShopCustomizeTests
 		Singleton.currentNose = Singleton.previewNose = Singleton.currentWing = Singleton.previewWing = 0;
 		for (int i = 0; i < 6; i++)
 			Singleton.customizeTutorials [i] = true;
-		EngineHost.LoadScene ("menu");
-		EngineHost.Step (2);
 		Singleton.thisSaveFile = "shopTest";
 		foreach (string name in new[] { "gun_spread", "gun_basic", "nose_basic", "wing_basic" })
 			Singleton.Instance.AddItem (Singleton.allEquips.First (p => p.name == name));

@@ -42,4 +42,50 @@ public class StartTests
 		Assert.Contains (gun, Singleton.weaponInventory);
 		Assert.Empty (EngineHost.Exceptions);
 	}
+
+	/// <summary>Clicks the menu's page and the slot's button, and steps until the player has landed in homeGarden.</summary>
+	static CharacterMover_Physics Garden (string page, string slotButton)
+	{
+		Scenes.Click (page);
+		Scenes.Click (slotButton);
+		for (int frame = 0; frame < 300 && (Singleton.thePlayer == null || !Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded); frame++)
+			EngineHost.Step ();
+		Assert.Equal ("homeGarden", Application.loadedLevelName);
+		return Singleton.thePlayer.GetComponent<CharacterMover_Physics> ();
+	}
+
+	/// <summary>Walks right for a second, then lets go for a second; gives the distance walked.</summary>
+	static float WalkAndStop (CharacterMover_Physics player)
+	{
+		float start = player.transform.position.x;
+		EngineHost.SetAxis ("Horizontal", 1);
+		EngineHost.Run (1);
+		Assert.InRange (player.rigidbody.velocity.x, 5, 15);
+		EngineHost.SetAxis ("Horizontal", 0);
+		EngineHost.Run (1);
+		Assert.Equal (0, player.rigidbody.velocity.x, 2);
+		Assert.True (player.grounded);
+		return player.transform.position.x - start;
+	}
+
+	[Fact]
+	public void NewGameDropsThePlayerOntoTheGardenWhereHeWalksAndStopsAgainAfterMainMenuAndContinue ()
+	{
+		Fresh.Engine ();
+		EngineHost.LoadScene ("menu");
+		EngineHost.Step (5);
+		CharacterMover_Physics player = Garden ("newGamePg", "Game1StartButton");
+		Assert.True (Vector3.Distance (new Vector3 (-120, 10.5f, -21.3f), player.transform.position) < 0.01f, "on the ground (top at 10): " + player.transform.position);
+		Singleton.controls = "keyboard";
+		Camera.main.SendMessage ("StartAnimation"); // the intro's animation events
+		Camera.main.SendMessage ("EndAnimation");
+		Assert.True (WalkAndStop (player) > 5);
+
+		SaveLoad.Save (Singleton.thisSaveFile);
+		Singleton.LoadLevel ("menu");
+		EngineHost.Step (5);
+		player = Garden ("continuePg", "Game1LoadButton");
+		Assert.True (WalkAndStop (player) > 5);
+		Assert.Empty (EngineHost.Exceptions);
+	}
 }

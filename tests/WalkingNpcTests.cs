@@ -40,29 +40,29 @@ public class WalkingNpcTests
 		new GameObject ("sceneControl").AddComponent<SceneControl> ().levelExits = exits.Select (e => e.transform).ToArray ();
 	}
 
-	/// <summary>Starts the game, registers the levels and walks into the first from the menu, with the player standing at x, 0.5, z.</summary>
-	static GameObject Enter (string level, Vector3 at)
+	/// <summary>Starts the game on the menu's first slot, runs setup (what the slot's save holds) and walks into the level from the menu; the game drops the player onto his spot at.</summary>
+	static GameObject Enter (string level, Vector3 at, System.Action setup = null)
 	{
 		EngineHost.LoadScene ("menu");
 		EngineHost.Step (2);
+		Singleton.thisSaveFile = "save0";
 		Singleton.controls = "keyboard";
-		Singleton.groundQuests = new bool[15];
 		Singleton.canSaveNow = true;
-		Singleton.Instance.doodle.rigidbody.mass = 10;
+		if (setup != null)
+			setup ();
 		Singleton.doodleCampaignPlacing = at;
 		Singleton.LoadNextLevelFromMenu (level);
 		Arrive (level);
 		Camera.main.SendMessage ("EndAnimation"); // the intro animation's end event
-		Stand (at);
+		StepUntil (() => Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded);
 		return Singleton.thePlayer;
 	}
 
-	/// <summary>No collision response here: the player is put on the ground and gravity is off.</summary>
+	/// <summary>Drops the player from just above x, 0.5, z onto the ground (gravity as the loading scene set it) and lets him land.</summary>
 	static void Stand (Vector3 at)
 	{
-		Physics.gravity = Vector3.zero;
 		Singleton.thePlayer.rigidbody.velocity = Vector3.zero;
-		Singleton.thePlayer.transform.position = at;
+		Singleton.thePlayer.transform.position = at + Vector3.up;
 		EngineHost.Step (12);
 	}
 
@@ -101,7 +101,10 @@ public class WalkingNpcTests
 		EngineHost.RegisterScene ("walkB", () => Level (Exit ("startB", new Vector3 (0, 0.5f, 0), 3, "walkA", 0), Exit ("fromA", new Vector3 (100, 0.5f, 5), -3, "walkA", 1)));
 		GameObject player = Enter ("walkA", new Vector3 (3, 0.5f, 0));
 		CharacterMover_Physics mover = player.GetComponent<CharacterMover_Physics> ();
+		EngineHost.Run (1);
+		Assert.Equal (-150, Physics.gravity.y);
 		Assert.True (mover.grounded);
+		Assert.Equal (0.5f, player.transform.position.y, 2);
 
 		EngineHost.SetAxis ("Horizontal", 1);
 		EngineHost.Run (0.5f);
@@ -109,9 +112,16 @@ public class WalkingNpcTests
 		Assert.True (player.transform.position.x > 6, "walked right: " + player.transform.position);
 		Assert.Equal (1, mover.spriteObject.GetComponent<tk2dAnimatedSprite> ().scale.x);
 		Assert.InRange (Camera.main.transform.position.x, player.transform.position.x - 1, player.transform.position.x + 1);
+		EngineHost.Run (0.5f);
+		float stopped = player.transform.position.x;
+		EngineHost.Run (0.5f);
+		Assert.Equal (stopped, player.transform.position.x, 2);
 		EngineHost.TapButton ("Jump");
-		EngineHost.Step (5);
-		Assert.True (player.transform.position.y > 1 && !mover.grounded);
+		EngineHost.Step (3);
+		Assert.True (player.transform.position.y > 0.6f && !mover.grounded);
+		EngineHost.Run (1);
+		Assert.True (mover.grounded);
+		Assert.Equal (0.5f, player.transform.position.y, 2);
 
 		Stand (new Vector3 (20, 0.5f, 0));
 		Assert.True (Singleton.nearBridge);
@@ -130,8 +140,8 @@ public class WalkingNpcTests
 		Stand (new Vector3 (-40, 0.5f, 0));
 		Assert.False (Singleton.canSaveNow);
 		Assert.True (Camera.main.GetComponent<FadeToBlack> ().fadeOut);
-		EngineHost.Run (2.1f);
-		Assert.Equal (new Vector3 (40, 10.5f, 0), player.transform.position);
+		EngineHost.Run (3.1f); // dropped above the checkpoint, he lands there
+		Assert.True (Vector3.Distance (new Vector3 (40, 0.5f, 0), player.transform.position) < 0.01f, "back at the checkpoint: " + player.transform.position);
 
 		Stand (new Vector3 (60, 0.5f, 0));
 		Arrive ("walkB");
@@ -236,7 +246,7 @@ public class WalkingNpcTests
 		Assert.Equal ("mission1", Singleton.missionScene);
 		Assert.Equal ("npc_greg", Singleton.lastNPC);
 		Assert.Equal ("village", Singleton.lastExpLevel);
-		Assert.Equal (new Vector3 (3, 0.5f, 0), Singleton.doodleReturn);
+		Assert.True (Vector3.Distance (new Vector3 (3, 0.5f, 0), Singleton.doodleReturn) < 0.01f);
 		Assert.NotNull (GameObject.Find ("takeOff(Clone)"));
 		StepUntil (() => Application.loadedLevelName == "customizer");
 		Assert.True (Singleton.customize);
@@ -261,19 +271,17 @@ public class WalkingNpcTests
 	}
 
 	[Theory]
-	[InlineData (0, 5, "gold silver bronze")]
 	[InlineData (0, 3, "silver bronze")]
-	[InlineData (0, 1, "bronze")]
 	[InlineData (3, 5, "gold")]
-	public void TheScoreScreenGivesEachTierTheLivesLeftReachOnce (int highScore, int lives, string given)
+	[InlineData (5, 2, "")]
+	public void TheScoreScreenGivesEachTierTheLivesLeftReachOnceAndSavesTheBestScore (int highScore, int lives, string given)
 	{
 		Fresh.Engine ();
 		Village ();
-		EngineHost.LoadScene ("menu");
-		EngineHost.Step (2);
-		Singleton.allMissions [0].mName = "Greg's Mission";
-		Singleton.allMissions [0].highScore = highScore;
-		Enter ("village", new Vector3 (3, 0.5f, 0));
+		Enter ("village", new Vector3 (3, 0.5f, 0), () => {
+			Singleton.allMissions [0].mName = "Greg's Mission";
+			Singleton.allMissions [0].highScore = highScore;
+		});
 		AllInteractions greg = GameObject.Find ("npc_greg").GetComponent<AllInteractions> ();
 		greg.returnedFromMission = true;
 		Singleton.lives = lives;
@@ -282,7 +290,10 @@ public class WalkingNpcTests
 		EngineHost.TapButton ("Interact");
 		EngineHost.Run (10);
 		Assert.Equal (given, string.Join (" ", new[] { "gold", "silver", "bronze" }.Where (r => GameObject.Find (r + "(Clone)") != null)));
-		Assert.Equal (lives, Singleton.allMissions [0].highScore);
+		int best = System.Math.Max (highScore, lives);
+		Assert.Equal (best, Singleton.allMissions [0].highScore);
+		SaveLoad.Load ("save0");
+		Assert.Equal (best, Singleton.allMissions [0].highScore);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

@@ -267,6 +267,10 @@ public class AllInteractions : MonoBehaviour {
 	}
 
 	private void GiveRewards(){
+		// The high score only rises, and is set before ResetQuests saves.
+		if (livesNum > myPartner.highScore) {
+			myPartner.highScore = livesNum;
+		}
 		ResetQuests();
 		Singleton.steamCall.ReportSteamStats (missionName, livesNum);
 
@@ -283,7 +287,6 @@ public class AllInteractions : MonoBehaviour {
 			}
 		}
 
-		myPartner.highScore = livesNum;
 		if (oneShot) {
 			Instantiate (deathParticle, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y+1, gameObject.transform.position.z-2), Quaternion.identity);
 			

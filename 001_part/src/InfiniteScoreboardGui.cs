@@ -103,6 +103,7 @@ public class InfiniteScoreboardGui : bpuGUI {
 	//and warp infinite scripts.
 	public void ActivateScoreboard()
 	{
+		CheckAllAcheivements();
 		//Save at the end of an infinite level, the score is updating at the end down there
 		print ("Saving checkpoint at the end of an infinite level");
 		// Saves before the last and current values below are shifted, so the stored file still has

@@ -597,6 +597,8 @@ public class SaveLoad
 		Singleton.firstRun = data.firstRun;
 		
 		Singleton.totalTimePlayed = data.totalTimePlayed;
+		// The loaded slot's time counts from the load.
+		Singleton.timePlayedMark = Time.time;
 		
 		Singleton.totalInfPlays = data.totalInfPlays;
 		

@@ -900,7 +900,7 @@ public class Singleton : AudioManager {
 			levelUpGUIController = 0f;
 		}
 	}
-	static float timePlayedMark = 0f;
+	static public float timePlayedMark = 0f;
 	static public float TimePlayed(){
 		// Only the time since the last call is added.
 		totalTimePlayed += Time.time - timePlayedMark;

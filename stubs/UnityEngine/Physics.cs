@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Physics (engine not available here): gravity, raycasts against
-// collider bounds, and the fixed-step pass that moves bodies and sends trigger/collision messages.
+// collider bounds, and the fixed-step pass that moves bodies, pushes them out of solid colliders and
+// sends trigger/collision messages.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,8 @@ namespace UnityEngine
 	{
 		static readonly Vector3 defaultGravity = new Vector3 (0f, -9.81f, 0f);
 		const int ignoreRaycastLayer = 2;
+		// the default material's friction, and how deep a pushed-out body is left so that it still touches
+		const float friction = 0.6f, skin = 0.001f;
 		static Vector3 worldGravity = defaultGravity;
 
 		// pairs touching at the end of the last fixed step, keyed by the two colliders' ids
@@ -92,7 +95,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The fixed step: hinge motors set their bodies' spin, every body on an active object moves, then each pair of live colliders
+		/// The fixed step: hinge motors set their bodies' spin, every body on an active object moves
+		/// and is pushed out of the solid colliders it sank into, then each pair of live colliders
 		/// whose bounds overlap, where a Rigidbody is involved, gets its Enter/Stay messages, and
 		/// pairs that came apart get Exit. A pair that ends because a collider was disabled,
 		/// destroyed or deactivated is dropped without a message, as the engine does.
@@ -105,6 +109,7 @@ namespace UnityEngine
 				((Rigidbody)o).Step (dt);
 
 			List<Collider> live = LiveColliders ();
+			PushOut (live);
 			Vector3[] mins = new Vector3[live.Count], maxs = new Vector3[live.Count];
 			Rigidbody[] bodies = new Rigidbody[live.Count];
 			for (int i = 0; i < live.Count; i++) {
@@ -148,6 +153,67 @@ namespace UnityEngine
 			foreach (Contact old in before.Values)
 				if (!now.ContainsKey (old.Key) && Collider.Live (old.a) && Collider.Live (old.b))
 					old.Send ("Exit");
+		}
+
+		/// <summary>
+		/// The only contact response: a non-kinematic body's solid collider sunk into a solid collider
+		/// without a Rigidbody is pushed back out along the axis of least overlap, and its velocity
+		/// into that surface is dropped; friction takes up to 0.6 of the dropped speed off its
+		/// sliding along the surface. No solver beyond that.
+		/// </summary>
+		static void PushOut (List<Collider> live)
+		{
+			foreach (Collider mover in live) {
+				Rigidbody body = mover.Body ();
+				if (mover.isTrigger || !Dynamic (body))
+					continue;
+				foreach (Collider solid in live) {
+					if (solid.isTrigger || solid.Body () != null)
+						continue;
+					Vector3 amin, amax, bmin, bmax, normal;
+					mover.WorldBox (out amin, out amax);
+					solid.WorldBox (out bmin, out bmax);
+					if (!Overlap (amin, amax, bmin, bmax))
+						continue;
+					float depth = LeastOverlap (amin, amax, bmin, bmax, out normal);
+					if (depth <= skin)
+						continue;
+					body.transform.position += normal * (depth - skin);
+					float into = Vector3.Dot (body.velocity, normal);
+					if (into >= 0f)
+						continue;
+					Vector3 slide = body.velocity - normal * into;
+					float speed = slide.magnitude;
+					body.velocity = speed > 0f ? slide * (Math.Max (0f, speed + into * friction) / speed) : slide;
+				}
+			}
+		}
+
+		/// <summary>How far box a must move to leave box b the shortest way, and the unit normal (from b toward a) along which.</summary>
+		static float LeastOverlap (Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax, out Vector3 normal)
+		{
+			float sx, sy, sz;
+			float x = Shortest (amin.x, amax.x, bmin.x, bmax.x, out sx);
+			float y = Shortest (amin.y, amax.y, bmin.y, bmax.y, out sy);
+			float z = Shortest (amin.z, amax.z, bmin.z, bmax.z, out sz);
+			if (y <= x && y <= z) {
+				normal = new Vector3 (0f, sy, 0f);
+				return y;
+			}
+			if (x <= z) {
+				normal = new Vector3 (sx, 0f, 0f);
+				return x;
+			}
+			normal = new Vector3 (0f, 0f, sz);
+			return z;
+		}
+
+		// the shorter way out along one axis: its length, and its side (1 past b's top, -1 past its bottom)
+		static float Shortest (float amin, float amax, float bmin, float bmax, out float side)
+		{
+			float up = bmax - amin, down = amax - bmin;
+			side = up <= down ? 1f : -1f;
+			return Math.Min (up, down);
 		}
 
 		internal static void Reset ()
@@ -211,30 +277,11 @@ namespace UnityEngine
 			// toward self along the axis where the boxes overlap least
 			static Collision MakeCollision (Collider self, Collider other)
 			{
-				Vector3 smin, smax, omin, omax;
+				Vector3 smin, smax, omin, omax, normal;
 				self.WorldBox (out smin, out smax);
 				other.WorldBox (out omin, out omax);
-				float dx = Depth (smin.x, smax.x, omin.x, omax.x);
-				float dy = Depth (smin.y, smax.y, omin.y, omax.y);
-				float dz = Depth (smin.z, smax.z, omin.z, omax.z);
-				Vector3 normal;
-				if (dy <= dx && dy <= dz)
-					normal = new Vector3 (0f, Side (smin.y + smax.y, omin.y + omax.y), 0f);
-				else if (dx <= dz)
-					normal = new Vector3 (Side (smin.x + smax.x, omin.x + omax.x), 0f, 0f);
-				else
-					normal = new Vector3 (0f, 0f, Side (smin.z + smax.z, omin.z + omax.z));
+				LeastOverlap (smin, smax, omin, omax, out normal);
 				return new Collision (other, new ContactPoint[] { new ContactPoint (normal) });
-			}
-
-			static float Depth (float amin, float amax, float bmin, float bmax)
-			{
-				return Math.Min (amax, bmax) - Math.Max (amin, bmin);
-			}
-
-			static float Side (float selfCentre, float otherCentre)
-			{
-				return selfCentre >= otherCentre ? 1f : -1f;
 			}
 		}
 	}

@@ -88,7 +88,7 @@ namespace UnityEngine
 			set { trigger = value; }
 		}
 
-		/// <summary>Kept for the game; the stand-in has no collision response for it to shape.</summary>
+		/// <summary>Kept for the game; the contact response uses the default material's friction whatever it holds.</summary>
 		public PhysicMaterial material {
 			get { return physicMaterial; }
 			set { physicMaterial = value; }
