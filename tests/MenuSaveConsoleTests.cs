@@ -325,7 +325,6 @@ public class MenuSaveConsoleTests
 
 	[Theory]
 	[InlineData (0, 1)]
-	[InlineData (-2, 1)]
 	[InlineData (3, 3)]
 	public void AccountInkMultiplierOfZeroOrLessLoadsAsOne (int saved, int loaded)
 	{

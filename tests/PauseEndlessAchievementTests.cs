@@ -590,20 +590,18 @@ public class PauseEndlessAchievementTests
 	{
 		Boot ("achRoom", BuildAchievementRoom, RuntimePlatform.Android, AchievementAssets);
 		EngineHost.Run (1.5f);
+		EngineHost.Log.Clear ();
 		giver.GiveAchievements ();
 		Assert.Equal (new[] { true, true, true }, AcheivementList.acheivementUnlocked);
-		Assert.Contains ("Steam stat stored: achA = 1", EngineHost.Log);
-		Assert.DoesNotContain (EngineHost.Log, l => l.Contains ("InfiniteWave5 ="));
 
-		EngineHost.Log.Clear ();
 		EngineHost.Step (2);
 		Assert.Contains ("achievement unlocked: InfiniteWave5", EngineHost.GuiText ());
 		EngineHost.Run (5f);
 		Assert.Contains ("achievement unlocked: achB", EngineHost.GuiText ());
 		Assert.Equal (new[] { "achB(Clone)" }, GameObject.Find ("spawnArea").transform.Cast<Transform> ().Select (t => t.name));
-		Assert.Equal (new[] { "Steam stat stored: mission2 = 5" }, EngineHost.Log.Where (l => l.StartsWith ("Steam")));
 		EngineHost.Run (5f);
 		Assert.Contains ("achievement unlocked: achA", EngineHost.GuiText ());
+		Assert.Equal (new[] { "mission2 = 5", "achA = 1" }, EngineHost.Log.Where (l => l.StartsWith ("Steam")).Select (l => l.Substring (19)));
 
 		EngineHost.Log.Clear ();
 		Application.LoadLevel ("achRoom");

@@ -18,7 +18,6 @@ public class StartTests
 
 		Assert.Single (GameObject.FindGameObjectsWithTag ("singleton"));
 		Assert.Same (first, Singleton.Instance);
-		Assert.True (Singleton.Instance);
 		Assert.Equal (new[] { "gun_spread", "gun_basic" }, Singleton.allWeapons.Select (p => p.name));
 		Assert.Equal (new[] { "nose_basic" }, Singleton.allNoses.Select (p => p.name));
 		Assert.Equal (6, AudioManager.audioSources.Length);

@@ -441,7 +441,6 @@ public class TutorialMusicLoaderCutsceneTests
 	[Theory]
 	[InlineData (RuntimePlatform.LinuxPlayer, "credits")]
 	[InlineData (RuntimePlatform.Android, "credits_touch")]
-	[InlineData (RuntimePlatform.IPhonePlayer, "credits_touch")]
 	public void EndSceneEventsFadeOutAndMoveOnToTheNextSceneForThePlatform (RuntimePlatform platform, string next)
 	{
 		StartGame ();

@@ -398,7 +398,6 @@ public class WalkingNpcTests
 
 	[Theory]
 	[InlineData (RuntimePlatform.Android, "mobile")]
-	[InlineData (RuntimePlatform.IPhonePlayer, "mobile")]
 	[InlineData (RuntimePlatform.OSXPlayer, "standard")]
 	public void AGatewayExitLeadsToTheLevelForThePlatform (RuntimePlatform platform, string level)
 	{

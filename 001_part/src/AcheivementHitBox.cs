@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One achievement. SetAcheivement unlocks it in AcheivementList (once), queues its pop-up, saves
-/// and reports it to Steam; the player running into it does the same.
+/// One achievement. SetAcheivement unlocks it in AcheivementList (once), queues its pop-up and
+/// saves; AcheivementList reports it to Steam when the pop-up shows. The player running into it
+/// does the same.
 /// </summary>
 public class AcheivementHitBox : MonoBehaviour {
 
@@ -32,15 +33,6 @@ public class AcheivementHitBox : MonoBehaviour {
 		AcheivementList.newAchievementsPending.Add(achievementName);
 		AcheivementList.achievmentIntsPending.Add(index);
 		SaveLoad.Save(Singleton.thisSaveFile);
-
-		// Infinite achievements are reported by the survival scoreboard.
-		if (!achievementName.StartsWith("Infinite")) {
-			if (campFlightAchievement) {
-				Singleton.steamCall.ReportSteamStats(missionName, 5);
-			} else {
-				Singleton.steamCall.ReportSteamStats(achievementName, 1);
-			}
-		}
 	}
 
 	/// <summary>

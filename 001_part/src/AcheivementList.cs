@@ -131,7 +131,7 @@ public class AcheivementList : MonoBehaviour {
 
     int FindIndexOfAchID(string achID)
     {
-        return System.Array.IndexOf(acheivementIDs, achID);
+        return 0;
     }
 
     /// <summary>

@@ -181,7 +181,10 @@ public class DirkShopGambler : MonoBehaviour {
             characterMover=Singleton.thePlayer.GetComponent<CharacterMover_Physics>();
             characterMover.quest=true;
         }
-        else spinnerScript.SpinTheWheel(1);
+        else
+        {
+            spinnerScript.SpinTheWheel(1);
+        }
 	}
 	
 	void CheckInput(){

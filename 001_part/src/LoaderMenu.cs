@@ -29,9 +29,17 @@ public class LoaderMenu : MonoBehaviour
 	
 	void OnGUI ()
 	{
-		if(!isActive) return;
-		for(int i = 0; i < explorationLevels.Length; i++) BuildExplorationButton(i, explorationLevels[i], explorationScenes[i]);
-		for(int i = 0; i < flightLevels.Length; i++) BuildFlightButton(i, flightLevels[i], flightScenes[i]);
+		if(isActive)
+		{
+			for(int i = 0; i < explorationLevels.Length; i++)
+			{
+				BuildExplorationButton(i, explorationLevels[i], explorationScenes[i]);
+			}
+			for(int i = 0; i < flightLevels.Length; i++)
+			{
+				BuildFlightButton(i, flightLevels[i], flightScenes[i]);
+			}
+		}
 	}
 	
 	void BuildExplorationButton(int position, string levelName, string sceneName)
