@@ -1,11 +1,7 @@
-// Stand-in for the GoogleAnalyticsHelper script (an analytics service; no network here): it keeps the events it would send in a list and writes them to the log.
+// Stand-in for the GoogleAnalyticsHelper script (an analytics service; no network here): it writes the events it would send to the log.
 using UnityEngine;
-using System.Collections.Generic;
 
 public static class GoogleAnalyticsHelper {
-
-	// Each event that would have been sent: "account|studio|game|category|action|value".
-	public static readonly List<string> sentEvents = new List<string>();
 
 	static string mAccountId = "";
 	static string mUrl = "";
@@ -17,8 +13,8 @@ public static class GoogleAnalyticsHelper {
 	}
 
 	public static void LogEvent (string studioName, string gameName, string category, string action, int value) {
+		// "account|studio|game|category|action|value"
 		string entry = mAccountId + "|" + studioName + "|" + gameName + "|" + category + "|" + action + "|" + value;
-		sentEvents.Add(entry);
 		Debug.Log("Analytics event (not sent to " + mUrl + "): " + entry);
 	}
 }

@@ -1,15 +1,9 @@
-// Stand-in for NGUI's UIGrid (the UI library is not available here): lays its children out in cells of a fixed size, in rows or columns.
+// Stand-in for NGUI's UIGrid (the UI library is not available here): lays its children out in rows of cells of a fixed size.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour {
 
-	public enum Arrangement {
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	// Cells per row (or column); 0 means a single line.
+	// Cells per row; 0 means a single line.
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -24,9 +18,7 @@ public class UIGrid : MonoBehaviour {
 			if (hideInactive && !child.gameObject.activeSelf)
 				continue;
 			float z = child.localPosition.z;
-			child.localPosition = (arrangement == Arrangement.Horizontal)
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0) {
 				x = 0;
 				++y;

@@ -1,4 +1,4 @@
-// Stand-in for the game's copy of NGUI's UISlider (the UI library is not available here): a 0..1 value set by code or by dragging along the slider, shown by the width of its foreground; each change is handed to a bpuGUI script like the game's UIButton does.
+// Stand-in for the game's copy of NGUI's UISlider (the UI library is not available here): a 0..1 value set by code or by UpdateDrag (the point under the pointer), shown by the width of its foreground; each change is handed to a bpuGUI script like the game's UIButton does.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour {
@@ -49,15 +49,5 @@ public class UISlider : MonoBehaviour {
 		Vector3 local = transform.InverseTransformPoint(ray.origin + ray.direction * distance);
 		float start = (foreground != null) ? foreground.localPosition.x : 0f;
 		sliderValue = (local.x - start) / fullSize.x;
-	}
-
-	// Sent by UICamera.
-	void OnPress (bool pressed) {
-		if (pressed)
-			UpdateDrag();
-	}
-
-	void OnDrag (Vector2 delta) {
-		UpdateDrag();
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public GUIStyle toggle = new GUIStyle ("toggle");
 		public GUIStyle label = new GUIStyle ("label");
 		public GUIStyle horizontalSlider = new GUIStyle ("horizontalslider");
-		public GUIStyle[] customStyles = new GUIStyle[0];
 		// Names asked for that the skin lacks: each gets one blank placeholder style.
 		readonly List<GUIStyle> missing = new List<GUIStyle> ();
 
@@ -50,17 +49,13 @@ namespace UnityEngine
 			}
 		}
 
-		// The built-in styles and customStyles, by name without regard to case; null when absent.
+		// The built-in styles, by name without regard to case; null when absent.
 		public GUIStyle FindStyle (string styleName)
 		{
 			GUIStyle[] builtIn = { box, button, toggle, label, horizontalSlider };
 			foreach (GUIStyle s in builtIn)
 				if (s != null && string.Equals (s.name, styleName, StringComparison.OrdinalIgnoreCase))
 					return s;
-			if (customStyles != null)
-				foreach (GUIStyle s in customStyles)
-					if (s != null && string.Equals (s.name, styleName, StringComparison.OrdinalIgnoreCase))
-						return s;
 			return null;
 		}
 

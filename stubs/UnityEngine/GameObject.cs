@@ -219,12 +219,10 @@ namespace UnityEngine
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage (string methodName, SendMessageOptions options) { BroadcastMessage (methodName, null, options); }
-
-		public void BroadcastMessage (string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage (string methodName, SendMessageOptions options)
 		{
 			foreach (GameObject go in Tree ())
-				go.SendMessage (methodName, parameter, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage (methodName, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// searches over the active objects of the scene

@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float Rad2Deg = 57.29578f;
 		public const float Deg2Rad = 0.01745329f;
-		public const float Infinity = float.PositiveInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }

@@ -32,7 +32,6 @@ namespace UnityEngine
 		/// <summary>Set by SetResolution's last argument.</summary>
 		public static bool fullScreen {
 			get { return full; }
-			set { full = value; }
 		}
 
 		public static Resolution[] resolutions { get { return (Resolution[])modes.Clone (); } }

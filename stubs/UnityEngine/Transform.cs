@@ -58,10 +58,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localScl : Vector3.Scale (parentTransform.lossyScale, localScl); }
 		}
 
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-		}
-
 		public Vector3 right {
 			get { return rotation * Vector3.right; }
 		}
