@@ -460,13 +460,7 @@ public class PauseEndlessAchievementTests
 		board.lastSparksLabel = Label ("lastSparks", panel);
 		board.bestWaveLabel = Label ("bestWave", panel);
 		board.bestSparksLabel = Label ("bestSparks", panel);
-		AcheivementList list = gui.AddComponent<AcheivementList> ();
-		list.spawnArea = Go ("achievementArea", gui.transform);
-		list.spawnArea.AddComponent<Animation> ();
-		AcheivementHitBox wave5 = Go ("InfiniteWave5", gui.transform).AddComponent<AcheivementHitBox> ();
-		wave5.achievementName = "InfiniteWave5";
-		list.steamNames = new List<AcheivementHitBox> { wave5 };
-		board.infAcheivements = new[] { wave5.gameObject };
+		board.infAcheivements = new[] { Achievements ("InfiniteWave5").steamNames [0].gameObject };
 		board.waveForAch = new[] { 5 };
 	}
 
@@ -566,19 +560,26 @@ public class PauseEndlessAchievementTests
 			EngineHost.RegisterResource ("acheivements/" + name, EngineHost.Prefab (name));
 	}
 
-	/// <summary>A room with the AcheivementList (its hit boxes in step with the assets) and an NPC that gives the first two.</summary>
-	static void BuildAchievementRoom ()
+	/// <summary>The AcheivementList with a hit box for each achievement asset, in step with the assets.</summary>
+	static AcheivementList Achievements (params string[] names)
 	{
 		AcheivementList list = Go ("acheivementList", null).AddComponent<AcheivementList> ();
 		list.spawnArea = Go ("spawnArea", list.transform);
 		list.spawnArea.AddComponent<Animation> ();
-		list.displayArea = Go ("displayArea", list.transform);
 		list.steamNames = new List<AcheivementHitBox> ();
-		foreach (string name in new[] { "achA", "achB", "InfiniteWave5" }) {
+		foreach (string name in names) {
 			AcheivementHitBox box = Go (name, list.transform).AddComponent<AcheivementHitBox> ();
 			box.achievementName = name;
 			list.steamNames.Add (box);
 		}
+		return list;
+	}
+
+	/// <summary>A room with the AcheivementList (its hit boxes in step with the assets) and an NPC that gives the first two.</summary>
+	static void BuildAchievementRoom ()
+	{
+		AcheivementList list = Achievements ("achA", "achB", "InfiniteWave5");
+		list.displayArea = Go ("displayArea", list.transform);
 		list.steamNames [1].campFlightAchievement = true;
 		list.steamNames [1].missionName = "mission2";
 		giver = Go ("npc", null).AddComponent<AchievementGiver> ();
