@@ -24,6 +24,14 @@ static class Fresh
 		return root;
 	}
 
+	/// <summary>Steps frames until done holds, at most the given number of them, and asserts that it does.</summary>
+	public static void StepUntil (Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done (); i++)
+			EngineHost.Step ();
+		Assert.True (done ());
+	}
+
 	static List<KeyValuePair<FieldInfo, object>> firstValues;
 
 	/// <summary>

@@ -381,13 +381,6 @@ public class PauseEndlessAchievementTests
 		});
 	}
 
-	static void StepUntil (System.Func<bool> done)
-	{
-		for (int frame = 0; frame < 3000 && !done (); frame++)
-			EngineHost.Step ();
-		Assert.True (done ());
-	}
-
 	[Fact]
 	public void EndlessWavesSpendTheirDifficultyABossEndsEachFourAndTheScoreboardShowsTheRun ()
 	{
@@ -406,7 +399,7 @@ public class PauseEndlessAchievementTests
 		Assert.Equal (firstTheme, Singleton.themeName);
 		Assert.Equal (1, Count (firstTheme + "(Clone)"));
 
-		StepUntil (() => Count ("bossAnnouncer(Clone)") == 1);
+		Fresh.StepUntil (() => Count ("bossAnnouncer(Clone)") == 1, 3000);
 		Assert.Equal (4, Singleton.currentInfWave);
 		Assert.True (Count ("elite(Clone)") > 0);
 		EngineHost.Run (8f);
@@ -433,7 +426,7 @@ public class PauseEndlessAchievementTests
 		Singleton.flight = true;
 		Singleton.spawnedDoodle = false;
 		buttons ["HomeGardenButton"].SendMessage ("OnClick");
-		StepUntil (() => Application.loadedLevelName == "homeGarden");
+		Fresh.StepUntil (() => Application.loadedLevelName == "homeGarden", 3000);
 		EngineHost.Step (3);
 		InfiniteScoreboardGui board = Object.FindObjectOfType (typeof(InfiniteScoreboardGui)) as InfiniteScoreboardGui;
 		Assert.True (board.scoreboardPanel.gameObject.active);
@@ -470,7 +463,7 @@ public class PauseEndlessAchievementTests
 	public void ABossComesEveryFourthWaveAndAContinueStartsBeforeIt (int start, int bossWave)
 	{
 		StartEndless (start);
-		StepUntil (() => Count ("bossAnnouncer(Clone)") == 1);
+		Fresh.StepUntil (() => Count ("bossAnnouncer(Clone)") == 1, 3000);
 		Assert.Equal (bossWave, Singleton.currentInfWave);
 		Assert.Equal (bossWave - start + 1, Count ("waveAnnouncer(Clone)"));
 		Assert.Equal (bossWave - 1, Singleton.farthestInfWave);

@@ -47,8 +47,7 @@ public class StartTests
 	{
 		Scenes.Click (page);
 		Scenes.Click (slotButton);
-		for (int frame = 0; frame < 300 && (Singleton.thePlayer == null || !Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded); frame++)
-			EngineHost.Step ();
+		Fresh.StepUntil (() => Singleton.thePlayer != null && Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded, 300);
 		Assert.Equal ("homeGarden", Application.loadedLevelName);
 		return Singleton.thePlayer.GetComponent<CharacterMover_Physics> ();
 	}

@@ -54,7 +54,7 @@ public class WalkingNpcTests
 		Singleton.LoadNextLevelFromMenu (level);
 		Arrive (level);
 		Camera.main.SendMessage ("EndAnimation"); // the intro animation's end event
-		StepUntil (() => Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded);
+		Fresh.StepUntil (() => Singleton.thePlayer.GetComponent<CharacterMover_Physics> ().grounded, 500);
 		return Singleton.thePlayer;
 	}
 
@@ -69,14 +69,7 @@ public class WalkingNpcTests
 	/// <summary>Steps until the level has loaded and the loading scene's script has set gravity and gone.</summary>
 	static void Arrive (string level)
 	{
-		StepUntil (() => Application.loadedLevelName == level && GameObject.Find ("loader") == null);
-	}
-
-	static void StepUntil (System.Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done (); i++)
-			EngineHost.Step ();
-		Assert.True (done ());
+		Fresh.StepUntil (() => Application.loadedLevelName == level && GameObject.Find ("loader") == null, 500);
 	}
 
 	// ---- job 10: walking levels ----
@@ -248,7 +241,7 @@ public class WalkingNpcTests
 		Assert.Equal ("village", Singleton.lastExpLevel);
 		Assert.True (Vector3.Distance (new Vector3 (3, 0.5f, 0), Singleton.doodleReturn) < 0.01f);
 		Assert.NotNull (GameObject.Find ("takeOff(Clone)"));
-		StepUntil (() => Application.loadedLevelName == "customizer");
+		Fresh.StepUntil (() => Application.loadedLevelName == "customizer", 500);
 		Assert.True (Singleton.customize);
 
 		Singleton.lives = 3; // the mission ends with 3 lives left
