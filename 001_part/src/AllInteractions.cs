@@ -239,6 +239,10 @@ public class AllInteractions : MonoBehaviour {
 		EasyButton.On_ButtonDown += On_ButtonDown;
 	}
 	
+	void OnDisable() {
+		EasyButton.On_ButtonDown -= On_ButtonDown;
+	}
+	
 	private void On_ButtonDown( string buttonName ) {
 		if (canTalk && !scoreGui) {
 			if (buttonName == "button2") {

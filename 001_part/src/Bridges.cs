@@ -72,6 +72,10 @@ public class Bridges : MonoBehaviour {
       	EasyButton.On_ButtonDown += On_ButtonDown;
     }
     
+	private void OnDisable() {
+      	EasyButton.On_ButtonDown -= On_ButtonDown;
+    }
+    
     void On_ButtonDown(string buttonName)
    	{
     	// charMove is set on entry and cleared on exit, so the touch button acts only inside the

@@ -8,7 +8,7 @@ public class ConsoleController : MonoBehaviour {
 	/// Newest entry is at index 0. Up walks toward older entries and Down toward newer ones.
 	/// </summary>
 	private System.Collections.Generic.List<string> inputHistory;
-	private int inputLocation;
+	private int inputLocation = -1;
 	
 	//UI Bits
 	private bool consoleActive;
@@ -71,12 +71,12 @@ public class ConsoleController : MonoBehaviour {
 		if (consoleActive){
 			if (Input.GetKeyDown(KeyCode.UpArrow)){
 				if (inputHistory.Count > 0){
-					// The entry is shown before the index advances, so the first Up press shows
-					// the most recent command.
-					consoleInput.text = inputHistory[inputLocation];
+					// The index advances to the entry shown, so the first Up press shows the most
+					// recent command.
 					if (inputLocation < inputHistory.Count - 1){
 						inputLocation++;
 					}
+					consoleInput.text = inputHistory[inputLocation];
 					consoleInput.selected = true;	
 				}
 			}
@@ -84,7 +84,7 @@ public class ConsoleController : MonoBehaviour {
 				if (inputLocation > 0){
 					inputLocation--;
 				}
-				if (inputHistory.Count > 0){
+				if (inputLocation >= 0){
 					consoleInput.text = inputHistory[inputLocation];
 				}
 				consoleInput.selected = true;	
@@ -114,7 +114,7 @@ public class ConsoleController : MonoBehaviour {
 	void OnSubmit(){
 		// The history position is reset on every submit, so the next Up starts from the newest
 		// entry again.
-		inputLocation = 0;//reset the input location
+		inputLocation = -1;//reset the input location
 		// Nothing is parsed while inspectActive is set.
 		if (textList != null && !inspectActive){
 			int number = 0;

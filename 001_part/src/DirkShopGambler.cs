@@ -551,7 +551,7 @@ public class DirkShopGambler : MonoBehaviour {
 		
 		// canTalk needs the notify flag to be set, the player to be away from the bridge, and no
 		// quest to be in progress.
-		if(notifyScript.notify && !Singleton.nearBridge && !questing ){ 
+		if(notifyScript != null && notifyScript.notify && !Singleton.nearBridge && !questing ){ 
 			canTalk=true;
 		}
 		else{

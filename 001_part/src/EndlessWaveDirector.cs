@@ -304,7 +304,7 @@ public class EndlessWaveDirector : MonoBehaviour {
 			// Mini-waves step up from half the wave difficulty, e.g. difficulty 50 with partition
 			// 6 gives 25, 31, 37, 43.
 			int miniWaveDifficulty = Mathf.CeilToInt((waveDifficulty/2) + (miniWavePartition*j));
-			StartCoroutine(SpawnFormation(enemiesForThisDifficulty, miniWaveDifficulty));
+			StartCoroutine(SpawnFormation(enemiesForThisDifficulty, miniWaveDifficulty, formationsForThisWave));
 			yield return new WaitForSeconds(basePauseBetweenMiniWaves);
 		}
 		
@@ -367,8 +367,8 @@ public class EndlessWaveDirector : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The checks run in order, so 3 and 5 always use top and 6 always uses right; only 7 or any
-	/// other value draws from all positions.
+	/// A combined setting (3, 5 or 6) first draws one of its two sides; 7 or any other value draws
+	/// from all positions.
 	/// </summary>
 	Vector3 RandomFormation (FormationData thisFormation, Vector3[] allPos, int possiblePositions) {
 		Vector3 thisPos;
@@ -381,6 +381,15 @@ public class EndlessWaveDirector : MonoBehaviour {
 		//6 is Bot and Right
 		//7 is All
 		
+		if (possiblePositions == 3) {
+			possiblePositions = UnityEngine.Random.value < 0.5f ? 1 : 2;
+		}
+		else if (possiblePositions == 5) {
+			possiblePositions = UnityEngine.Random.value < 0.5f ? 1 : 4;
+		}
+		else if (possiblePositions == 6) {
+			possiblePositions = UnityEngine.Random.value < 0.5f ? 4 : 2;
+		}
 		
 		if (possiblePositions == 1 || possiblePositions == 3 || possiblePositions == 5) {
 			thisPos = thisFormation.topPositions[Mathf.FloorToInt(UnityEngine.Random.Range(0f, thisFormation.topPositions.Count-.01f))];
@@ -415,18 +424,17 @@ public class EndlessWaveDirector : MonoBehaviour {
 	/// Spends formDiff points on random enemies, then spawns them. Each pick subtracts its diff
 	/// from the next loop step, and each type is capped at its maxNumber.
 	/// </summary>
-	IEnumerator SpawnFormation(List<EndlessEnemy> possibleEnemies, int formDiff) {
+	IEnumerator SpawnFormation(List<EndlessEnemy> possibleEnemies, int formDiff, List<FormationData> waveFormations) {
 		print ("Spawning formation at " + formDiff + " difficulty.");
 		// Starts at 1 so the loop moves even before the first pick; after that the step is the
 		// last picked enemy's diff.
 		int difficulty = 1;
 		
-		// The formation is drawn from all formations; the wave's filtered formation list is not
-		// used here.
-		int randomR = Mathf.FloorToInt(UnityEngine.Random.Range(0f, formations.Count-.01f));
+		// The formation is drawn from the formations whose appearance range covers this wave.
+		int randomR = Mathf.FloorToInt(UnityEngine.Random.Range(0f, waveFormations.Count-.01f));
 		List<EndlessEnemy> thisFormation = new List<EndlessEnemy>();
 		List<Vector3> thisFormationPositions = new List<Vector3>();
-		FormationData theFormation = formations[randomR];
+		FormationData theFormation = waveFormations[randomR];
 		Vector3[] allFormationPositions = PositionSmasher(theFormation);
 		
 		List<EndlessEnemy> miniWavesEnemy = new List<EndlessEnemy>();

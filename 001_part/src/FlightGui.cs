@@ -308,7 +308,7 @@ public class FlightGui : bpuGUI {
 				{
 					alpha -= 100f * Time.deltaTime;
 				}else{
-					alpha = 1f;
+					alpha = 100f;
 					dead = false;
 					print ("player now has " + Singleton.lives);
 					// Set after dead is cleared so the next frame reads real HP again.

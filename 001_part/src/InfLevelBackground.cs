@@ -60,7 +60,7 @@ public class InfLevelBackground : MonoBehaviour {
 	IEnumerator PhaseInBgElements() {
 		for (int i = 0; i < bgOrder.Length; i++) {
 			bgOrder[i].active = true;
-			yield return new WaitForSeconds (6f);
+			yield return new WaitForSeconds (bgSpawnWaitTime);
 		}
 		StopCoroutine("PhaseInBgElements");
 	}
@@ -75,6 +75,7 @@ public class InfLevelBackground : MonoBehaviour {
 	
 	public void PhaseOut() {
 		// The 15 second delay lets the backdrop slide off screen before it is destroyed.
+		StopCoroutine("PhaseInBgElements");
 		Destroy (gameObject, 15);
 		if (bgOrder.Length > 0) {
 			foreach (GameObject obj in bgOrder) {

@@ -34,6 +34,14 @@ public class Spark : MonoBehaviour
 	public int sparkValue;
 	
 	RotateToAnyTarget rotateScript;
+	float startSpeed;
+	float startRotSpeed;
+	
+	void Awake ()
+	{
+		startSpeed = initSpeed;
+		startRotSpeed = rotSpeed;
+	}
 	
 	void Start ()
 	{
@@ -90,8 +98,12 @@ public class Spark : MonoBehaviour
 			mySprite.gameObject.GetComponent<TweenScale>().duration = 1.25f;
 			myTween.to = new Vector3(10, 10, 10);
 		}
-		// Pooled objects keep field values, so the particle timer restarts on every spawn.
+		// Pooled objects keep field values, so the particle timer and the speeds restart on every
+		// spawn.
 		particleTimer = 0;
+		frameCounter = 0;
+		initSpeed = startSpeed;
+		rotSpeed = startRotSpeed;
 		timingParticle = true;
 	}
 	

@@ -346,11 +346,11 @@ public class TutorialGui:bpuGUI
 			coolDown = 0;
 			onCooldown = false;
 		}
-		// Lowers timeScale by the elapsed real time each frame. Once it goes to 0 or below, it is
-		// clamped to exactly 0.
+		// Lowers timeScale by the elapsed real time each frame, down to exactly 0, where the ramp
+		// ends.
 		if (needsTimeScaleIn) {
 			if (Time.timeScale > 0f) {
-				Time.timeScale -= currentTime;
+				Time.timeScale = Mathf.Max (0f, Time.timeScale - currentTime);
 			} else {
 				Time.timeScale = 0f;
 				needsTimeScaleIn = false;

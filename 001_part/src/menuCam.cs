@@ -35,6 +35,7 @@ public class menuCam : MonoBehaviour
     {
 
         touched = false;
+        initMinY = minY;
         //this finds the menus, so touching something will trigger an action
 
         menu = null;
