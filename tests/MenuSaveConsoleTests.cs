@@ -338,6 +338,20 @@ public class MenuSaveConsoleTests
 	}
 
 	[Fact]
+	public void SavedWindowAndQualitySettingsLoadBack ()
+	{
+		Fresh.Engine ();
+		Singleton.windowed = false;
+		Singleton.qualitySet = 1;
+		SaveLoad.SaveSettings ();
+		Singleton.windowed = true;
+		Singleton.qualitySet = 2;
+		SaveLoad.LoadSettings ();
+		Assert.False (Singleton.windowed);
+		Assert.Equal (1, Singleton.qualitySet);
+	}
+
+	[Fact]
 	public void AMissingSlotIsReportedAndChangesNothing ()
 	{
 		Fresh.Engine ();

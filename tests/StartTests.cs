@@ -39,6 +39,9 @@ public class StartTests
 
 		Assert.Same (gun, Singleton.currentShip [0]);
 		Assert.Contains (gun, Singleton.weaponInventory);
+		Singleton.flight = true;
+		Singleton.Instance.PrepareLevel ();
+		Assert.Contains (gun, Singleton.inventory);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

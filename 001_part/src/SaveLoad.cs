@@ -345,11 +345,12 @@ public class SaveLoad
 		ProtoLibrary.SaveData data = new ProtoLibrary.SaveData();
 		SaveDataSerializer model = new SaveDataSerializer();
 		MemoryStream m = new MemoryStream();
-		model.Serialize(m,data);
-		string jsonString = System.Convert.ToBase64String(m.ToArray());
-		
 		data.windowed = Singleton.windowed;
 		data.quality = Singleton.qualitySet;
+		
+		model.Serialize(m,data);
+		string jsonString = System.Convert.ToBase64String(m.ToArray());
+		SecuredPlayerPrefs.SetString("settings", jsonString);
 		
 		data = (ProtoLibrary.SaveData)model.Deserialize(m,null,typeof(ProtoLibrary.SaveData));
 	}
@@ -457,6 +458,9 @@ public class SaveLoad
 	
 	public static void Load(string filePath)
 	{
+		if(filePath == null){
+			filePath = "save0";
+		}
 		string file = Application.dataPath+"/CloudSaves/"+filePath;
 		
 		string jsonString = string.Empty;
@@ -524,6 +528,7 @@ public class SaveLoad
 		Singleton.doodleCampaignPlacing = tempLastSpawn;
 		
 		Vector3 tempHomeSpawn = new Vector3(data.homeSpawnX, data.homeSpawnY, data.homeSpawnZ);
+		Singleton.doodleHomeGardenPlace = tempHomeSpawn;
 		// Every tutorial set missing from the save gets its own six-element array.
 
 		if(data.gamepadTutorials != null){

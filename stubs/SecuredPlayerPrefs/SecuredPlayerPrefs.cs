@@ -24,6 +24,10 @@ public static class SecuredPlayerPrefs {
 		return Encoding.UTF8.GetString(Cipher(secret, key));
 	}
 
+	public static void SetString (string key, string value) {
+		PlayerPrefs.SetString(StoredName(key), Convert.ToBase64String(Cipher(Encoding.UTF8.GetBytes(value), key)));
+	}
+
 	// The PlayerPrefs name of a key: hex SHA-256 of the secret key and the name.
 	static string StoredName (string key) {
 		byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(mSecretKey + "\n" + key));

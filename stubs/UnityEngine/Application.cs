@@ -189,6 +189,15 @@ namespace UnityEngine
 			string v;
 			return Values.TryGetValue (key, out v) ? v : defaultValue;
 		}
+
+		public static void SetString (string key, string value)
+		{
+			Values [key] = value;
+			List<string> lines = new List<string> ();
+			foreach (KeyValuePair<string, string> kv in Values)
+				lines.Add (Uri.EscapeDataString (kv.Key) + "\t" + Uri.EscapeDataString (kv.Value));
+			File.WriteAllLines (FilePath, lines);
+		}
 	}
 
 	[AttributeUsage (AttributeTargets.Field)]
