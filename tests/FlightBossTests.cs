@@ -278,6 +278,42 @@ public class FlightBossTests
 	}
 
 	[Fact]
+	public void AWaveAwayFromTheOriginKeepsItsDeadInPlaceALooseEnemyDiesAnAbsorbShieldTakesATriggerHitAndARespawnedEnemyAnimates ()
+	{
+		Fresh.Engine ();
+		Fly (Gun (WeaponScript.weaponEnum.Blaster, Round ("Player", 8, 20f, 600f)), Wave (20f, 1000f));
+		GameObject.Find ("waveHandler").transform.position = new Vector3 (100f, 0f, 0f);
+		HealthScript stray = null, shield = null;
+		EngineHost.Build (() => {
+			stray = Health (Go ("stray", null, 0f, 500f), "enemy", 10f);
+			shield = Health (Go ("shield", null, 250f, 31f), "enemy", 50f);
+			shield.hitType = HealthScript.hitEnum.AbsorbShield;
+			shield.collider.isTrigger = true;
+		});
+		GameObject dancer = EngineHost.Prefab ("dancer");
+		dancer.AddComponent<Animation> ().clip = new AnimationClip ("dance", 1f);
+		dancer.AddComponent<enemyBehaviour> ().movementType = enemyBehaviour.moveEnum.Animated;
+		Transform dancing = PoolManager.Pools ["SinglePool"].Spawn (dancer.transform, new Vector3 (100f, 200f, 0f), Quaternion.identity);
+		EngineHost.Step (5);
+		PoolManager.Pools ["SinglePool"].Despawn (dancing);	// in the middle of its clip
+		PoolManager.Pools ["SinglePool"].Spawn (dancer.transform, new Vector3 (100f, 200f, 0f), Quaternion.identity);
+		EngineHost.Log.Clear ();
+
+		CallAnimationEvent ("waveHandler", "SpawnTimedWave");
+		EngineHost.Step ();
+		HealthScript enemy = GameObject.Find ("wave").GetComponentInChildren<HealthScript> ();
+		EngineHost.TapButton ("Fire1");
+		stray.HealthLoss (10f);
+		EngineHost.Step (60);
+
+		Assert.False (enemy.gameObject.active);
+		Assert.Equal (new Vector3 (200f, 31f, 0f), enemy.transform.localPosition);
+		Assert.True (shield.HP < 50f);	// 20 off, some of it back by now
+		Assert.True (EngineHost.Log.Count (l => l.StartsWith ("playing anim")) >= 2);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void AShieldAsTheOnlyWeaponAbsorbsEnemyRoundsThenDropsAndRechargesToFull ()
 	{
 		Fresh.Engine ();

@@ -597,9 +597,9 @@ public class HealthScript : MonoBehaviour
     /// </summary>
     public void Kill(Transform trans)
     {
-        if (transform.parent.name != "PoolObj")
+        if (transform.parent == null || transform.parent.name != "PoolObj")
         {
-            waveGizmo gizmo = transform.parent.GetComponent<waveGizmo>();
+            waveGizmo gizmo = transform.parent != null ? transform.parent.GetComponent<waveGizmo>() : null;
 
             if (gizmo)
             {
@@ -611,9 +611,9 @@ public class HealthScript : MonoBehaviour
                 //deactivate gizmo object and reset position
                 transform.parent.GetComponent<waveGizmo>().DespawnCreature();
                 this.gameObject.gameObject.SetActiveRecursively(false);
-                // Moves back to its start position so the disabled gizmo creature can be reused in
-                // place.
-                transform.position = startPosition;
+                // Moves back to its start position (local to the wave) so the disabled gizmo
+                // creature can be reused in place.
+                transform.localPosition = startPosition;
             }
             if (bodyPart)
             {
@@ -679,7 +679,7 @@ public class HealthScript : MonoBehaviour
                 //spawn smoke for shield
                 if (hitType == HealthScript.hitEnum.AbsorbShield)
                 {
-                    PoolManager.Pools["SinglePool"].Spawn(smoke.transform, killBullet.transform.position, Quaternion.identity);
+                    PoolManager.Pools["SinglePool"].Spawn(smoke.transform, killBullet != null ? killBullet.transform.position : transform.position, Quaternion.identity);
                 }
             }
             else

@@ -139,8 +139,9 @@ public enum moveEnum
 	}
 	
 	/// <summary>
-	/// Mounts go back to their local seat on the parent. ready is reset because an Attack coroutine
-	/// cut short by the despawn would leave it false, and the ship would never fire again.
+	/// Mounts go back to their local seat on the parent. ready and animReady are reset because an
+	/// Attack or ChangeClips coroutine cut short by the despawn would leave them false, and the ship
+	/// would never fire or animate again.
 	/// </summary>
 	private void OnDespawned()
 	{
@@ -149,6 +150,7 @@ public enum moveEnum
 			transform.localPosition = initPos;
 		}
 		ready = true;
+		animReady = true;
 	}
 	
 	/// <summary>
