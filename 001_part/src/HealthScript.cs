@@ -293,10 +293,10 @@ public class HealthScript : MonoBehaviour
     //on spawn gather renders
     void GetRenderers()
     {
-        // GetComponentsInChildren already includes this object's own renderer, so it can appear
-        // twice in the list.
+        // GetComponentsInChildren already includes this object's own renderer, so it is added
+        // only when missing; a second entry would be toggled twice per blink step.
         myRenders = new List<Renderer>(GetComponentsInChildren<Renderer>());
-        if (GetComponent<Renderer>() != null)
+        if (GetComponent<Renderer>() != null && !myRenders.Contains(GetComponent<Renderer>()))
             myRenders.Add(GetComponent<Renderer>());
     }
 

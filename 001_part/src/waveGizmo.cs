@@ -29,10 +29,11 @@ public class waveGizmo : MonoBehaviour {
         Camera cam = Camera.mainCamera;
         // The red box shows the camera view at 1.5× screen size, at the camera's distance to z 0.
         Vector3 farCorner = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth * 1.5f, cam.pixelHeight * 1.5f, -cam.transform.position.z));
+        Vector3 camCentre = new Vector3(cam.transform.position.x, cam.transform.position.y,0f);
         Gizmos.color = Color.yellow;
         Gizmos.DrawWireCube(transform.position, new Vector3(boxSizeX, boxSizeY, 1));
         Gizmos.color = Color.red;
-        Gizmos.DrawWireCube(new Vector3(cam.transform.position.x, cam.transform.position.y,0f), farCorner);
+        Gizmos.DrawWireCube(camCentre, farCorner - camCentre);
 	}
 	
 	private void OnSpawned()
@@ -56,7 +57,7 @@ public class waveGizmo : MonoBehaviour {
 			{
 				EndlessWaveDirector.currentAmountOfEnemy--;
 			}
-			ships = transform.childCount;
+			ships = transform.childCount - extraDestroys.Length;
 			PoolManager.Pools["SinglePool"].Despawn(transform);
 		}
 	}
