@@ -278,6 +278,24 @@ public class PauseEndlessAchievementTests
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
+	[Fact]
+	public void TheGuiPauseMenuStartsUpWithSoundAndItsQuitPageHasOneBackButton ()
+	{
+		Fresh.Engine ();
+		PauseMenu menu = null;
+		EngineHost.Build (() => (menu = Go ("pauseMenu", null).AddComponent<PauseMenu> ()).mainMenuSizes = new Vector2[7]);
+		EngineHost.Step ();
+		menu.MakeStartup ("save1");
+		Assert.False (AudioListener.pause);
+		menu.EndStartup ();
+		menu.SendMessage ("Pause");
+		EngineHost.Click ("quit");
+		EngineHost.Step (2);
+		Assert.Contains (EngineHost.GuiDraws, d => d.text == "Really quit?");
+		Assert.Single (EngineHost.GuiDraws, d => d.text == "back");
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
 	[Theory]
 	[InlineData (1, RuntimePlatform.LinuxPlayer, false, "token")]
 	[InlineData (0, RuntimePlatform.LinuxPlayer, false, "notEnoughTokensPanel")]

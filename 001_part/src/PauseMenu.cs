@@ -143,7 +143,7 @@ public class PauseMenu : MonoBehaviour
     /// <summary>
     /// Centres a width x height group on screen, shifted by softOffsetY. Integer division: a
     /// 1920x1080 screen with a 460x540 page gives x=730, y=270. Each call must be closed by
-    /// EndPage.
+    /// GUI.EndGroup, as EndPage does.
     /// </summary>
     void BeginPage(int width, int height, string style)
     {
@@ -243,7 +243,6 @@ public class PauseMenu : MonoBehaviour
                 Singleton.lives = Singleton.defaultLives;
                 Singleton.LoadLevel(Application.loadedLevelName);
                 Pause(1);
-                EndPage();
             }
             if (GUI.Button(new Rect(230, 230, 220, 70), abortString))
             {
@@ -269,12 +268,13 @@ public class PauseMenu : MonoBehaviour
 
 
     /// <summary>
-    /// Closes the full page and opens a smaller 340x200 dialog centred in its place.
+    /// Closes the full page without its back button and opens a smaller 340x200 dialog centred in
+    /// its place; OnGUI's EndPage closes the dialog and draws the back button once.
     /// </summary>
     void ShowQuitWindow()
     {
 
-        EndPage();
+        GUI.EndGroup();
         BeginPage(340, 200, "none");
         GUI.Label(new Rect(0, 0, 340, 60), reallyQuitString, "dialogue");
         if (GUI.Button(new Rect(70, 70, 200, 60), noString))
@@ -286,7 +286,6 @@ public class PauseMenu : MonoBehaviour
         {
             Application.Quit();
         }
-		EndPage();
     }
 
     /// <summary>
@@ -548,8 +547,8 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     public void MakeStartup(string newSaveFile)
     {
-        Pause(0);
         startupMenu = true;
+        Pause(0);
         currentPage = Page.Options;
     }
     public void EndStartup()
