@@ -278,6 +278,24 @@ public class FlightBossTests
 	}
 
 	[Fact]
+	public void ASplittingRoundSendsItsPelletAlongItsOwnTurnedHeadingOnce ()
+	{
+		Fresh.Engine ();
+		SplitOnHit split = null;
+		EngineHost.Build (() => {
+			Go ("pool").AddComponent<SpawnPool> ().poolName = "SinglePool";
+			split = Go ("round").AddComponent<SplitOnHit> ();
+			split.transform.rotation = Quaternion.Euler (0f, 0f, 90f);
+			split.amount = 1;
+			split.newAmmo = P ("pellet", null);
+			split.newAmmo.AddComponent<Rigidbody> ().useGravity = false;
+		});
+		split.Split (Color.white, 10f);
+		Vector3 velocity = GameObject.Find ("pool").GetComponentInChildren<Rigidbody> ().velocity;
+		Assert.True (Vector3.Distance (new Vector3 (0f, -10f, 0f), velocity) < 0.01f, velocity.ToString ()); // -right turned 90 degrees
+	}
+
+	[Fact]
 	public void AShieldAsTheOnlyWeaponAbsorbsEnemyRoundsThenDropsAndRechargesToFull ()
 	{
 		Fresh.Engine ();

@@ -33,7 +33,7 @@ public class SplitOnHit : MonoBehaviour {
 			// Fans around the current heading, e.g. amount 5 uses offsets -2..2 times 36 degrees;
 			// the int halving makes even counts lopsided.
 			ammoTrans.Rotate(rotateAmt*(i-Mathf.Ceil(amount/2)));
-			ammoTrans.GetComponent<Rigidbody>().velocity=transform.TransformDirection(-ammoTrans.right)*speed;
+			ammoTrans.GetComponent<Rigidbody>().velocity=-ammoTrans.right*speed;
 			
 		}
 	}
