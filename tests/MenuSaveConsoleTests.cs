@@ -235,6 +235,19 @@ public class MenuSaveConsoleTests
 		Assert.Equal (1, touchMenu.currentState);
 
 		Vector2 center = new Vector2 (Screen.width / 2, Screen.height / 2);
+		TouchableItem lever = GameObject.Find ("newGamePg").GetComponent<TouchableItem> ();
+		lever.useTouchY = !(lever.useTouchX = true); // pulled sideways 20 twice: 40, short of 45, lets go shut
+		EngineHost.SetTouches (new Touch (center, Vector2.zero, TouchPhase.Began));
+		EngineHost.Step ();
+		for (int i = 0; i < 2; i++) {
+			EngineHost.SetTouches (new Touch (center, new Vector2 (20f, 0f), TouchPhase.Moved));
+			EngineHost.Step ();
+		}
+		Assert.Equal (40f, lever.transform.eulerAngles.z, 3);
+		EngineHost.SetTouches (new Touch (center, Vector2.zero, TouchPhase.Ended));
+		EngineHost.Step (2);
+		Assert.Equal (1, touchMenu.currentState);
+		lever.useTouchX = !(lever.useTouchY = true);
 		EngineHost.SetTouches (new Touch (center, Vector2.zero, TouchPhase.Began));
 		EngineHost.Step ();
 		EngineHost.SetTouches (new Touch (center, new Vector2 (0f, 60f), TouchPhase.Moved));

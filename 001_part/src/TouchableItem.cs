@@ -82,12 +82,12 @@ public class TouchableItem : MonoBehaviour {
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 				{//Drag is true
 				if (useTouchX)
-				{totalTouchMovement += Input.GetTouch(0).deltaPosition.x;}
+				{totalTouchMovement = Input.GetTouch(0).deltaPosition.x;}
 				if (useTouchY)
 				{totalTouchMovement = Input.GetTouch(0).deltaPosition.y;}
 
-				// The accumulated sum is added every moved frame, so a drag of 2, 3 and 4 pixels
-				// at scale 1 moves currentRotation by 2, 5 and 9.
+				// Each moved frame adds its own delta, so a drag of 2, 3 and 4 pixels at scale 1
+				// moves currentRotation by 2, 3 and 4.
 				currentRotation += (totalTouchMovement * scale);
 				// Only the z components of the limits bound the value, both for rotation and for
 				// translation along z.
@@ -122,8 +122,9 @@ public class TouchableItem : MonoBehaviour {
 			//Touch stops
 			if (Input.GetTouch(0).phase == TouchPhase.Ended) {
 				if (touchRotate) {
-				    // Release always turns the item on, whatever the drag decided.
-				    isOn = true;
+				    // Release decides as the drag does, by the angle the drag left: DragMenuItem resets
+				    // isOn every frame, so the drag's own isOn does not last until here.
+				    isOn = transform.eulerAngles.z > activeRotation;
 					ActivationPoint(isOn); //send signals to object
 				} else {
 				
