@@ -142,6 +142,12 @@ public class WalkingNpcTests
 		Assert.Equal (97, player.transform.position.x, 3);
 		Assert.Equal (5, player.transform.position.z, 3);
 		Assert.Equal (5, mover.depth);
+
+		GameObject next = (GameObject)Object.Instantiate (Singleton.Instance.doodle, new Vector3 (130, 0.5f, 5), Quaternion.identity);
+		Object.Destroy (player);
+		Singleton.thePlayer = next; // a new player: the camera follows him
+		EngineHost.Run (0.5f);
+		Assert.Equal (130, Camera.main.transform.position.x, 0);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
@@ -369,7 +375,7 @@ public class WalkingNpcTests
 		Assert.True (Singleton.groundQuests [0]);
 
 		GameObject moved = null, dug = null;
-		SimpleMover cart = null;
+		SimpleMover cart = null, wheeled = null;
 		EngineHost.Build (() => {
 			ExcavatorDestination destination = new GameObject ("destination").AddComponent<ExcavatorDestination> ();
 			destination.excavator = moved = new GameObject ("excavator");
@@ -381,11 +387,20 @@ public class WalkingNpcTests
 			cart.moveDirection = SimpleMover.dirEnum.horizontal;
 			cart.linkedToQuest = true;
 			cart.moveForce = cart.maxSpeed = 5;
+			wheeled = new GameObject ("wheeledCart").AddComponent<SimpleMover> ();
+			wheeled.wheels = wheeled.linkedToQuest = true;
+			wheeled.whichQuest = 1;
+			wheeled.allWheels = new[] { new GameObject ("wheel") };
+			wheeled.allWheels [0].AddComponent<HingeJoint> ();
 		});
 		EngineHost.Step (3);
 		Assert.Equal (new Vector3 (7, 7, 7), moved.transform.position);
 		Assert.True (dug == null);
-		Assert.NotEqual (0, cart.rigidbody.velocity.x);
+		Assert.InRange (cart.rigidbody.velocity.x, 0.1f, 5f); // along direction, up to maxSpeed
+		Assert.False (wheeled.allWheels [0].GetComponent<HingeJoint> ().useMotor); // its quest (1) not done
+		Singleton.groundQuests [1] = true;
+		EngineHost.Step ();
+		Assert.True (wheeled.allWheels [0].GetComponent<HingeJoint> ().useMotor);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

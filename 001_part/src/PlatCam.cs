@@ -112,6 +112,7 @@ public class PlatCam : MonoBehaviour {
 				}else{
 					player = Singleton.thePlayer;
 					charMover = player.GetComponent<CharacterMover_Physics>();
+					target = player.transform;
 				}
 			}
 
@@ -151,7 +152,7 @@ public class PlatCam : MonoBehaviour {
 		        softX -= (softX - target.position.x)/softness;
 		        softY -= (softY - target.position.y)/softness;
 		        
-				float gotoX = softX;
+				float gotoX = softX + movePos.x;
 				// Only Y is clamped; X follows the player freely.
 				float gotoY = Mathf.Clamp(softY + movePos.y, minY + movePos.y, maxY + movePos.y);
 				

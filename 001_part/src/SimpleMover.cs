@@ -35,14 +35,14 @@ public class SimpleMover : MonoBehaviour {
 		if(Time.timeScale > 0 && !wheels) {
 			if(turnedOn) {
 				if(moveDirection == dirEnum.horizontal) {
-					// Force is proportional to speed minus maxSpeed, so below maxSpeed the force
-					// points against direction. Wheeled movers skip this and use hinge motors.
-					difference = Mathf.Abs(rigidbody.velocity.x) - maxSpeed;
+					// Force is proportional to maxSpeed minus speed, so below maxSpeed the force
+					// pushes along direction. Wheeled movers skip this and use hinge motors.
+					difference = maxSpeed - Mathf.Abs(rigidbody.velocity.x);
 					actualForce = difference * moveForce;
 					rigidbody.AddForce(new Vector3(actualForce * direction, 0, 0));
 				}
 				if(moveDirection == dirEnum.vertical) {
-					difference = Mathf.Abs(rigidbody.velocity.y) - maxSpeed;
+					difference = maxSpeed - Mathf.Abs(rigidbody.velocity.y);
 					actualForce = difference * moveForce;
 					rigidbody.AddForce(new Vector3(0, actualForce * direction, 0));
 				}
@@ -59,12 +59,16 @@ public class SimpleMover : MonoBehaviour {
 				} else {
 					turnedOn = false;
 				}
+				if(wheels) {
+					MakeWheels();
+				}
 			}
 		}
 	}
 	
 	/// <summary>
-	/// Wheel motors take the new force and speed as their target velocity.
+	/// Wheel motors take the new force and speed as their target velocity; they run only while
+	/// turnedOn.
 	/// </summary>
 	public void TurnEngineTo(float force, float mSpeed) {
 		moveForce = force;
@@ -80,7 +84,7 @@ public class SimpleMover : MonoBehaviour {
 		wheelMotor.freeSpin = true;
 		wheelMotor.targetVelocity = maxSpeed;
 		foreach(GameObject whichWheel in allWheels) {
-			whichWheel.GetComponent<HingeJoint>().useMotor = true;
+			whichWheel.GetComponent<HingeJoint>().useMotor = turnedOn;
 			whichWheel.GetComponent<HingeJoint>().motor = wheelMotor;
 		}
 	}
