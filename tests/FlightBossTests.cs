@@ -515,6 +515,8 @@ public class FlightBossTests
 		Assert.Equal (3, GameObject.Find ("theSheet").transform.childCount);
 		Assert.Equal (new[] { true, true, false }, GameObject.Find ("finalBattle").GetComponent<FinalBattleControl> ().spawnedWaves.Take (3));
 		Assert.True (Singleton.finalMission);
+		EngineHost.Step (5);
+		Assert.Single (Object.FindObjectsOfType (typeof(AcheivementHitBox)));	// the Monolith is given once
 		Assert.Equal (1, FinalBattleControl.lookTimes);	// the core entered the zone after its respawn blink
 		Assert.True (AcheivementList.acheivementUnlocked [0]);
 
@@ -526,6 +528,45 @@ public class FlightBossTests
 		Assert.Equal ("entrino_spring1", Singleton.campaignScene);
 		Assert.False (Singleton.groundQuests [3]);
 		Assert.Equal (1, SteamStats.GetStat ("The Monolith"));
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ASummonerKillsOnlyTheSummonsItStillHasOutAndStrafersKeepTheirSmoothingRange ()
+	{
+		Fresh.Engine ();
+		Fly (Gun (WeaponScript.weaponEnum.Blaster, Round ("Player", 8, 10f, 600f)));
+		GameObject minion = EngineHost.Prefab ("minion");
+		Health (minion, "enemy", 50f);
+		GameObject strafer = EngineHost.Prefab ("strafer");
+		enemyBehaviour strafe = strafer.AddComponent<enemyBehaviour> ();
+		strafe.movementType = enemyBehaviour.moveEnum.Strafe;
+		strafe.strafeSmoothing = 200f;
+		strafe.enabled = false;
+		RandomizeStrafe reroll = strafer.AddComponent<RandomizeStrafe> ();
+		reroll.rerollStrafeSeconds = 1f;
+		reroll.randomSpeed = 50f;
+		WaveSummoner summoner = null;
+		EngineHost.Build (() => {
+			summoner = Go ("summoner", null, 3000f).AddComponent<WaveSummoner> ();
+			summoner.summons = new[] { minion };
+			summoner.topSummonOffset = new Vector3 (3000f, 3000f, 0f);
+			Object.Instantiate (strafer);
+		});
+		EngineHost.Step ();
+		summoner.SendMessage ("Summon");
+		SpawnPool pool = PoolManager.Pools ["SinglePool"];
+		Transform summoned = pool.transform.Find ("minion(Clone)");
+		pool.Despawn (summoned);	// shot down
+		EngineHost.Step ();
+		Assert.Same (summoned, pool.Spawn (minion.transform, new Vector3 (3000f, 3000f, 0f), Quaternion.identity));	// reused by another wave
+		summoner.KillSummons ();
+		EngineHost.Step (3);
+		Assert.True (summoned.gameObject.active);
+
+		EngineHost.Run (12f);
+		float smoothing = GameObject.Find ("strafer(Clone)").GetComponent<enemyBehaviour> ().strafeSmoothing;
+		Assert.InRange (smoothing, 150f, 200f);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 

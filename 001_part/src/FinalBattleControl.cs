@@ -45,6 +45,7 @@ public class FinalBattleControl : MonoBehaviour {
 	public static bool firingInitVolley;
 	
 	public static bool battleOver;
+	bool endedBattle;
 	float initFogDist;
 	float paperFogDist;
 	float CamToSheetDist;
@@ -96,8 +97,10 @@ public class FinalBattleControl : MonoBehaviour {
 	void Update ()
 	{
 		if(Time.timeScale > 0){
-		if(battleOver)
+		// TheSheet keeps battleOver set, so the ending runs on the first frame only.
+		if(battleOver && !endedBattle)
 		{
+			endedBattle = true;
 			Singleton.finalMission = true;
 			Singleton.missionEnd = true;
 			Destroy(AudioManager.currentMusic);
@@ -182,9 +185,9 @@ public class FinalBattleControl : MonoBehaviour {
 		
 		if(Singleton.thePlayer != null)
 		{
-			// A player at x 1000 gives 713, which shifts the camera offset by about -287 from its
+			// A player at x 1000 gives 1287, which shifts the camera offset by about -517 from its
 			// starting value. If the player is gone, the last value is kept.
-			offsetPlayerX = Singleton.thePlayer.transform.position.x + minPlayerX;
+			offsetPlayerX = Singleton.thePlayer.transform.position.x - minPlayerX;
 		}
 		
 		currentAngle = oldAngle + (offsetPlayerX * angleToXratio);

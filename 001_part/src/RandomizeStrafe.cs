@@ -7,6 +7,7 @@ public class RandomizeStrafe : MonoBehaviour
 	public float rerollStrafeSeconds;
 	private Vector2 randomOffsets;
 	public float randomSpeed;
+	private float baseSmoothing;
 	private enemyBehaviour enemyScript;
 	// Use this for initialization
 	private void Start ()
@@ -46,10 +47,12 @@ public class RandomizeStrafe : MonoBehaviour
 			
 			if(randomSpeed > 0){
 				
-				// Only ever lowers smoothing, by up to randomSpeed.
+				// Only ever lowers smoothing from its first value, by up to randomSpeed.
+				if(baseSmoothing == 0)
+					baseSmoothing = enemyScript.strafeSmoothing;
 				var speedF = Random.Range(-randomSpeed,0);
 				
-				enemyScript.strafeSmoothing += speedF;
+				enemyScript.strafeSmoothing = baseSmoothing + speedF;
 				
 			}
 		}

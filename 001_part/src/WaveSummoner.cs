@@ -47,12 +47,15 @@ public class WaveSummoner : MonoBehaviour {
                 summon.GetComponent<HealthScript>().HealthLoss(200, false);
             }
         }
+        allSummons.Clear();
     }
 
 
     // Update is called once per frame
     void Update()
     {
+        // A summon despawned back to the pool is no longer this summoner's, even if it is reused.
+        allSummons.RemoveAll(summon => summon == null || !summon.active);
         if (Time.timeScale > 0)
         {
             //frequency * 60 == seconds
