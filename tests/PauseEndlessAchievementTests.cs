@@ -256,6 +256,26 @@ public class PauseEndlessAchievementTests
 	}
 
 	[Theory]
+	[InlineData (false)]
+	[InlineData (true)]
+	public void ThePauseKeyWhileAnotherScreenHasStoppedTimeLeavesTheClosedMenuAndTheTimeAlone (bool gamepad)
+	{
+		BootWalkingLevel ();
+		Singleton.controls = gamepad ? "gamepad" : "keyboard";
+		Time.timeScale = 0f;	// another screen has stopped play
+		if (gamepad) {
+			EngineHost.SetJoystickNames ("pad");
+			EngineHost.TapButton ("JoyPause");
+		}
+		else
+			EngineHost.TapKey (KeyCode.Escape);
+		EngineHost.Step (2);
+		Assert.False (PauseMenuGui.isPaused);
+		Assert.Equal (0f, Time.timeScale);
+		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Theory]
 	[InlineData ("MainMenuButton", "menu", false)]
 	[InlineData ("HomeGardenButton", "homeGarden", false)]
 	[InlineData ("AbortMissionButton", "homeGarden", true)]
@@ -612,13 +632,15 @@ public class PauseEndlessAchievementTests
 		return names.Select (n => EngineHost.Prefab (n)).ToArray ();
 	}
 
-	[Fact]
-	public void TrophyViewerShowsTheCollectedSketchesInARow ()
+	[Theory]
+	[InlineData (true)]
+	[InlineData (false)]	// none yet when the viewer starts, both collected later
+	public void TrophyViewerShowsTheCollectedSketchesInARow (bool atStart)
 	{
 		Fresh.Engine ();
 		foreach (GameObject t in Trophies ("sketchA", "sketchB"))
 			EngineHost.RegisterResource ("trophies/" + t.name, t);
-		Singleton.trophyList = new List<string> { "sketchA", "sketchB" };
+		Singleton.trophyList = atStart ? new List<string> { "sketchA", "sketchB" } : new List<string> ();
 		TrophyViewer viewer = null;
 		EngineHost.Build (() => {
 			viewer = Go ("trophyViewer", null).AddComponent<TrophyViewer> ();
@@ -627,6 +649,10 @@ public class PauseEndlessAchievementTests
 			viewer.maxTrophySize = 2f;
 		});
 		EngineHost.Step (2);
+		if (!atStart) {
+			Singleton.trophyList.AddRange (new[] { "sketchA", "sketchB" });
+			EngineHost.Step (2);
+		}
 		Assert.Equal (new[] { "sketchA(Clone)", "sketchB(Clone)" }, viewer.transform.Cast<Transform> ().Select (t => t.name));
 		Assert.Equal (new[] { -5f, 0f }, viewer.transform.Cast<Transform> ().Select (t => t.localPosition.x));
 		Assert.Empty (EngineHost.Exceptions);

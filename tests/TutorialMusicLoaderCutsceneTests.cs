@@ -413,11 +413,14 @@ public class TutorialMusicLoaderCutsceneTests
 		NoExceptions ();
 	}
 
-	[Fact]
-	public void CutsceneShipShowsAStillCopyOfTheEquippedLoadout ()
+	[Theory]
+	[InlineData (true)]
+	[InlineData (false)]	// one gun owned, the customize lessons done: the second slot stays empty
+	public void CutsceneShipShowsAStillCopyOfTheEquippedLoadout (bool twoGuns)
 	{
 		StartGame ();
-		Singleton.currentShip = new[] { Part ("gun_basic"), Part ("gun_spread"), Part ("nose_basic"), Part ("wing_basic") };
+		Singleton.currentShip = new[] { Part ("gun_basic"), twoGuns ? Part ("gun_spread") : null, Part ("nose_basic"), Part ("wing_basic") };
+		Singleton.customizeTutorials [4] = !twoGuns;
 		Transform[] joints = new Transform[3];
 		GameObject[] wings = new GameObject[8];
 		Load ("ending", () => {
@@ -430,9 +433,10 @@ public class TutorialMusicLoaderCutsceneTests
 			ship.wings = wings;
 		});
 		EngineHost.Step ();
-		Assert.Equal (new[] { "gun_basic(Clone)", "gun_spread(Clone)", "nose_basic(Clone)" }, joints.Select (j => j.GetChild (0).name));
+		Assert.Equal (new[] { "gun_basic(Clone)", twoGuns ? "gun_spread(Clone)" : null, "nose_basic(Clone)" }, joints.Select (j => j.childCount > 0 ? j.GetChild (0).name : null));
 		Assert.Equal (new Vector3 (0.2f, 0.2f, 0.2f), joints [0].GetChild (0).localScale);
-		Assert.Equal (new Vector3 (-0.2f, 0.2f, 0.2f), joints [1].GetChild (0).localScale);
+		if (twoGuns)
+			Assert.Equal (new Vector3 (-0.2f, 0.2f, 0.2f), joints [1].GetChild (0).localScale);
 		Assert.All (wings, w => Assert.Equal ("wing_basic(Clone)", w.transform.GetChild (0).name));
 		Assert.Null (joints [0].GetChild (0).GetComponent<AdjustColor> ());
 		NoExceptions ();

@@ -531,4 +531,15 @@ public class WalkingNpcTests
 		Assert.Equal (!beginningOnly, Singleton.doodleHomeGardenPlace == Vector3.one);
 		Assert.Empty (EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void LerpRotateTurnsAPropTowardItsDesiredRotation ()
+	{
+		Fresh.Engine ();
+		LerpRotate prop = null;
+		EngineHost.Build (() => prop = new GameObject ("prop").AddComponent<LerpRotate> ());
+		prop.desiredRot = 0.5f;
+		EngineHost.Step (300);
+		Assert.InRange (prop.transform.eulerAngles.z, 55f, 65f);	// rotation.z 0.5: sixty degrees, turned the short way
+	}
 }

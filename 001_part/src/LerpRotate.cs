@@ -24,7 +24,7 @@ public class LerpRotate : MonoBehaviour
             {
                 // Rotation step is three times the remaining gap, so it slows as it nears the
                 // target.
-                Vector3 temp = new Vector3(0,0,(currentRot-desiredRot)*3);
+                Vector3 temp = new Vector3(0,0,(desiredRot-currentRot)*3);
                 transform.Rotate(temp);
             }
         }		

@@ -423,12 +423,12 @@ public class PauseMenuGui : bpuGUI
 				if(Input.GetKeyDown(KeyCode.Escape)) 
 				{
 					// Opening also requires timeScale == 1, so a key press while something else
-					// has frozen time closes the menu instead of stacking a second pause.
+					// has frozen time does not stack a second pause; closing needs an open menu.
 					if(isPaused == false && Time.timeScale == 1f)
 					{
 						ActivatePauseMenu(true);
 					}
-					else
+					else if(isPaused)
 					{
 						ActivatePauseMenu(false);
 					}
@@ -441,7 +441,7 @@ public class PauseMenuGui : bpuGUI
 					{
 						ActivatePauseMenu(true);
 					}
-					else
+					else if(isPaused)
 					{
 						ActivatePauseMenu(false);
 					}

@@ -51,7 +51,7 @@ public class TrophyViewer : MonoBehaviour {
     void Update()
     {
         // Builds later if no trophies existed at Start.
-        if (trophyGameObjects == null & Singleton.trophyList.Count > 0)
+        if (trophyGameObjects.Length == 0 & Singleton.trophyList.Count > 0)
         {
             BuildTrophyList();
             print("rebuilding trophy list");

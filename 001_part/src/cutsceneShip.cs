@@ -77,8 +77,12 @@ public class cutsceneShip : MonoBehaviour {
 		}
 		
 		// Clearing the tags keeps these copies from being found by tag as real guns.
-		mainGun1.tag = "Untagged";
-		mainGun2.tag = "Untagged";
+		if (mainGun1 != null) {
+			mainGun1.tag = "Untagged";
+		}
+		if (mainGun2 != null) {
+			mainGun2.tag = "Untagged";
+		}
 	}
 	
 	public GameObject[] wings;
