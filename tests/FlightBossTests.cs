@@ -576,6 +576,7 @@ public class FlightBossTests
 
 		RunUntil (() => Application.loadedLevelName == "ending1", 600);
 		Assert.Equal ("ending1", Application.loadedLevelName);
+		Assert.False (Singleton.finalMission);	// a later mission returns to the planet
 		CallAnimationEvent ("bossDeath", "EndLevel");
 		RunUntil (() => Application.loadedLevelName == "credits", 300);
 		Assert.Equal ("credits", Application.loadedLevelName);

@@ -1163,6 +1163,7 @@ public class Singleton : AudioManager {
 					}else{
 						
 						flight = false;
+						finalMission = false;
 						PoolManager.Pools["SinglePool"].DespawnAll();
 						LoadLevel(endingScene);
 					}
