@@ -143,14 +143,19 @@ public class AcheivementList : MonoBehaviour {
         if (showTimer > 0.0f)
         {
 
-            showTimer -= Time.deltaTime;
-            if (showTimer > 3.0f && yOffset < 0.0f)
+            // OnGUI runs for every GUI event, so the timer and the slide advance only on the
+            // repaint, once a frame.
+            if (Event.current.type == EventType.Repaint)
             {
-                yOffset += Time.deltaTime * 300;
-            }
-            if (showTimer < 1.0f && yOffset > -300.0f)
-            {
-                yOffset -= Time.deltaTime * 300;
+                showTimer -= Time.deltaTime;
+                if (showTimer > 3.0f && yOffset < 0.0f)
+                {
+                    yOffset += Time.deltaTime * 300;
+                }
+                if (showTimer < 1.0f && yOffset > -300.0f)
+                {
+                    yOffset -= Time.deltaTime * 300;
+                }
             }
 
             if (GUI.skin != guiSkin)

@@ -9,6 +9,21 @@ namespace UnityEngine
 		StretchToFill = 0
 	}
 
+	public enum EventType
+	{
+		Repaint = 7
+	}
+
+	// The GUI event that OnGUI is answering: the host runs one OnGUI pass a frame, its repaint.
+	public sealed class Event
+	{
+		static readonly Event repaint = new Event ();
+
+		public static Event current { get { return repaint; } }
+
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	public static class GUI
 	{
 		static GUISkin currentSkin;
