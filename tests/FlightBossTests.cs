@@ -429,10 +429,28 @@ public class FlightBossTests
 
 		CallAnimationEvent ("waveHandler", "SpawnTimedWave");
 		EngineHost.Run (2f);
-		// Start and OnSpawned each add an offset of up to maxDist (80) on x and on y.
-		Assert.True (Vector3.Distance (ally2.position, Player.position) < 230f);
+		// an offset of up to maxDist (80) on x and on y
+		Assert.True (Vector3.Distance (ally2.position, Player.position) < 115f);
 		Assert.Contains (pool.Cast<Transform> (), t => t.name == "round_Player(Clone)" && t.GetComponent<Ammunition> ().speed == 200f);
 		Assert.Empty (EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AnAllyTakenFromThePoolAgainDrawsItsSpeedAndOffsetsFromItsOwnValues ()
+	{
+		Fresh.Engine ();
+		GameObject prefab = EngineHost.Prefab ("ally");
+		prefab.AddComponent<AllyBehavoir> ().randomizeSpeed = false;
+		SpawnPool pool = new GameObject ("pool").AddComponent<SpawnPool> ();
+		AllyBehavoir ally = null;
+		for (int i = 0; i < 4; i++) {
+			ally = pool.Spawn (prefab.transform, Vector3.zero, Quaternion.identity).GetComponent<AllyBehavoir> ();
+			EngineHost.Step ();
+			pool.Despawn (ally.transform);
+		}
+		Assert.Equal (10f, ally.speed);
+		Assert.InRange (ally.offsetX, -80f, 80f);
+		Assert.InRange (ally.offsetY, -80f, 80f);
 	}
 
 	/// <summary>

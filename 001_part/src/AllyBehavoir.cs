@@ -27,7 +27,16 @@ public class AllyBehavoir : MonoBehaviour {
 
     public float deathTime = 30f;
     private float totalTime;
+    private float baseSpeed;
+    private float baseOffsetX;
+    private float baseOffsetY;
 
+    void Awake () {
+        // The inspector values, which each spawn randomizes from.
+        baseSpeed = speed;
+        baseOffsetX = offsetX;
+        baseOffsetY = offsetY;
+    }
 
 
 	// Use this for initialization
@@ -37,10 +46,11 @@ public class AllyBehavoir : MonoBehaviour {
         {
             weapon = gun.GetComponent<WeaponScript>();
         }
+        speed = baseSpeed;
         // Integer Range, so 0..11 is added to the base speed.
         if (randomizeSpeed) speed += Random.Range(0, 12);
-        offsetX += Random.Range(-maxDist,maxDist);
-        offsetY += Random.Range(-maxDist,maxDist);
+        offsetX = baseOffsetX + Random.Range(-maxDist,maxDist);
+        offsetY = baseOffsetY + Random.Range(-maxDist,maxDist);
 
         // Weapons are cached in the same order as otherGuns.
         otherWeapons = new WeaponScript[otherGuns.Length];
@@ -56,8 +66,7 @@ public class AllyBehavoir : MonoBehaviour {
     }
 
     /// <summary>
-    /// Re-entry from a pool: the speed bonus and offsets add on top of the previous values on each
-    /// spawn, and randomizeSpeed is not checked here.
+    /// Re-entry from a pool: the speed bonus and offsets are drawn again from the inspector values.
     /// </summary>
     void OnSpawned()
     {
@@ -66,9 +75,10 @@ public class AllyBehavoir : MonoBehaviour {
         {
             weapon = gun.GetComponent<WeaponScript>();
         }
-        speed += Random.Range(0, 12);
-        offsetX += Random.Range(-maxDist, maxDist);
-        offsetY += Random.Range(-maxDist, maxDist);
+        speed = baseSpeed;
+        if (randomizeSpeed) speed += Random.Range(0, 12);
+        offsetX = baseOffsetX + Random.Range(-maxDist, maxDist);
+        offsetY = baseOffsetY + Random.Range(-maxDist, maxDist);
         totalTime = 0f;
     }
 
