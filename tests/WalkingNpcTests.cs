@@ -128,6 +128,11 @@ public class WalkingNpcTests
 		Assert.Equal ("walkA", Singleton.campaignScene);
 		Assert.Equal (new Vector3 (40, 0.5f, 0), Singleton.doodleReturn);
 		Assert.True (File.Exists (Path.Combine (root, "Data", "CloudSaves", "save0")));
+		player.rigidbody.useGravity = false; // wedged in the air, still, for over a second: back to the return point
+		Stand (new Vector3 (30, 20, 0));
+		EngineHost.Run (2.5f);
+		Assert.True (Vector3.Distance (new Vector3 (40, 0.5f, 0), player.transform.position) < 0.01f, "returned: " + player.transform.position);
+		player.rigidbody.useGravity = true;
 
 		Stand (new Vector3 (-20, 0.5f, 0));
 		Stand (new Vector3 (-40, 0.5f, 0));

@@ -346,8 +346,9 @@ public class CharacterMover_Physics : MonoBehaviour {
 			}else{
 				stuckT = 0;
 			}
+		}else{
+			stuckT = 0;
 		}
-		stuckT = 0;
 	}
 	
 	void Checkbounds(){
