@@ -586,4 +586,27 @@ public class ShopCustomizeTests
 		Assert.Equal (result, Singleton.sparks + "|" + Singleton.weaponInventory.Count + "|" + string.Join (",", Singleton.trophyList)
 			+ "|" + Singleton.campaignUnlocked + "|" + Text ("dropLabel0"));
 	}
+
+	[Fact]
+	public void ASlowWheelGivesThePrizeOnlyOnceItHasStoppedAndThenStaysStill ()
+	{
+		Start ();
+		wheelReward = DirkSpinner.rewardType.ink2;
+		Singleton.sparks = 100;
+		EnterShop (true);
+		DirkSpinner wheel = GameObject.Find ("wheel").GetComponent<DirkSpinner> ();
+		wheel.spinFriction = 100f; // 2.5 to 4 seconds to stop
+		Talk ();
+		Gui ("nextBtn", 2);
+		Gui ("yesBtn");
+		EngineHost.Run (1f);
+		Talk ();
+		EngineHost.Run (2f);
+		Assert.Equal (1, wheel.spinPhase);
+		EngineHost.Run (4f);
+		Assert.Equal (2, wheel.spinPhase);
+		float angle = wheel.transform.eulerAngles.z;
+		EngineHost.Step ();
+		Assert.Equal (angle, wheel.transform.eulerAngles.z);
+	}
 }

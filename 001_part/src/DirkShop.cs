@@ -253,6 +253,10 @@ public class DirkShop : MonoBehaviour {
         EasyButton.On_ButtonDown += On_ButtonDown; 
     }	
 	
+	void OnDisable() {
+        EasyButton.On_ButtonDown -= On_ButtonDown;
+    }
+	
     void On_ButtonDown( string buttonName ) {
 		if(canTalk && buttonName == "button2"){
 			if(dialogueBox){

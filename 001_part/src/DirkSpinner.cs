@@ -100,7 +100,7 @@ public class DirkSpinner : MonoBehaviour
 
             Spin();
             FindSelection();
-            if (doneSpinning)
+            if (doneSpinning && spinSpeed <= 0)
             {
                 counter += Time.deltaTime;
             }
