@@ -278,6 +278,33 @@ public class PauseEndlessAchievementTests
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
+	[Fact]
+	public void TheGamepadCursorPressesOnlyTheButtonUnderIt ()
+	{
+		BootWalkingLevel ();
+		Click ("MenuButton");
+		EngineHost.Step (20);
+		EngineHost.SetJoystickNames ("pad");
+		Singleton.controls = "gamepad";
+		UICamera.currentCamera = Camera.main;
+		GamepadCursorController cursor = Go ("cursor", null).AddComponent<GamepadCursorController> ();
+		cursor.cursorSprite = Sprite ("cursorSprite", cursor.transform);
+		cursor.raycastLocation = Go ("cursorPoint", null).transform;
+		buttons ["MainMenuButton"].transform.localPosition = new Vector3 (50f, 0f, 0f); // on the pause panel, which slides to 0
+		cursor.raycastLocation.position = new Vector3 (50f, 0f, -5f); // over the button
+		EngineHost.Step ();
+		cursor.raycastLocation.position = new Vector3 (500f, 0f, -5f); // off it, onto nothing
+		EngineHost.Step ();
+		EngineHost.TapButton ("Fire1Joy");
+		EngineHost.Step (10);
+		Assert.Equal ("garden2", Application.loadedLevelName);
+		cursor.raycastLocation.position = new Vector3 (50f, 0f, -5f);
+		EngineHost.Step ();
+		EngineHost.TapButton ("Fire1Joy");
+		EngineHost.Step (10);
+		Assert.Equal ("menu", Application.loadedLevelName);
+	}
+
 	[Theory]
 	[InlineData (1, RuntimePlatform.LinuxPlayer, false, "token")]
 	[InlineData (0, RuntimePlatform.LinuxPlayer, false, "notEnoughTokensPanel")]
@@ -436,6 +463,17 @@ public class PauseEndlessAchievementTests
 		AcheivementList.acheivementUnlocked = new bool[1];
 		SaveLoad.LoadAccount ();
 		Assert.True (AcheivementList.acheivementUnlocked [0]);
+
+		UISprite fade = board.scoreboardTweener.GetComponent<UISprite> ();
+		EngineHost.Run (7.5f);
+		Assert.Equal (0f, fade.alpha);
+		EngineHost.Run (1f);
+		Assert.False (board.scoreboardPanel.gameObject.active);
+		board.ActivateScoreboard (); // shown again: in full, and it fades again at its end
+		EngineHost.Step ();
+		Assert.Equal (1f, fade.alpha);
+		EngineHost.Run (7.5f);
+		Assert.Equal (0f, fade.alpha);
 		Assert.Empty (EngineHost.Exceptions);
 	}
 
@@ -446,6 +484,8 @@ public class PauseEndlessAchievementTests
 		Transform panel = board.scoreboardPanel.transform;
 		board.followScript = board.scoreboardPanel.gameObject.AddComponent<UIFollowTarget> ();
 		board.scoreboardTweener = Tween<TweenAlpha> ("fade", panel);
+		board.scoreboardTweener.to = 0f;
+		board.scoreboardTweener.gameObject.AddComponent<UISprite> ();
 		board.closeButton = Button ("CloseScoreButton", panel, board).GetComponent<UIButton> ();
 		board.currentWaveLabel = Label ("currentWave", panel);
 		board.currentSparksLabel = Label ("currentSparks", panel);

@@ -107,6 +107,7 @@ public class GamepadCursorController : MonoBehaviour {
 			if(theButton != null)
 			{
 				theButton.OnHover(false);
+				theButton = null;
 			}
 		}
 		

@@ -86,12 +86,14 @@ public class InfiniteScoreboardGui : bpuGUI {
 			scoreboardTweener.Play(true);
 		}
 		
-		// Closing resets the timer to 8 for the next wave, but needsTween is never set back, so
-		// the fade only plays once.
+		// Closing resets the timer to 8 and stops the fade at its start for the next wave.
 		if(tweenTimer <= 0f)
 		{
 			startTimer = false;
 			tweenTimer = 8f;
+			needsTween = true;
+			scoreboardTweener.Reset();
+			scoreboardTweener.enabled = false;
 			scoreboardPanel.gameObject.SetActiveRecursively(false);
 			if(!Singleton.platformerTutorials[0])
 			{
