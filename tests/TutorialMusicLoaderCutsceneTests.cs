@@ -203,12 +203,12 @@ public class TutorialMusicLoaderCutsceneTests
 
 	static readonly AudioClip[] songs = { new AudioClip ("song_a", 10f), new AudioClip ("song_b", 12f), new AudioClip ("song_c", 8f) };
 
-	static JukeBox JukeBoxScene (string scene)
+	static JukeBox JukeBoxScene (string scene, int count = 3)
 	{
 		JukeBox box = null;
 		Load (scene, () => {
 			box = new GameObject ("JukeBox").AddComponent<JukeBox> ();
-			box.songs = new List<AudioClip> (songs);
+			box.songs = new List<AudioClip> (songs.Take (count));
 			box.xFadeTime = 2f;
 			box.songRepeatX = 2f;
 		});
@@ -235,6 +235,19 @@ public class TutorialMusicLoaderCutsceneTests
 		Assert.True (second.volume > 0.9f);
 		Assert.Contains (first.clip, box.songs);
 		Assert.DoesNotContain (second.clip, box.songs);
+		NoExceptions ();
+	}
+
+	[Fact]
+	public void AJukeBoxOfOneSongCrossFadesToItAgain ()
+	{
+		StartGame ();
+		JukeBoxScene ("musicRoom", 1);
+		AudioSource first = Music;
+		EngineHost.Run (first.clip.length * 2f + 1f);
+		Assert.NotSame (first, Music);
+		Assert.Same (songs [0], Music.clip);
+		Assert.True (Music.isPlaying);
 		NoExceptions ();
 	}
 

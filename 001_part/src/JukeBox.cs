@@ -73,8 +73,8 @@ public class JukeBox : MonoBehaviour {
 		print ("Starting Xfade Process");
 		prevSong = currentSong;
 		// Drawn before the current clip goes back into the pool, so the same song never plays
-		// twice in a row.
-		AudioClip randomSong = songs[UnityEngine.Random.Range(0, songs.Count)];
+		// twice in a row, unless it is the only one.
+		AudioClip randomSong = songs.Count > 0 ? songs[UnityEngine.Random.Range(0, songs.Count)] : currentClip;
 		songs.Add (currentClip);
 		currentClip = randomSong;
 		songs.Remove (currentClip);
