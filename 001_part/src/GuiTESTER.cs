@@ -17,11 +17,12 @@ public class GuiTESTER : MonoBehaviour {
 		// The UVs come from the instantiated clone, so reading its mesh leaves the source object's
 		// shared mesh untouched.
 		Vector2[] uv_clone = cloneTextureCalc.GetComponent<MeshFilter>().mesh.uv;
+		Destroy(cloneTextureCalc);
 		// calculate the Rect based on the UVs
 		int rectX = Mathf.FloorToInt(uv_clone[0].x * bigTexture.width);
 		int rectY = Mathf.FloorToInt(uv_clone[0].y * bigTexture.height);
 		int rectWidth = Mathf.FloorToInt(uv_clone[3].x * bigTexture.width - rectX);
-		int rectHeight = Mathf.FloorToInt(uv_clone[3].y * bigTexture.width - rectY);
+		int rectHeight = Mathf.FloorToInt(uv_clone[3].y * bigTexture.height - rectY);
 		textureRect = new Rect(rectX,rectY,rectWidth,rectHeight);
 			
 		// get the colours we want for our new texture...
