@@ -593,7 +593,7 @@ public class DirkShop : MonoBehaviour {
 	
 		// Talking is allowed only when the notify trigger is active, away from a bridge and not
 		// questing.
-		if(notifyScript.notify && !Singleton.nearBridge && !questing){
+		if(notifyScript != null && notifyScript.notify && !Singleton.nearBridge && !questing){
 			canTalk = true;
 		}
 		else{
