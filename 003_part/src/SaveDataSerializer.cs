@@ -31,54 +31,47 @@ public sealed class SaveDataSerializer : TypeModel
         if (actualType != typeof(SaveData))
             TypeModel.ThrowUnexpectedSubtype(typeof(SaveData), actualType);
     
-        var resolutionField = data.resolution;
         // Zero, false and null values are never written. On read such a field is simply absent, so
         // it keeps whatever value the new or supplied instance already holds. A SaveData
         // constructor that sets a non-zero default would therefore turn a saved 0 back into that
         // default.
-        if (resolutionField != 0)
+        if (data.resolution != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(resolutionField, writer);
+            ProtoWriter.WriteInt32(data.resolution, writer);
         }
-        var qualityField = data.quality;
-        if (qualityField != 0)
+        if (data.quality != 0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(qualityField, writer);
+            ProtoWriter.WriteInt32(data.quality, writer);
         }
-        var windowedField = data.windowed;
-        if (windowedField != default(bool))
+        if (data.windowed)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoWriter.WriteBoolean(windowedField, writer);
+            ProtoWriter.WriteBoolean(data.windowed, writer);
         }
-        var lastLevelField = data.lastLevel;
-        if (lastLevelField != null)
+        if (data.lastLevel != null)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.String, writer);
-            ProtoWriter.WriteString(lastLevelField, writer);
+            ProtoWriter.WriteString(data.lastLevel, writer);
         }
-        var controlsField = data.controls;
-        if (controlsField != null)
+        if (data.controls != null)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.String, writer);
-            ProtoWriter.WriteString(controlsField, writer);
+            ProtoWriter.WriteString(data.controls, writer);
         }
-        var soundVolumeField = data.soundVolume;
-        if (soundVolumeField != 0)
+        if (data.soundVolume != 0)
         {
             // Floats go out as 4 fixed bytes. Since -0.0 == 0, negative zero is also omitted,
             // while NaN compares unequal to 0 and is written.
             ProtoWriter.WriteFieldHeader(6, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(soundVolumeField, writer);
+            ProtoWriter.WriteSingle(data.soundVolume, writer);
         }
-        var completedMissionsField = data.completedMissions;
-        if (completedMissionsField != null)
+        if (data.completedMissions != null)
         {
             // Each mission is its own field-7 record with its own length prefix. An empty list
             // writes nothing at all, so on read it cannot be told apart from a null list.
-            foreach(var instance in completedMissionsField)
+            foreach(var instance in data.completedMissions)
             {
                 ProtoWriter.WriteFieldHeader(7, WireType.String, writer);
                 // StartSubItem reserves the length prefix and EndSubItem fills it in. Every
@@ -90,10 +83,9 @@ public sealed class SaveDataSerializer : TypeModel
                 ProtoWriter.EndSubItem(token, writer);
             }
         }
-        var collectedTrophiesField = data.collectedTrophies;
-        if (collectedTrophiesField != null)
+        if (data.collectedTrophies != null)
         {
-            foreach(var item in collectedTrophiesField)
+            foreach(var item in data.collectedTrophies)
             {
                 // Strings are written one header per element, in list order. The reader appends
                 // them in the same order, so order is preserved.
@@ -101,49 +93,43 @@ public sealed class SaveDataSerializer : TypeModel
                 ProtoWriter.WriteString(item, writer);
             }
         }
-        var collectedWeaponField = data.collectedWeapon;
-        if (collectedWeaponField != null)
+        if (data.collectedWeapon != null)
         {
-            foreach(var item in collectedWeaponField)
+            foreach(var item in data.collectedWeapon)
             {
                 ProtoWriter.WriteFieldHeader(9, WireType.String, writer);
                 ProtoWriter.WriteString(item, writer);
             }
         }
-        var collectedNoseField = data.collectedNose;
-        if (collectedNoseField != null)
+        if (data.collectedNose != null)
         {
-            foreach(var item in collectedNoseField)
+            foreach(var item in data.collectedNose)
             {
                 ProtoWriter.WriteFieldHeader(10, WireType.String, writer);
                 ProtoWriter.WriteString(item, writer);
             }
         }
-        var collectedWingField = data.collectedWing;
-        if (collectedWingField != null)
+        if (data.collectedWing != null)
         {
-            foreach(var item in collectedWingField)
+            foreach(var item in data.collectedWing)
             {
                 ProtoWriter.WriteFieldHeader(11, WireType.String, writer);
                 ProtoWriter.WriteString(item, writer);
             }
         }
-        var highestInfLevelField = data.highestInfLevel;
-        if (highestInfLevelField != 0)
+        if (data.highestInfLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(highestInfLevelField, writer);
+            ProtoWriter.WriteInt32(data.highestInfLevel, writer);
         }
-        var sparksField = data.sparks;
-        if (sparksField != 0)
+        if (data.sparks != 0)
         {
             ProtoWriter.WriteFieldHeader(13, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(sparksField, writer);
+            ProtoWriter.WriteInt32(data.sparks, writer);
         }
-        var groundQuestsField = data.groundQuests;
-        if (groundQuestsField != null)
+        if (data.groundQuests != null)
         {
-            foreach(var item in groundQuestsField)
+            foreach(var item in data.groundQuests)
             {
                 // Bool lists are written unpacked, with one header per value. The reader also
                 // accepts the packed form for these fields.
@@ -151,73 +137,62 @@ public sealed class SaveDataSerializer : TypeModel
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var lastSpawnXField = data.lastSpawnX;
-        if (lastSpawnXField != 0)
+        if (data.lastSpawnX != 0)
         {
             ProtoWriter.WriteFieldHeader(15, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(lastSpawnXField, writer);
+            ProtoWriter.WriteSingle(data.lastSpawnX, writer);
         }
-        var lastSpawnYField = data.lastSpawnY;
-        if (lastSpawnYField != 0)
+        if (data.lastSpawnY != 0)
         {
             ProtoWriter.WriteFieldHeader(16, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(lastSpawnYField, writer);
+            ProtoWriter.WriteSingle(data.lastSpawnY, writer);
         }
-        var lastSpawnZField = data.lastSpawnZ;
-        if (lastSpawnZField != 0)
+        if (data.lastSpawnZ != 0)
         {
             ProtoWriter.WriteFieldHeader(17, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(lastSpawnZField, writer);
+            ProtoWriter.WriteSingle(data.lastSpawnZ, writer);
         }
-        var homeSpawnXField = data.homeSpawnX;
-        if (homeSpawnXField != 0)
+        if (data.homeSpawnX != 0)
         {
             ProtoWriter.WriteFieldHeader(18, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(homeSpawnXField, writer);
+            ProtoWriter.WriteSingle(data.homeSpawnX, writer);
         }
-        var homeSpawnYField = data.homeSpawnY;
-        if (homeSpawnYField != 0)
+        if (data.homeSpawnY != 0)
         {
             ProtoWriter.WriteFieldHeader(19, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(homeSpawnYField, writer);
+            ProtoWriter.WriteSingle(data.homeSpawnY, writer);
         }
-        var homeSpawnZField = data.homeSpawnZ;
-        if (homeSpawnZField != 0)
+        if (data.homeSpawnZ != 0)
         {
             ProtoWriter.WriteFieldHeader(20, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(homeSpawnZField, writer);
+            ProtoWriter.WriteSingle(data.homeSpawnZ, writer);
         }
-        var lastInfLevelField = data.lastInfLevel;
-        if (lastInfLevelField != 0)
+        if (data.lastInfLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(21, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(lastInfLevelField, writer);
+            ProtoWriter.WriteInt32(data.lastInfLevel, writer);
         }
-        var lastInfSparksField = data.lastInfSparks;
-        if (lastInfSparksField != 0)
+        if (data.lastInfSparks != 0)
         {
             ProtoWriter.WriteFieldHeader(22, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(lastInfSparksField, writer);
+            ProtoWriter.WriteInt32(data.lastInfSparks, writer);
         }
-        var bestInfSparksField = data.bestInfSparks;
-        if (bestInfSparksField != 0)
+        if (data.bestInfSparks != 0)
         {
             ProtoWriter.WriteFieldHeader(23, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(bestInfSparksField, writer);
+            ProtoWriter.WriteInt32(data.bestInfSparks, writer);
         }
-        var givenItemsField = data.givenItems;
-        if (givenItemsField != null)
+        if (data.givenItems != null)
         {
-            foreach(var item in givenItemsField)
+            foreach(var item in data.givenItems)
             {
                 ProtoWriter.WriteFieldHeader(24, WireType.String, writer);
                 ProtoWriter.WriteString(item, writer);
             }
         }
-        var upgradeLevelsField = data.upgradeLevels;
-        if (upgradeLevelsField != null)
+        if (data.upgradeLevels != null)
         {
-            foreach(var item in upgradeLevelsField)
+            foreach(var item in data.upgradeLevels)
             {
                 ProtoWriter.WriteFieldHeader(25, WireType.String, writer);
                 // Each dictionary entry becomes a nested message: key as field 1, value as field
@@ -227,158 +202,137 @@ public sealed class SaveDataSerializer : TypeModel
                 ProtoWriter.EndSubItem(token, writer);
             }
         }
-        var acheivementsUnlockedsField = data.acheivementsUnlockeds;
-        if (acheivementsUnlockedsField != null)
+        if (data.acheivementsUnlockeds != null)
         {
-            foreach(var item in acheivementsUnlockedsField)
+            foreach(var item in data.acheivementsUnlockeds)
             {
                 ProtoWriter.WriteFieldHeader(26, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var joyStickTutorialsField = data.joyStickTutorials;
-        if (joyStickTutorialsField != null)
+        if (data.joyStickTutorials != null)
         {
-            foreach(var item in joyStickTutorialsField)
+            foreach(var item in data.joyStickTutorials)
             {
                 ProtoWriter.WriteFieldHeader(27, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var touchTutorialsField = data.touchTutorials;
-        if (touchTutorialsField != null)
+        if (data.touchTutorials != null)
         {
-            foreach(var item in touchTutorialsField)
+            foreach(var item in data.touchTutorials)
             {
                 ProtoWriter.WriteFieldHeader(28, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var mouseTutorialsField = data.mouseTutorials;
-        if (mouseTutorialsField != null)
+        if (data.mouseTutorials != null)
         {
-            foreach(var item in mouseTutorialsField)
+            foreach(var item in data.mouseTutorials)
             {
                 ProtoWriter.WriteFieldHeader(29, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var keyboardTutorialsField = data.keyboardTutorials;
-        if (keyboardTutorialsField != null)
+        if (data.keyboardTutorials != null)
         {
-            foreach(var item in keyboardTutorialsField)
+            foreach(var item in data.keyboardTutorials)
             {
                 ProtoWriter.WriteFieldHeader(30, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var gamepadTutorialsField = data.gamepadTutorials;
-        if (gamepadTutorialsField != null)
+        if (data.gamepadTutorials != null)
         {
-            foreach(var item in gamepadTutorialsField)
+            foreach(var item in data.gamepadTutorials)
             {
                 ProtoWriter.WriteFieldHeader(31, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var gameUnlockedField = data.gameUnlocked;
-        if (gameUnlockedField != default(bool))
+        if (data.gameUnlocked)
         {
             ProtoWriter.WriteFieldHeader(32, WireType.Variant, writer);
-            ProtoWriter.WriteBoolean(gameUnlockedField, writer);
+            ProtoWriter.WriteBoolean(data.gameUnlocked, writer);
         }
-        var currentWeap1Field = data.currentWeap1;
-        if (currentWeap1Field != 0)
+        if (data.currentWeap1 != 0)
         {
             ProtoWriter.WriteFieldHeader(33, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(currentWeap1Field, writer);
+            ProtoWriter.WriteInt32(data.currentWeap1, writer);
         }
-        var currentWeap2Field = data.currentWeap2;
-        if (currentWeap2Field != 0)
+        if (data.currentWeap2 != 0)
         {
             ProtoWriter.WriteFieldHeader(34, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(currentWeap2Field, writer);
+            ProtoWriter.WriteInt32(data.currentWeap2, writer);
         }
-        var currentNoseField = data.currentNose;
-        if (currentNoseField != 0)
+        if (data.currentNose != 0)
         {
             ProtoWriter.WriteFieldHeader(35, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(currentNoseField, writer);
+            ProtoWriter.WriteInt32(data.currentNose, writer);
         }
-        var currentWingField = data.currentWing;
-        if (currentWingField != 0)
+        if (data.currentWing != 0)
         {
             ProtoWriter.WriteFieldHeader(36, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(currentWingField, writer);
+            ProtoWriter.WriteInt32(data.currentWing, writer);
         }
-        var customizeTutorialsField = data.customizeTutorials;
-        if (customizeTutorialsField != null)
+        if (data.customizeTutorials != null)
         {
-            foreach(var item in customizeTutorialsField)
+            foreach(var item in data.customizeTutorials)
             {
                 ProtoWriter.WriteFieldHeader(37, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var firstRunField = data.firstRun;
-        if (firstRunField != default(bool))
+        if (data.firstRun)
         {
             ProtoWriter.WriteFieldHeader(38, WireType.Variant, writer);
-            ProtoWriter.WriteBoolean(firstRunField, writer);
+            ProtoWriter.WriteBoolean(data.firstRun, writer);
         }
-        var allyTutorialsField = data.allyTutorials;
-        if (allyTutorialsField != null)
+        if (data.allyTutorials != null)
         {
-            foreach(var item in allyTutorialsField)
+            foreach(var item in data.allyTutorials)
             {
                 ProtoWriter.WriteFieldHeader(39, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var platFormerTutorialsField = data.platFormerTutorials;
-        if (platFormerTutorialsField != null)
+        if (data.platFormerTutorials != null)
         {
-            foreach(var item in platFormerTutorialsField)
+            foreach(var item in data.platFormerTutorials)
             {
                 ProtoWriter.WriteFieldHeader(40, WireType.Variant, writer);
                 ProtoWriter.WriteBoolean(item, writer);
             }
         }
-        var uniqueUserIDField = data.uniqueUserID;
-        if (uniqueUserIDField != null)
+        if (data.uniqueUserID != null)
         {
             ProtoWriter.WriteFieldHeader(41, WireType.String, writer);
-            ProtoWriter.WriteString(uniqueUserIDField, writer);
+            ProtoWriter.WriteString(data.uniqueUserID, writer);
         }
-        var campaignCutsceneNeededField = data.campaignCutsceneNeeded;
-        if (campaignCutsceneNeededField != default(bool))
+        if (data.campaignCutsceneNeeded)
         {
             ProtoWriter.WriteFieldHeader(42, WireType.Variant, writer);
-            ProtoWriter.WriteBoolean(campaignCutsceneNeededField, writer);
+            ProtoWriter.WriteBoolean(data.campaignCutsceneNeeded, writer);
         }
-        var totalTimePlayedField = data.totalTimePlayed;
-        if (totalTimePlayedField != 0)
+        if (data.totalTimePlayed != 0)
         {
             ProtoWriter.WriteFieldHeader(43, WireType.Fixed32, writer);
-            ProtoWriter.WriteSingle(totalTimePlayedField, writer);
+            ProtoWriter.WriteSingle(data.totalTimePlayed, writer);
         }
-        var totalInfPlaysField = data.totalInfPlays;
-        if (totalInfPlaysField != 0)
+        if (data.totalInfPlays != 0)
         {
             ProtoWriter.WriteFieldHeader(44, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(totalInfPlaysField, writer);
+            ProtoWriter.WriteInt32(data.totalInfPlays, writer);
         }
-        var inkMultiplierField = data.inkMultiplier;
-        if (inkMultiplierField != 0)
+        if (data.inkMultiplier != 0)
         {
             ProtoWriter.WriteFieldHeader(45, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(inkMultiplierField, writer);
+            ProtoWriter.WriteInt32(data.inkMultiplier, writer);
         }
-        var tokensField = data.tokens;
-        if (tokensField != 0)
+        if (data.tokens != 0)
         {
             ProtoWriter.WriteFieldHeader(46, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(tokensField, writer);
+            ProtoWriter.WriteInt32(data.tokens, writer);
         }
     }
 
@@ -1195,23 +1149,20 @@ public sealed class SaveDataSerializer : TypeModel
         if (actualType != typeof(MissionClass))
             TypeModel.ThrowUnexpectedSubtype(typeof(MissionClass), actualType);
 
-        var mNameField = instance.mName;
-        if (mNameField != null)
+        if (instance.mName != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-            ProtoWriter.WriteString(mNameField, writer);
+            ProtoWriter.WriteString(instance.mName, writer);
         }
-        var mSceneField = instance.mScene;
-        if (mSceneField != null)
+        if (instance.mScene != null)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.String, writer);
-            ProtoWriter.WriteString(mSceneField, writer);
+            ProtoWriter.WriteString(instance.mScene, writer);
         }
-        var highScoreField = instance.highScore;
-        if (highScoreField != 0)
+        if (instance.highScore != 0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
-            ProtoWriter.WriteInt32(highScoreField, writer);
+            ProtoWriter.WriteInt32(instance.highScore, writer);
         }
     }
 
@@ -1279,18 +1230,16 @@ public sealed class SaveDataSerializer : TypeModel
     /// </summary>
     private static void Write(KeyValuePair<string, int> instance, ProtoWriter writer)
     {
-        var keyField = instance.Key;
         // A null key is omitted.
-        if (keyField != null)
+        if (instance.Key != null)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.String, writer);
-            ProtoWriter.WriteString(keyField, writer);
+            ProtoWriter.WriteString(instance.Key, writer);
         }
-        var valueField = instance.Value;
         // Unlike the other numeric fields, the value is always written, even when it is 0. An
         // entry with level 0 still carries an explicit value field.
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
-        ProtoWriter.WriteInt32(valueField, writer);
+        ProtoWriter.WriteInt32(instance.Value, writer);
     }
 
         /// <summary>
