@@ -423,19 +423,17 @@ public sealed class SaveDataSerializer : TypeModel
                         // TryReadFieldHeader advances only when the next header carries this
                         // number. A later, separated run of field 7 enters this case again and
                         // keeps appending.
-                        int num = reader.FieldNumber;
                         do
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
                             var missionClass = Read((MissionClass)null, reader);
                             ProtoReader.EndSubItem(token, reader);
                             oldCompletedMissions.Add(missionClass);
-                        } while(reader.TryReadFieldHeader(num));
+                        } while(reader.TryReadFieldHeader(fieldNumber));
                         // The member is reassigned only when a new list was created here. An
                         // existing list was already filled in place.
-                        var returnValue7 = newCompletedMissions == oldCompletedMissions ? null : oldCompletedMissions;
-                        if(returnValue7 != null)
-                            instance.completedMissions = returnValue7;
+                        if(oldCompletedMissions != newCompletedMissions)
+                            instance.completedMissions = oldCompletedMissions;
                         break;
                     case 8:
                         if (instance == null)
@@ -447,14 +445,12 @@ public sealed class SaveDataSerializer : TypeModel
                         var newCollectedTrophies = oldCollectedTrophies;
                         if(oldCollectedTrophies == null)
                             oldCollectedTrophies = new List<string>();
-                        num = reader.FieldNumber;
                         do
                         {
                             oldCollectedTrophies.Add(reader.ReadString());
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue8 = newCollectedTrophies == oldCollectedTrophies ? null : oldCollectedTrophies;
-                        if(returnValue8 != null)
-                            instance.collectedTrophies = returnValue8;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldCollectedTrophies != newCollectedTrophies)
+                            instance.collectedTrophies = oldCollectedTrophies;
                         break;
                     case 9:
                         if (instance == null)
@@ -466,14 +462,12 @@ public sealed class SaveDataSerializer : TypeModel
                         var newCollectedWeapon = oldCollectedWeapon;
                         if(oldCollectedWeapon == null)
                             oldCollectedWeapon = new List<string>();
-                        num = reader.FieldNumber;
                         do
                         {
                             oldCollectedWeapon.Add(reader.ReadString());
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue9 = newCollectedWeapon == oldCollectedWeapon ? null : oldCollectedWeapon;
-                        if(returnValue9 != null)
-                            instance.collectedWeapon = returnValue9;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldCollectedWeapon != newCollectedWeapon)
+                            instance.collectedWeapon = oldCollectedWeapon;
                         break;
                     case 10:
                         if (instance == null)
@@ -485,14 +479,12 @@ public sealed class SaveDataSerializer : TypeModel
                         var newCollectedNose = oldCollectedNose;
                         if(oldCollectedNose == null)
                             oldCollectedNose = new List<string>();
-                        num = reader.FieldNumber;
                         do
                         {
                             oldCollectedNose.Add(reader.ReadString());
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue10 = newCollectedNose == oldCollectedNose ? null : oldCollectedNose;
-                        if(returnValue10 != null)
-                            instance.collectedNose = returnValue10;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldCollectedNose != newCollectedNose)
+                            instance.collectedNose = oldCollectedNose;
                         break;
                     case 11:
                         if (instance == null)
@@ -504,14 +496,12 @@ public sealed class SaveDataSerializer : TypeModel
                         var newCollectedWing = oldCollectedWing;
                         if(oldCollectedWing == null)
                             oldCollectedWing = new List<string>();
-                        num = reader.FieldNumber;
                         do
                         {
                             oldCollectedWing.Add(reader.ReadString());
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue11 = newCollectedWing == oldCollectedWing ? null : oldCollectedWing;
-                        if(returnValue11 != null)
-                            instance.collectedWing = returnValue11;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldCollectedWing != newCollectedWing)
+                            instance.collectedWing = oldCollectedWing;
                         break;
                     case 12:
                         if(instance == null)
@@ -551,15 +541,13 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 oldGroundQuests.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
-                        var returnValue14 = newGroundQuests == oldGroundQuests ? null : oldGroundQuests;
-                        if(returnValue14 != null)
-                            instance.groundQuests = returnValue14;
+                        if(oldGroundQuests != newGroundQuests)
+                            instance.groundQuests = oldGroundQuests;
                         break;
                     case 15:
                         if(instance == null)
@@ -643,14 +631,12 @@ public sealed class SaveDataSerializer : TypeModel
                         var newGivenItems = oldGivenItems;
                         if(oldGivenItems == null)
                             oldGivenItems = new List<string>();
-                        num = reader.FieldNumber;
                         do
                         {
                             oldGivenItems.Add(reader.ReadString());
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue24 = newGivenItems == oldGivenItems ? null : oldGivenItems;
-                        if(returnValue24 != null)
-                            instance.givenItems = returnValue24;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldGivenItems != newGivenItems)
+                            instance.givenItems = oldGivenItems;
                         break;
                     case 25:
                         if (instance == null)
@@ -664,7 +650,6 @@ public sealed class SaveDataSerializer : TypeModel
                         var newUpgradeLevels = oldUpgradeLevels;
                         if(oldUpgradeLevels == null)
                             oldUpgradeLevels = new Dictionary<string, int>();
-                        num = reader.FieldNumber;
                         do
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
@@ -673,10 +658,9 @@ public sealed class SaveDataSerializer : TypeModel
                             var returnValue25 = Read(default(KeyValuePair<string, int>), reader);
                             ProtoReader.EndSubItem(token, reader);
                             ((ICollection<KeyValuePair<string, int>>)oldUpgradeLevels).Add(returnValue25);
-                        } while(reader.TryReadFieldHeader(num));
-                        var returnValue25_ = newUpgradeLevels == oldUpgradeLevels ? null : oldUpgradeLevels;
-                        if(returnValue25_ != null)
-                            instance.upgradeLevels = returnValue25_;
+                        } while(reader.TryReadFieldHeader(fieldNumber));
+                        if(oldUpgradeLevels != newUpgradeLevels)
+                            instance.upgradeLevels = oldUpgradeLevels;
                         break;
                     case 26:
                         if (instance == null)
@@ -697,11 +681,10 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newAcheivementsUnlockeds.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         // The new array holds the old elements followed by the newly read ones. So
                         // reading into an instance that already has flags appends rather than
@@ -712,16 +695,12 @@ public sealed class SaveDataSerializer : TypeModel
                             oldAcheivementsUnlockedsLength = 0;
                         else
                             oldAcheivementsUnlockedsLength = oldAcheivementsUnlockeds.Length;
-                        // num is reused here as the copy offset, equal to the old array's length.
-                        num = oldAcheivementsUnlockedsLength;
                         var newAcheivementsUnlockedsArray = new bool[oldAcheivementsUnlockedsLength + newAcheivementsUnlockeds.Count];
                         // A null or empty old array contributes nothing, so the copy is skipped.
-                        if(num != 0)
+                        if(oldAcheivementsUnlockedsLength != 0)
                             oldAcheivementsUnlockeds.CopyTo(newAcheivementsUnlockedsArray, 0);
-                        newAcheivementsUnlockeds.CopyTo(newAcheivementsUnlockedsArray, num);
-                        var returnValue26 = newAcheivementsUnlockedsArray;
-                        if(returnValue26 != null)
-                            instance.acheivementsUnlockeds = returnValue26;
+                        newAcheivementsUnlockeds.CopyTo(newAcheivementsUnlockedsArray, oldAcheivementsUnlockedsLength);
+                        instance.acheivementsUnlockeds = newAcheivementsUnlockedsArray;
                         break;
                     case 27:
                         if (instance == null)
@@ -740,25 +719,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newJoyStickTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldJoyStickTutorialsLength;
                         if (oldJoyStickTutorials == null)
                             oldJoyStickTutorialsLength = 0;
                         else
                             oldJoyStickTutorialsLength = oldJoyStickTutorials.Length;
-                        num = oldJoyStickTutorialsLength;
                         var newJoyStickTutorialsArray = new bool[oldJoyStickTutorialsLength + newJoyStickTutorials.Count];
-                        if(num != 0)
+                        if(oldJoyStickTutorialsLength != 0)
                             oldJoyStickTutorials.CopyTo(newJoyStickTutorialsArray, 0);
-                        newJoyStickTutorials.CopyTo(newJoyStickTutorialsArray, num);
-                        var returnValue27 = newJoyStickTutorialsArray;
-                        if(returnValue27 != null)
-                            instance.joyStickTutorials = returnValue27;
+                        newJoyStickTutorials.CopyTo(newJoyStickTutorialsArray, oldJoyStickTutorialsLength);
+                        instance.joyStickTutorials = newJoyStickTutorialsArray;
                         break;
                     case 28:
                         if (instance == null)
@@ -777,25 +752,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newTouchTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldTouchTutorialsLength;
                         if (oldTouchTutorials == null)
                             oldTouchTutorialsLength = 0;
                         else
                             oldTouchTutorialsLength = oldTouchTutorials.Length;
-                        num = oldTouchTutorialsLength;
                         var newTouchTutorialsArray = new bool[oldTouchTutorialsLength + newTouchTutorials.Count];
-                        if(num != 0)
+                        if(oldTouchTutorialsLength != 0)
                             oldTouchTutorials.CopyTo(newTouchTutorialsArray, 0);
-                        newTouchTutorials.CopyTo(newTouchTutorialsArray, num);
-                        var returnValue28 = newTouchTutorialsArray;
-                        if(returnValue28 != null)
-                            instance.touchTutorials = returnValue28;
+                        newTouchTutorials.CopyTo(newTouchTutorialsArray, oldTouchTutorialsLength);
+                        instance.touchTutorials = newTouchTutorialsArray;
                         break;
                     case 29:
                         if (instance == null)
@@ -814,25 +785,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newMouseTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldMouseTutorialsLength;
                         if (oldMouseTutorials == null)
                             oldMouseTutorialsLength = 0;
                         else
                             oldMouseTutorialsLength = oldMouseTutorials.Length;
-                        num = oldMouseTutorialsLength;
                         var newMouseTutorialsArray = new bool[oldMouseTutorialsLength + newMouseTutorials.Count];
-                        if(num != 0)
+                        if(oldMouseTutorialsLength != 0)
                             oldMouseTutorials.CopyTo(newMouseTutorialsArray, 0);
-                        newMouseTutorials.CopyTo(newMouseTutorialsArray, num);
-                        var returnValue29 = newMouseTutorialsArray;
-                        if(returnValue29 != null)
-                            instance.mouseTutorials = returnValue29;
+                        newMouseTutorials.CopyTo(newMouseTutorialsArray, oldMouseTutorialsLength);
+                        instance.mouseTutorials = newMouseTutorialsArray;
                         break;
                     case 30:
                         if (instance == null)
@@ -851,25 +818,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newKeyboardTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldKeyboardTutorialsLength;
                         if (oldKeyboardTutorials == null)
                             oldKeyboardTutorialsLength = 0;
                         else
                             oldKeyboardTutorialsLength = oldKeyboardTutorials.Length;
-                        num = oldKeyboardTutorialsLength;
                         var newKeyboardTutorialsArray = new bool[oldKeyboardTutorialsLength + newKeyboardTutorials.Count];
-                        if(num != 0)
+                        if(oldKeyboardTutorialsLength != 0)
                             oldKeyboardTutorials.CopyTo(newKeyboardTutorialsArray, 0);
-                        newKeyboardTutorials.CopyTo(newKeyboardTutorialsArray, num);
-                        var returnValue30 = newKeyboardTutorialsArray;
-                        if(returnValue30 != null)
-                            instance.keyboardTutorials = returnValue30;
+                        newKeyboardTutorials.CopyTo(newKeyboardTutorialsArray, oldKeyboardTutorialsLength);
+                        instance.keyboardTutorials = newKeyboardTutorialsArray;
                         break;
                     case 31:
                         if (instance == null)
@@ -888,25 +851,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newGamepadTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldGamepadTutorialsLength;
                         if (oldGamepadTutorials == null)
                             oldGamepadTutorialsLength = 0;
                         else
                             oldGamepadTutorialsLength = oldGamepadTutorials.Length;
-                        num = oldGamepadTutorialsLength;
                         var newGamepadTutorialsArray = new bool[oldGamepadTutorialsLength + newGamepadTutorials.Count];
-                        if(num != 0)
+                        if(oldGamepadTutorialsLength != 0)
                             oldGamepadTutorials.CopyTo(newGamepadTutorialsArray, 0);
-                        newGamepadTutorials.CopyTo(newGamepadTutorialsArray, num);
-                        var returnValue31 = newGamepadTutorialsArray;
-                        if(returnValue31 != null)
-                            instance.gamepadTutorials = returnValue31;
+                        newGamepadTutorials.CopyTo(newGamepadTutorialsArray, oldGamepadTutorialsLength);
+                        instance.gamepadTutorials = newGamepadTutorialsArray;
                         break;
                     case 32:
                         if(instance == null)
@@ -965,25 +924,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newCustomizeTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldCustomizeTutorialsLength;
                         if (oldCustomizeTutorials == null)
                             oldCustomizeTutorialsLength = 0;
                         else
                             oldCustomizeTutorialsLength = oldCustomizeTutorials.Length;
-                        num = oldCustomizeTutorialsLength;
                         var newCustomizeTutorialsArray = new bool[oldCustomizeTutorialsLength + newCustomizeTutorials.Count];
-                        if(num != 0)
+                        if(oldCustomizeTutorialsLength != 0)
                             oldCustomizeTutorials.CopyTo(newCustomizeTutorialsArray, 0);
-                        newCustomizeTutorials.CopyTo(newCustomizeTutorialsArray, num);
-                        var returnValue37 = newCustomizeTutorialsArray;
-                        if(returnValue37 != null)
-                            instance.customizeTutorials = returnValue37;
+                        newCustomizeTutorials.CopyTo(newCustomizeTutorialsArray, oldCustomizeTutorialsLength);
+                        instance.customizeTutorials = newCustomizeTutorialsArray;
                         break;
                     case 38:
                         if(instance == null)
@@ -1010,25 +965,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newAllyTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldAllyTutorialsLength;
                         if (oldAllyTutorials == null)
                             oldAllyTutorialsLength = 0;
                         else
                             oldAllyTutorialsLength = oldAllyTutorials.Length;
-                        num = oldAllyTutorialsLength;
                         var newAllyTutorialsArray = new bool[oldAllyTutorialsLength + newAllyTutorials.Count];
-                        if(num != 0)
+                        if(oldAllyTutorialsLength != 0)
                             oldAllyTutorials.CopyTo(newAllyTutorialsArray, 0);
-                        newAllyTutorials.CopyTo(newAllyTutorialsArray, num);
-                        var returnValue39 = newAllyTutorialsArray;
-                        if(returnValue39 != null)
-                            instance.allyTutorials = returnValue39;
+                        newAllyTutorials.CopyTo(newAllyTutorialsArray, oldAllyTutorialsLength);
+                        instance.allyTutorials = newAllyTutorialsArray;
                         break;
                     case 40:
                         if (instance == null)
@@ -1047,25 +998,21 @@ public sealed class SaveDataSerializer : TypeModel
                         }
                         else
                         {
-                            num = reader.FieldNumber;
                             do
                             {
                                 newPlatFormerTutorials.Add(reader.ReadBoolean());
-                            } while(reader.TryReadFieldHeader(num));
+                            } while(reader.TryReadFieldHeader(fieldNumber));
                         }
                         int oldPlatFormerTutorialsLength;
                         if (oldPlatFormerTutorials == null)
                             oldPlatFormerTutorialsLength = 0;
                         else
                             oldPlatFormerTutorialsLength = oldPlatFormerTutorials.Length;
-                        num = oldPlatFormerTutorialsLength;
                         var newPlatFormerTutorialsArray = new bool[oldPlatFormerTutorialsLength + newPlatFormerTutorials.Count];
-                        if(num != 0)
+                        if(oldPlatFormerTutorialsLength != 0)
                             oldPlatFormerTutorials.CopyTo(newPlatFormerTutorialsArray, 0);
-                        newPlatFormerTutorials.CopyTo(newPlatFormerTutorialsArray, num);
-                        var returnValue40 = newPlatFormerTutorialsArray;
-                        if(returnValue40 != null)
-                            instance.platFormerTutorials = returnValue40;
+                        newPlatFormerTutorials.CopyTo(newPlatFormerTutorialsArray, oldPlatFormerTutorialsLength);
+                        instance.platFormerTutorials = newPlatFormerTutorialsArray;
                         break;
                     case 41:
                         if(instance == null)
