@@ -416,9 +416,9 @@ public sealed class SaveDataSerializer : TypeModel
                         // If the instance already has a list, new missions are appended to it in
                         // place. A fresh list is made only when the member was null.
                         var oldCompletedMissions = instance.completedMissions;
-                        var newCompletedMissions = oldCompletedMissions;
-                        if(oldCompletedMissions == null)
-                            oldCompletedMissions = new List<MissionClass>();
+                        var completedMissionsList = oldCompletedMissions;
+                        if(completedMissionsList == null)
+                            completedMissionsList = new List<MissionClass>();
                         // Consecutive repeats of the same field number are consumed in one pass.
                         // TryReadFieldHeader advances only when the next header carries this
                         // number. A later, separated run of field 7 enters this case again and
@@ -428,12 +428,12 @@ public sealed class SaveDataSerializer : TypeModel
                             SubItemToken token = ProtoReader.StartSubItem(reader);
                             var missionClass = Read((MissionClass)null, reader);
                             ProtoReader.EndSubItem(token, reader);
-                            oldCompletedMissions.Add(missionClass);
+                            completedMissionsList.Add(missionClass);
                         } while(reader.TryReadFieldHeader(fieldNumber));
                         // The member is reassigned only when a new list was created here. An
                         // existing list was already filled in place.
-                        if(oldCompletedMissions != newCompletedMissions)
-                            instance.completedMissions = oldCompletedMissions;
+                        if(completedMissionsList != oldCompletedMissions)
+                            instance.completedMissions = completedMissionsList;
                         break;
                     case 8:
                         if (instance == null)
@@ -442,15 +442,15 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldCollectedTrophies = instance.collectedTrophies;
-                        var newCollectedTrophies = oldCollectedTrophies;
-                        if(oldCollectedTrophies == null)
-                            oldCollectedTrophies = new List<string>();
+                        var collectedTrophiesList = oldCollectedTrophies;
+                        if(collectedTrophiesList == null)
+                            collectedTrophiesList = new List<string>();
                         do
                         {
-                            oldCollectedTrophies.Add(reader.ReadString());
+                            collectedTrophiesList.Add(reader.ReadString());
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldCollectedTrophies != newCollectedTrophies)
-                            instance.collectedTrophies = oldCollectedTrophies;
+                        if(collectedTrophiesList != oldCollectedTrophies)
+                            instance.collectedTrophies = collectedTrophiesList;
                         break;
                     case 9:
                         if (instance == null)
@@ -459,15 +459,15 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldCollectedWeapon = instance.collectedWeapon;
-                        var newCollectedWeapon = oldCollectedWeapon;
-                        if(oldCollectedWeapon == null)
-                            oldCollectedWeapon = new List<string>();
+                        var collectedWeaponList = oldCollectedWeapon;
+                        if(collectedWeaponList == null)
+                            collectedWeaponList = new List<string>();
                         do
                         {
-                            oldCollectedWeapon.Add(reader.ReadString());
+                            collectedWeaponList.Add(reader.ReadString());
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldCollectedWeapon != newCollectedWeapon)
-                            instance.collectedWeapon = oldCollectedWeapon;
+                        if(collectedWeaponList != oldCollectedWeapon)
+                            instance.collectedWeapon = collectedWeaponList;
                         break;
                     case 10:
                         if (instance == null)
@@ -476,15 +476,15 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldCollectedNose = instance.collectedNose;
-                        var newCollectedNose = oldCollectedNose;
-                        if(oldCollectedNose == null)
-                            oldCollectedNose = new List<string>();
+                        var collectedNoseList = oldCollectedNose;
+                        if(collectedNoseList == null)
+                            collectedNoseList = new List<string>();
                         do
                         {
-                            oldCollectedNose.Add(reader.ReadString());
+                            collectedNoseList.Add(reader.ReadString());
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldCollectedNose != newCollectedNose)
-                            instance.collectedNose = oldCollectedNose;
+                        if(collectedNoseList != oldCollectedNose)
+                            instance.collectedNose = collectedNoseList;
                         break;
                     case 11:
                         if (instance == null)
@@ -493,15 +493,15 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldCollectedWing = instance.collectedWing;
-                        var newCollectedWing = oldCollectedWing;
-                        if(oldCollectedWing == null)
-                            oldCollectedWing = new List<string>();
+                        var collectedWingList = oldCollectedWing;
+                        if(collectedWingList == null)
+                            collectedWingList = new List<string>();
                         do
                         {
-                            oldCollectedWing.Add(reader.ReadString());
+                            collectedWingList.Add(reader.ReadString());
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldCollectedWing != newCollectedWing)
-                            instance.collectedWing = oldCollectedWing;
+                        if(collectedWingList != oldCollectedWing)
+                            instance.collectedWing = collectedWingList;
                         break;
                     case 12:
                         if(instance == null)
@@ -526,9 +526,9 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldGroundQuests = instance.groundQuests;
-                        var newGroundQuests = oldGroundQuests;
-                        if(oldGroundQuests == null)
-                            oldGroundQuests = new List<bool>();
+                        var groundQuestsList = oldGroundQuests;
+                        if(groundQuestsList == null)
+                            groundQuestsList = new List<bool>();
                         // WireType.String here means the packed encoding, one length-prefixed
                         // block of varints. Any other wire type is the unpacked form, one header
                         // per value. Both forms append to the same list.
@@ -536,18 +536,18 @@ public sealed class SaveDataSerializer : TypeModel
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
                             while (ProtoReader.HasSubValue(WireType.Variant, reader))
-                                oldGroundQuests.Add(reader.ReadBoolean());
+                                groundQuestsList.Add(reader.ReadBoolean());
                             ProtoReader.EndSubItem(token, reader);
                         }
                         else
                         {
                             do
                             {
-                                oldGroundQuests.Add(reader.ReadBoolean());
+                                groundQuestsList.Add(reader.ReadBoolean());
                             } while(reader.TryReadFieldHeader(fieldNumber));
                         }
-                        if(oldGroundQuests != newGroundQuests)
-                            instance.groundQuests = oldGroundQuests;
+                        if(groundQuestsList != oldGroundQuests)
+                            instance.groundQuests = groundQuestsList;
                         break;
                     case 15:
                         if(instance == null)
@@ -628,15 +628,15 @@ public sealed class SaveDataSerializer : TypeModel
                             ProtoReader.NoteObject(instance, reader);
                         }
                         var oldGivenItems = instance.givenItems;
-                        var newGivenItems = oldGivenItems;
-                        if(oldGivenItems == null)
-                            oldGivenItems = new List<string>();
+                        var givenItemsList = oldGivenItems;
+                        if(givenItemsList == null)
+                            givenItemsList = new List<string>();
                         do
                         {
-                            oldGivenItems.Add(reader.ReadString());
+                            givenItemsList.Add(reader.ReadString());
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldGivenItems != newGivenItems)
-                            instance.givenItems = oldGivenItems;
+                        if(givenItemsList != oldGivenItems)
+                            instance.givenItems = givenItemsList;
                         break;
                     case 25:
                         if (instance == null)
@@ -647,20 +647,20 @@ public sealed class SaveDataSerializer : TypeModel
                         // Entries are added into the existing dictionary when there is one, so
                         // loading into a populated instance merges with its contents.
                         var oldUpgradeLevels = instance.upgradeLevels;
-                        var newUpgradeLevels = oldUpgradeLevels;
-                        if(oldUpgradeLevels == null)
-                            oldUpgradeLevels = new Dictionary<string, int>();
+                        var upgradeLevelsDictionary = oldUpgradeLevels;
+                        if(upgradeLevelsDictionary == null)
+                            upgradeLevelsDictionary = new Dictionary<string, int>();
                         do
                         {
                             SubItemToken token = ProtoReader.StartSubItem(reader);
                             // Each entry starts from a default pair, so a missing key stays null
                             // and a missing value stays 0.
-                            var returnValue25 = Read(default(KeyValuePair<string, int>), reader);
+                            var entry = Read(default(KeyValuePair<string, int>), reader);
                             ProtoReader.EndSubItem(token, reader);
-                            ((ICollection<KeyValuePair<string, int>>)oldUpgradeLevels).Add(returnValue25);
+                            ((ICollection<KeyValuePair<string, int>>)upgradeLevelsDictionary).Add(entry);
                         } while(reader.TryReadFieldHeader(fieldNumber));
-                        if(oldUpgradeLevels != newUpgradeLevels)
-                            instance.upgradeLevels = oldUpgradeLevels;
+                        if(upgradeLevelsDictionary != oldUpgradeLevels)
+                            instance.upgradeLevels = upgradeLevelsDictionary;
                         break;
                     case 26:
                         if (instance == null)
@@ -1203,9 +1203,9 @@ public sealed class SaveDataSerializer : TypeModel
                 switch (fieldNumber)
                 {
                     case 1:
-                        var key_ = reader.ReadString();
-                        if(key_ != null)
-                            key = key_;
+                        var readKey = reader.ReadString();
+                        if(readKey != null)
+                            key = readKey;
                         break;
                     case 2:
                         value = reader.ReadInt32();
@@ -1217,8 +1217,7 @@ public sealed class SaveDataSerializer : TypeModel
             }
             // KeyValuePair is immutable, so the result is a new pair built from the merged key and
             // value.
-            instance = new KeyValuePair<string, int>(key, value);
-            return instance;
+            return new KeyValuePair<string, int>(key, value);
         }
 
     /// <summary>
