@@ -352,8 +352,8 @@ public class CustomizeGui : bpuGUI {
 		Singleton.previewNose = Singleton.currentNose;
 		Singleton.previewWing = Singleton.currentWing;
 		
-		customShip shipIds = GameObject.Find("customizeShip").GetComponent<customShip>();
-		shipIds.ForceShipRebuild();
+		customShip ship = GameObject.Find("customizeShip").GetComponent<customShip>();
+		ship.ForceShipRebuild();
 		ActivateTab(currentTab);
 	}
 
@@ -641,7 +641,7 @@ public class CustomizeGui : bpuGUI {
 	}
 	
 	private void GamepadScrollPanels(){
-		UIPanel avoidPanel = customizeDragPanel.GetComponent<UIPanel>();
+		UIPanel dragPanel = customizeDragPanel.GetComponent<UIPanel>();
 		
 		float roundPos = customizeDragPanel.transform.localPosition.x;
 		
@@ -662,12 +662,12 @@ public class CustomizeGui : bpuGUI {
 		// multiple of 10, or it never reaches exactly 0 and needsScroll never clears.
 		if(equipDelta > 0){
 			customizeDragPanel.transform.localPosition = new Vector3(customizeDragPanel.transform.localPosition.x + 10, customizeDragPanel.transform.localPosition.y, customizeDragPanel.transform.localPosition.z);
-			avoidPanel.clipRange = new Vector4(avoidPanel.clipRange.x - 10, 58, 500, 90);
+			dragPanel.clipRange = new Vector4(dragPanel.clipRange.x - 10, 58, 500, 90);
 			equipDelta -= 10;
 			
 		}else if(equipDelta < 0){
 			customizeDragPanel.transform.localPosition = new Vector3(customizeDragPanel.transform.localPosition.x - 10, customizeDragPanel.transform.localPosition.y, customizeDragPanel.transform.localPosition.z);
-			avoidPanel.clipRange = new Vector4(avoidPanel.clipRange.x + 10, 58, 500, 90);
+			dragPanel.clipRange = new Vector4(dragPanel.clipRange.x + 10, 58, 500, 90);
 			equipDelta += 10;
 			
 		}else if(equipDelta == 0){
