@@ -9,8 +9,8 @@ public class AudioManager : MonoBehaviour {
 	public static GameObject currentMusic;
 
 	public static AudioSource PlayRndPitch(AudioClip clip, Vector3 point, float volume, float minPitch, float maxPitch) {
-		float chance = Random.Range(minPitch, maxPitch);
-		return Play(clip, point, volume, chance);
+		float pitch = Random.Range(minPitch, maxPitch);
+		return Play(clip, point, volume, pitch);
 	}
 	public static AudioSource Play(AudioClip clip, Vector3 point) {
 		return Play(clip,point,1,1);
