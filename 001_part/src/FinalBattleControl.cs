@@ -104,8 +104,8 @@ public class FinalBattleControl : MonoBehaviour {
 			Singleton.finalMission = true;
 			Singleton.missionEnd = true;
 			Destroy(AudioManager.currentMusic);
-			GameObject la = Instantiate(monolithAch, Vector3.zero, monolithAch.transform.rotation) as GameObject;
-			la.GetComponent<AcheivementHitBox>().SetAcheivement();
+			GameObject achievement = Instantiate(monolithAch, Vector3.zero, monolithAch.transform.rotation) as GameObject;
+			achievement.GetComponent<AcheivementHitBox>().SetAcheivement();
 			
 		}
 		
