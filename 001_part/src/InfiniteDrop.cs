@@ -47,8 +47,8 @@ public class InfiniteDrop : MonoBehaviour {
 					
 					// Uses the local x and y but the world z, plus up to 5 in depth.
 					Vector3 position = new Vector3(UnityEngine.Random.Range(-xRandomness, xRandomness) + xValue, UnityEngine.Random.Range(-yRandomness, yRandomness) + yValue, transform.position.z + UnityEngine.Random.Range(0f, 5f));
-					GameObject asset2 = Instantiate(asset[i], position, transform.rotation) as GameObject;
-					Destroy(asset2.gameObject, lifeTime);
+					GameObject drop = Instantiate(asset[i], position, transform.rotation) as GameObject;
+					Destroy(drop.gameObject, lifeTime);
 				}
 			}
 		}
