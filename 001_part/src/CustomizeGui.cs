@@ -643,17 +643,17 @@ public class CustomizeGui : bpuGUI {
 	private void GamepadScrollPanels(){
 		UIPanel dragPanel = customizeDragPanel.GetComponent<UIPanel>();
 		
-		float roundPos = customizeDragPanel.transform.localPosition.x;
+		float panelX = customizeDragPanel.transform.localPosition.x;
 		
 		// At either end of the list, the pending step is dropped and the direction flipped.
 		// GamepadSecondWeaponCheck then pushes back the other way if the end item collides with
 		// the other weapon slot.
-		if(roundPos == minScroll && equipDelta > 0){
+		if(panelX == minScroll && equipDelta > 0){
 			equipDelta = 0;
 			lastDirection = "Right";
 		}
 		
-		if(roundPos == maxScroll && equipDelta < 0){
+		if(panelX == maxScroll && equipDelta < 0){
 			equipDelta = 0;
 			lastDirection = "Left";
 		}
