@@ -49,7 +49,7 @@ public class EndlessWave : MonoBehaviour {
 	}
 	
 	public void LoadFormation(int dPos, GameObject marker){
-		GameObject instantiatedAmmo;
+		GameObject instantiatedMarker;
 		Vector3[] posList = PositionSmasher(dPos);
 		int[] importanceList = formationDataList[dPos].importances;
 		
@@ -60,10 +60,10 @@ public class EndlessWave : MonoBehaviour {
 		// maxAmount must not exceed either the combined positions or importances. Markers are
 		// parented to this wave.
 		for(int i=0;i<formationDataList[dPos].maxAmount;i++){
-			instantiatedAmmo = Instantiate(marker, posList[i],Quaternion.identity) as GameObject;
-			script = instantiatedAmmo.GetComponent<EndlessMarker>();
+			instantiatedMarker = Instantiate(marker, posList[i],Quaternion.identity) as GameObject;
+			script = instantiatedMarker.GetComponent<EndlessMarker>();
 			script.importance = importanceList[i];
-			instantiatedAmmo.transform.parent = transform;
+			instantiatedMarker.transform.parent = transform;
 		}
 	}
 }
