@@ -352,8 +352,8 @@ public class CustomizeGui : bpuGUI {
 		Singleton.previewNose = Singleton.currentNose;
 		Singleton.previewWing = Singleton.currentWing;
 		
-		customShip shipIds = GameObject.Find("customizeShip").GetComponent<customShip>();
-		shipIds.ForceShipRebuild();
+		customShip ship = GameObject.Find("customizeShip").GetComponent<customShip>();
+		ship.ForceShipRebuild();
 		ActivateTab(currentTab);
 	}
 
@@ -641,19 +641,19 @@ public class CustomizeGui : bpuGUI {
 	}
 	
 	private void GamepadScrollPanels(){
-		UIPanel avoidPanel = customizeDragPanel.GetComponent<UIPanel>();
+		UIPanel dragPanel = customizeDragPanel.GetComponent<UIPanel>();
 		
-		float roundPos = customizeDragPanel.transform.localPosition.x;
+		float panelX = customizeDragPanel.transform.localPosition.x;
 		
 		// At either end of the list, the pending step is dropped and the direction flipped.
 		// GamepadSecondWeaponCheck then pushes back the other way if the end item collides with
 		// the other weapon slot.
-		if(roundPos == minScroll && equipDelta > 0){
+		if(panelX == minScroll && equipDelta > 0){
 			equipDelta = 0;
 			lastDirection = "Right";
 		}
 		
-		if(roundPos == maxScroll && equipDelta < 0){
+		if(panelX == maxScroll && equipDelta < 0){
 			equipDelta = 0;
 			lastDirection = "Left";
 		}
@@ -662,12 +662,12 @@ public class CustomizeGui : bpuGUI {
 		// multiple of 10, or it never reaches exactly 0 and needsScroll never clears.
 		if(equipDelta > 0){
 			customizeDragPanel.transform.localPosition = new Vector3(customizeDragPanel.transform.localPosition.x + 10, customizeDragPanel.transform.localPosition.y, customizeDragPanel.transform.localPosition.z);
-			avoidPanel.clipRange = new Vector4(avoidPanel.clipRange.x - 10, 58, 500, 90);
+			dragPanel.clipRange = new Vector4(dragPanel.clipRange.x - 10, 58, 500, 90);
 			equipDelta -= 10;
 			
 		}else if(equipDelta < 0){
 			customizeDragPanel.transform.localPosition = new Vector3(customizeDragPanel.transform.localPosition.x - 10, customizeDragPanel.transform.localPosition.y, customizeDragPanel.transform.localPosition.z);
-			avoidPanel.clipRange = new Vector4(avoidPanel.clipRange.x + 10, 58, 500, 90);
+			dragPanel.clipRange = new Vector4(dragPanel.clipRange.x + 10, 58, 500, 90);
 			equipDelta += 10;
 			
 		}else if(equipDelta == 0){
