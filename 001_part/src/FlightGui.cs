@@ -180,7 +180,7 @@ public class FlightGui : bpuGUI {
 			int lastHealthSprite = currentHealthSprite; //Used to determine if we need to change the displayed health sprite or not
 			// For example softHealth 23 of maxHealth 50 gives ceil(4.6) = 5. A maxHealth of zero
 			// makes this infinite or NaN before the clamp.
-			currentHealthSprite = Mathf.CeilToInt((softHealth / (float)maxHealth) 
+			currentHealthSprite = Mathf.CeilToInt((softHealth / maxHealth) 
 			                                      * 10f);
 			
 			//Clamps our sprite state between 1 and 10, prevents going under/over 10
