@@ -29,7 +29,7 @@ public class TouchableItem : MonoBehaviour {
 	public bool isOn;						//Am I on?
 
 	//Click & Drag Stuff
-	float			totalTouchMovement;
+	float			touchDelta;
 	Vector3			offset; 					// delta distance from what was clicked to middle of objeect
 	bool			setStartClickStuff = false;
 	Vector2			startMousePos;
@@ -71,7 +71,7 @@ public class TouchableItem : MonoBehaviour {
 		   { //TOUCH IS TRUE
 
 			if (setStartClickStuff == true) {
-				totalTouchMovement = 0;
+				touchDelta = 0;
 				// GetTouch(0) requires at least one active touch; this frame assumes a finger is
 				// down whenever beingTouched is true.
 				startMousePos = Input.GetTouch(0).position;
@@ -82,13 +82,13 @@ public class TouchableItem : MonoBehaviour {
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 				{//Drag is true
 				if (useTouchX)
-				{totalTouchMovement = Input.GetTouch(0).deltaPosition.x;}
+				{touchDelta = Input.GetTouch(0).deltaPosition.x;}
 				if (useTouchY)
-				{totalTouchMovement = Input.GetTouch(0).deltaPosition.y;}
+				{touchDelta = Input.GetTouch(0).deltaPosition.y;}
 
 				// Each moved frame adds its own delta, so a drag of 2, 3 and 4 pixels at scale 1
 				// moves currentRotation by 2, 3 and 4.
-				currentRotation += (totalTouchMovement * scale);
+				currentRotation += (touchDelta * scale);
 				// Only the z components of the limits bound the value, both for rotation and for
 				// translation along z.
 				currentRotation = Mathf.Clamp(currentRotation, minRotation.z, maxRotation.z); //Seting the value of current rotation inside the constraints
@@ -147,7 +147,7 @@ public class TouchableItem : MonoBehaviour {
 			    currentRotation = transform.eulerAngles.z;           
 			} else {
 			}
-			totalTouchMovement = 0;
+			touchDelta = 0;
 		}
 	}
 	
