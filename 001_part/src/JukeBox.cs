@@ -36,8 +36,7 @@ public class JukeBox : MonoBehaviour {
 	
 	void StartNewSong () {
 		print ("starting first Song");
-		AudioClip song = songs[UnityEngine.Random.Range(0, songs.Count)];
-		currentClip = song;
+		currentClip = songs[UnityEngine.Random.Range(0, songs.Count)];
 		songs.Remove (currentClip);
 		currentSong = AudioManager.PlayLooped(currentClip, transform.position, 1f);
 		currentSongLength = currentClip.length;
