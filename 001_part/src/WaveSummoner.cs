@@ -32,8 +32,8 @@ public class WaveSummoner : MonoBehaviour {
 
             Quaternion spawnRotation = transform.rotation;
 
-            Transform obj = PoolManager.Pools["SinglePool"].Spawn(summons[i].transform, finalPos, spawnRotation);
-            allSummons.Add(obj.gameObject);
+            Transform spawnedSummon = PoolManager.Pools["SinglePool"].Spawn(summons[i].transform, finalPos, spawnRotation);
+            allSummons.Add(spawnedSummon.gameObject);
         }
     }
 
