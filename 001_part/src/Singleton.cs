@@ -793,11 +793,11 @@ public class Singleton : AudioManager {
 	static public bool CheckIfOnScreen(Vector3 objectToCheck){
 		
 		
-		Vector3 theCam = Camera.main.WorldToViewportPoint(objectToCheck);
+		Vector3 viewportPoint = Camera.main.WorldToViewportPoint(objectToCheck);
 		
 	
-		float onScreenX = theCam.x;
-		float onScreenY = theCam.y;
+		float onScreenX = viewportPoint.x;
+		float onScreenY = viewportPoint.y;
 		if((onScreenX <= 1 && onScreenX >= 0) && (onScreenY <= 1 && onScreenY >= 0)){
 			return true;
 		}else{
@@ -934,23 +934,23 @@ public class Singleton : AudioManager {
 	void Update(){
 		
 		if(theNPCManager == null){
-			GameObject x = GameObject.Find("NPCManager");
-			if(x != null){
-				theNPCManager = x.GetComponent<NPCManager>();
+			GameObject managerObject = GameObject.Find("NPCManager");
+			if(managerObject != null){
+				theNPCManager = managerObject.GetComponent<NPCManager>();
 			}
 		}
 		
 		if(theScoreboard == null){
-			GameObject x = GameObject.Find("guiObject");
-			if(x != null){
-				theScoreboard = x.GetComponent<InfiniteScoreboardGui>();
+			GameObject guiObject = GameObject.Find("guiObject");
+			if(guiObject != null){
+				theScoreboard = guiObject.GetComponent<InfiniteScoreboardGui>();
 			}
 		}
 		
 		if(theSaveGui == null){
-			GameObject x = GameObject.Find("guiObject");
-			if(x != null){
-				theSaveGui = x.GetComponent<SaveGui>();
+			GameObject guiObject = GameObject.Find("guiObject");
+			if(guiObject != null){
+				theSaveGui = guiObject.GetComponent<SaveGui>();
 			}
 		}
 		
@@ -997,9 +997,9 @@ public class Singleton : AudioManager {
 				print(Application.loadedLevelName);
 			
 				
-				GameObject x = theNPCManager.SpawnNPC(doodleReturn);
+				GameObject spawnedNPC = theNPCManager.SpawnNPC(doodleReturn);
 				
-				x.GetComponent<AllInteractions>().returnedFromMission = true;
+				spawnedNPC.GetComponent<AllInteractions>().returnedFromMission = true;
 				
 				prepNPConReturn = false;
 			}else if(GameObject.Find(lastNPC) != null){
