@@ -109,9 +109,9 @@ public class ShipControls : MonoBehaviour {
 		
 		if( Singleton.controls=="mouse")
 		{
-			Vector3 p = Camera.main.WorldToScreenPoint(transform.position);
-			float xControl=p.x-Input.mousePosition.x;
-			float yControl=p.y-Input.mousePosition.y;
+			Vector3 shipScreenPos = Camera.main.WorldToScreenPoint(transform.position);
+			float xControl=shipScreenPos.x-Input.mousePosition.x;
+			float yControl=shipScreenPos.y-Input.mousePosition.y;
 			
 			float clamper=shipSpeed;
 			// Mouse offset is in pixels but clamped to shipSpeed, so the ship steps at most
