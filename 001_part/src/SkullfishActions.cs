@@ -3,7 +3,7 @@ using UnityEngine;
 public class SkullfishActions : MonoBehaviour {
 
 	float timer;
-	float timer2;
+	float retreatTimer;
 	
 	public float hpToRetreat = 1000;
 	public float retreatStrafe;
@@ -45,10 +45,10 @@ public class SkullfishActions : MonoBehaviour {
 		
 		if(!attacking)
 		{
-			timer2+=Time.deltaTime;
+			retreatTimer+=Time.deltaTime;
 		}
 		// After retreatTime of retreating the fish is killed; this requires a HealthScript.
-		if(timer2>=retreatTime)
+		if(retreatTimer>=retreatTime)
 			{
 				print ("destroying skullfish obj");
 				GetComponent<HealthScript>().Kill(transform);
