@@ -443,9 +443,9 @@ public enum moveEnum
 	
 	private void oscillate(float speed){
 		//calculate our oscillation
-		float zDist = Mathf.Sin(Time.time*movementSpeed*3)*oscillateDist;
+		float xDist = Mathf.Sin(Time.time*movementSpeed*3)*oscillateDist;
 		//move in that direction
-		transform.Translate(Vector3.right * zDist * Time.deltaTime);
+		transform.Translate(Vector3.right * xDist * Time.deltaTime);
 		
 		transform.Translate(Vector3.up * inactiveSpeed * Time.deltaTime);
 		if(transform.rotation != startRot)
