@@ -112,8 +112,8 @@ public class PauseMenuGui : bpuGUI
 		//Disables home garden button when on the "home garden" level, duh
 		if(Application.loadedLevelName == "homeGarden")
 		{
-			UISprite[] writeltLightsOnHuge = homeGardenButton.GetComponentsInChildren<UISprite>();
-			foreach (UISprite s in writeltLightsOnHuge)
+			UISprite[] buttonSprites = homeGardenButton.GetComponentsInChildren<UISprite>();
+			foreach (UISprite s in buttonSprites)
 			{
 				s.color = disabledColor;
 			}
@@ -127,8 +127,8 @@ public class PauseMenuGui : bpuGUI
 		//same deal, but for in mission
 		if(Singleton.farthestInfWave < 2 || Application.loadedLevelName == "infLevel" || Singleton.customize)
 		{
-			UISprite[] writeltLightsOnHuge = continueInfiniteButton.GetComponentsInChildren<UISprite>();
-			foreach (UISprite s in writeltLightsOnHuge)
+			UISprite[] buttonSprites = continueInfiniteButton.GetComponentsInChildren<UISprite>();
+			foreach (UISprite s in buttonSprites)
 			{
 				s.color = disabledColor;
 			}
@@ -383,8 +383,8 @@ public class PauseMenuGui : bpuGUI
 				{
 					foreach(UIButton gb in gamepadButtons)
 					{
-						UISprite[] refactor = gb.GetComponentsInChildren<UISprite>();
-						foreach(UISprite s in refactor)
+						UISprite[] buttonSprites = gb.GetComponentsInChildren<UISprite>();
+						foreach(UISprite s in buttonSprites)
 						{
 							s.enabled = false;
 						}
@@ -396,8 +396,8 @@ public class PauseMenuGui : bpuGUI
 				{	
 					foreach(UIButton gb in gamepadButtons)
 					{
-						UISprite[] refactor = gb.GetComponentsInChildren<UISprite>();
-						foreach(UISprite s in refactor)
+						UISprite[] buttonSprites = gb.GetComponentsInChildren<UISprite>();
+						foreach(UISprite s in buttonSprites)
 						{
 							s.enabled = true;
 						}
