@@ -316,25 +316,25 @@ public class PauseMenuGui : bpuGUI
 			//hard listings to keep scrolling from breaking and sending the list to Narnia
 			if(flightDragPanel.transform.localPosition.x > minScroll)
 			{
-				flightDragPanel.transform.localPosition = new Vector3((float)minScroll, -231,-7);
+				flightDragPanel.transform.localPosition = new Vector3(minScroll, -231,-7);
 				flightDragPanel.clipRange = new Vector4(0,58,900,130);
 			}
 			if(flightDragPanel.transform.localPosition.x < maxFlightScroll)
 			{
-				flightDragPanel.transform.localPosition = new Vector3((float)maxFlightScroll, -231,-7);
+				flightDragPanel.transform.localPosition = new Vector3(maxFlightScroll, -231,-7);
 				flightDragPanel.clipRange = new Vector4(1800,58,900,130);
 			}
 			if(sketchDragPanel.transform.localPosition.x > minScroll)
 			{
-				sketchDragPanel.transform.localPosition = new Vector3((float)minScroll, -366, -7);
+				sketchDragPanel.transform.localPosition = new Vector3(minScroll, -366, -7);
 				sketchDragPanel.clipRange = new Vector4(0,58,900,100);
 			}
 			if(sketchDragPanel.transform.localPosition.x < maxSketchScroll)
 			{
-				sketchDragPanel.transform.localPosition = new Vector3((float)maxSketchScroll, -366, -7);
+				sketchDragPanel.transform.localPosition = new Vector3(maxSketchScroll, -366, -7);
 				// The sketch bound negates the limit for the same mirroring: -7652 gives a clip x
 				// of 7652.
-				sketchDragPanel.clipRange = new Vector4((float)maxSketchScroll * -1, 58, 900, 100);
+				sketchDragPanel.clipRange = new Vector4(maxSketchScroll * -1, 58, 900, 100);
 				
 			}
 			
@@ -343,7 +343,7 @@ public class PauseMenuGui : bpuGUI
 			{
 				
 				soundSlider.sliderValue = AudioListener.volume;
-				float oldSensitivity = (float)Singleton.sensitivity;
+				float oldSensitivity = Singleton.sensitivity;
 				sensitivitySlider.sliderValue = oldSensitivity / 10f;
 				
 				if(isTouch)
