@@ -123,17 +123,17 @@ public class DirkShop : MonoBehaviour {
 	/// decides how many leading slots are copied. description needs at least three entries.
 	/// </summary>
 	void PrepareItemDialogue(){
-		int lastIndex = 0;
+		int descriptionCount = 0;
 		itemDialogue = new List<string>();
 		
 		for(int descriptionIndex = 0; descriptionIndex < 3; descriptionIndex++){
 			if(myShop.inventory[shopPosition].description[descriptionIndex] != "Add Description"){			
-				lastIndex ++;						
+				descriptionCount ++;						
 				itemDialogue.Add("to be filled");
 			}
 		}		
 		
-		for(int descriptionIndex = 0; descriptionIndex < lastIndex; descriptionIndex++){
+		for(int descriptionIndex = 0; descriptionIndex < descriptionCount; descriptionIndex++){
 			itemDialogue[descriptionIndex] = myShop.inventory[shopPosition].description[descriptionIndex];				
 		}
 	}
@@ -419,9 +419,9 @@ public class DirkShop : MonoBehaviour {
 		nextButton = new Rect(leftSide+dialogueWidthPX-(dialogueHeightPX/4), dialogueHeightPX/2+buttonOscilate, dialogueHeightPX/2, dialogueHeightPX/2);
 		
 		// Name box width grows with name length: "Dirk" gives 4*20+50 = 130 pixels.
-		int extraWidth = nameString.Length*20+50;
+		int nameBoxWidth = nameString.Length*20+50;
 		
-		nameWindow = new Rect(leftSide, dialogueHeightPX-30, extraWidth, 80);
+		nameWindow = new Rect(leftSide, dialogueHeightPX-30, nameBoxWidth, 80);
 		
 		GUI.Label(dialogueWindow, dialogue[dialoguePage], "dialogue");
 		
