@@ -21,10 +21,10 @@ public class Bridges : MonoBehaviour {
 			
 		// The exit lane is whichever end is farther from the current depth. At depth 3.6 the
 		// distances are 16.4 and 1.3, so the exit is farDepth, 20.
-		float one = Mathf.Abs(charMove.depth - farDepth);
-		float two = Mathf.Abs(charMove.depth - closeDepth);
+		float farDistance = Mathf.Abs(charMove.depth - farDepth);
+		float closeDistance = Mathf.Abs(charMove.depth - closeDepth);
 		
-		if(one > two){
+		if(farDistance > closeDistance){
 			exitDepth = farDepth;
 		}else{
 			exitDepth = closeDepth;
