@@ -314,9 +314,9 @@ public class ConsoleController : MonoBehaviour {
 				int questIndex = 0;
 				// questNames is indexed in step with groundQuests, so that list must not exceed
 				// the 15 names.
-				foreach (bool q in Singleton.groundQuests){
+				foreach (bool questComplete in Singleton.groundQuests){
 					string isComp = "";
-					if (q){
+					if (questComplete){
 						isComp = "Complete";
 					}
 					else{
