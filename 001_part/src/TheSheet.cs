@@ -28,17 +28,17 @@ public class TheSheet : MonoBehaviour {
 			
 			if (FinalBattleControl.firingInitVolley==true)
 			{
-				foreach(GameObject x in sheetGun)
+				foreach(GameObject gun in sheetGun)
 				{
-					x.GetComponent<enemyBehaviour>().fireAnim=1.5f;
+					gun.GetComponent<enemyBehaviour>().fireAnim=1.5f;
 				}
 			}
 			else
 			{
-				foreach(GameObject x in sheetGun)
+				foreach(GameObject gun in sheetGun)
 				{
 					
-					x.GetComponent<enemyBehaviour>().fireAnim=0f;
+					gun.GetComponent<enemyBehaviour>().fireAnim=0f;
 				}
 			}
 			
