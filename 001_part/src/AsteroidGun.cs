@@ -17,11 +17,11 @@ public class AsteroidGun : MonoBehaviour
 	
 	void FireOnce () 
 	{
-		Transform tempPew = PoolManager.Pools["SinglePool"].Spawn(currentAsteroid.transform, ((Transform)myExit).transform.position, Quaternion.identity);
+		Transform tempPew = PoolManager.Pools["SinglePool"].Spawn(currentAsteroid.transform, myExit.transform.position, Quaternion.identity);
 		// Only spawned objects carrying a Hazard get their damage flags and velocity set.
 		if(tempPew.GetComponent<Hazard>())
 		{
-			Hazard tempHaz = (Hazard)tempPew.GetComponent<Hazard>();
+			Hazard tempHaz = tempPew.GetComponent<Hazard>();
 			tempHaz.damageEnemy = false;
 			tempHaz.damagePlayer = true;
 			// Each axis gets a random offset within plus or minus randomShotVelocity, with z kept
