@@ -515,8 +515,8 @@ public class AllInteractions : MonoBehaviour {
 					}
 					// Rounding Time.time * 30 flips parity about 30 times a second, so earned
 					// tiers blink between cyan and white.
-					int secFloat = (int)Mathf.Round(Time.time*30);
-					if (secFloat%2 ==0) {
+					int flashStep = (int)Mathf.Round(Time.time*30);
+					if (flashStep%2 ==0) {
 						rewardsColor = Color.cyan;
 					}
 					else
@@ -524,9 +524,9 @@ public class AllInteractions : MonoBehaviour {
 				}
 				
 				// draw the lives based on the amount of rabbits saved in the scene
-				Rect screenWidth = new Rect (0,barYPos-85, Screen.width,80);
+				Rect titleRect = new Rect (0,barYPos-85, Screen.width,80);
 				if (rewardActive) {
-					GUI.Label (screenWidth, missionName_input, "title");
+					GUI.Label (titleRect, missionName_input, "title");
 				}
 
 				Rect scoreStringRect = new Rect (Screen.width * .2f - 80, barYPos, 150, 60);
@@ -860,10 +860,10 @@ public class AllInteractions : MonoBehaviour {
 		float boxSize = Screen.height*0.14f;			
 		Rect missionText = new Rect(0, dialogueHeightPX+Screen.height*0.4f, Screen.width, 80);
 		GUI.Label (missionText, missionName_input, "title");
-		Rect botLeft = new Rect(Screen.width /1.3f, dialogueHeightPX,boxSize*2, boxSize);
+		Rect choiceGroupRect = new Rect(Screen.width /1.3f, dialogueHeightPX,boxSize*2, boxSize);
 		
 
-		GUI.BeginGroup(botLeft);
+		GUI.BeginGroup(choiceGroupRect);
 		choiceWindow = new Rect(0, 0, boxSize*2, boxSize);
 		yesRect = new Rect(0, 0,boxSize, boxSize);
 		noRect = new Rect(boxSize+5, 0,boxSize,boxSize);
@@ -988,7 +988,7 @@ public class AllInteractions : MonoBehaviour {
 		CheckInput ();
 
 		if (theNotifyGUI == null) {
-			GameObject guiObj = (GameObject)GameObject.Find("guiObject");
+			GameObject guiObj = GameObject.Find("guiObject");
 			if (guiObj != null) {
 				theNotifyGUI = guiObj.GetComponent<NotificationGui> ();
 			}
