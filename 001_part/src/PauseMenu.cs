@@ -498,7 +498,7 @@ public class PauseMenu : MonoBehaviour
 			// Eases height by 1/20 of the gap per GUI call, e.g. 0 toward 540 steps by 27. The
 			// division is integer, so the height settles within 19 pixels of the target. OnGUI
 			// runs several times per frame, so the easing is per event, not per frame.
-			softHeight += -Mathf.RoundToInt((float)((softHeight - mainMenuHeight) / 20));
+			softHeight += -Mathf.RoundToInt((softHeight - mainMenuHeight) / 20);
 			
 			
 			//the height of the menu should smooth out
