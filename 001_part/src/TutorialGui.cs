@@ -155,12 +155,12 @@ public class TutorialGui:bpuGUI
 	/// </summary>
 	float lastTime;
 
-	float currentTime;
+	float realDeltaTime;
 
 	void Start ()
 	{
 		lastTime = Time.time;
-		currentTime = Time.time;
+		realDeltaTime = Time.time;
 
 		// customizeTutorials[5] means the whole customize run was finished. Until that is set,
 		// steps 0-4 are reset so an unfinished run starts again from the first step.
@@ -318,7 +318,7 @@ public class TutorialGui:bpuGUI
 	{
 		// Real seconds since the last frame. Both ramps use this step, so a full fade takes about
 		// one real second.
-		currentTime = (Time.realtimeSinceStartup - lastTime);
+		realDeltaTime = (Time.realtimeSinceStartup - lastTime);
 		lastTime = Time.realtimeSinceStartup;
 
 		if (thePauseMenu == null) {
@@ -350,7 +350,7 @@ public class TutorialGui:bpuGUI
 		// ends.
 		if (needsTimeScaleIn) {
 			if (Time.timeScale > 0f) {
-				Time.timeScale = Mathf.Max (0f, Time.timeScale - currentTime);
+				Time.timeScale = Mathf.Max (0f, Time.timeScale - realDeltaTime);
 			} else {
 				Time.timeScale = 0f;
 				needsTimeScaleIn = false;
@@ -361,7 +361,7 @@ public class TutorialGui:bpuGUI
 			// Builds timeScale up from 0 along with timeCounter. Above 0.995 it snaps to 1, then
 			// the lesson is over and the pause button returns.
 			if (Time.timeScale < 0.995f) {
-				timeCounter += currentTime;
+				timeCounter += realDeltaTime;
 				Time.timeScale = timeCounter;
 			} else {
 				timeCounter = 0f;
