@@ -129,7 +129,7 @@ public class GamepadCursorController : MonoBehaviour {
 						// A fake touch at the cursor position lets the slider jump to that spot as
 						// if clicked.
 						UICamera.currentTouch = new UICamera.MouseOrTouch();
-						UICamera.currentTouch.pos = (Vector2)UICamera.mainCamera.WorldToScreenPoint(cursorSprite.transform.position);
+						UICamera.currentTouch.pos = UICamera.mainCamera.WorldToScreenPoint(cursorSprite.transform.position);
 						theSlider.UpdateDrag();
 						print ("Pressing: " + theSlider.name);
 					}
