@@ -35,7 +35,7 @@ public class InfiniteScoreboardGui : bpuGUI {
 	private bool startTimer = false; //Turned on when currentDuration = 3f and begins the timer, then it is ran down to switch to the next level or start the next wave.
 	
 	//Used for steam, waits until the end of the level to send a stat 
-	private bool sendSteamAch;
+	private bool sentSteamAch;
 	#region achList
 	//Waves each infinite acheivement is at, no need to send this too steam because these acheivements wont be public
 	private static System.Collections.Generic.Dictionary<string, int> infAchWaves;
@@ -43,7 +43,7 @@ public class InfiniteScoreboardGui : bpuGUI {
 
 	// Use this for initialization
 	void Start () {
-		sendSteamAch = false;
+		sentSteamAch = false;
 		// The board stays hidden until ActivateScoreboard is called.
 		scoreboardPanel.gameObject.SetActiveRecursively(false);
 		followScript.enabled = false;
@@ -157,12 +157,12 @@ public class InfiniteScoreboardGui : bpuGUI {
 		Singleton.currentInfSparks = 0;
 		
 		//Send steam achievement at the end of a level
-		if(!sendSteamAch)
+		if(!sentSteamAch)
 		{
-			// sendSteamAch is never cleared, so only the first activation in this object's life
+			// sentSteamAch is never cleared, so only the first activation in this object's life
 			// reports the stat.
 			Singleton.steamCall.ReportSteamStats("infiniteProgress", Singleton.lastInfWave);
-			sendSteamAch = true;
+			sentSteamAch = true;
 		}
 	}
 
