@@ -87,11 +87,11 @@ public class SpaceCamera : MonoBehaviour {
 		        
 		        // Step is the remaining distance times camSpeed, so the camera covers that
 		        // fraction of the gap each frame.
-		        float speed = (transform.position - cameraPos).magnitude;
+		        float remainingDistance = (transform.position - cameraPos).magnitude;
 		        
 		        
 		        if(transform.position != cameraPos){
-		            transform.position = Vector3.MoveTowards(transform.position, cameraPos, speed * camSpeed);
+		            transform.position = Vector3.MoveTowards(transform.position, cameraPos, remainingDistance * camSpeed);
 		        }
 		    }
 		}
