@@ -121,15 +121,15 @@ public class weaponHandler : MonoBehaviour
 		// All eight wings share one item, so only wing 0 is initialized; the names end in the
 		// index, e.g. "wing0" to "wing7".
 		for (int i = 0; i < 8; i++) {
-			GameObject temp = Instantiate (Singleton.currentShip[3], wings[i].transform.position, wings[i].transform.localRotation) as GameObject;
-			temp.GetComponent<Item>().wingNum = i;
+			GameObject newWing = Instantiate (Singleton.currentShip[3], wings[i].transform.position, wings[i].transform.localRotation) as GameObject;
+			newWing.GetComponent<Item>().wingNum = i;
             if (i == 0)
-                ForceUpdatePart(temp);
-			temp.name = Singleton.currentShip[3].name + i;
-			temp.transform.parent = wings[i].transform;
-			temp.transform.localRotation = Singleton.currentShip[3].transform.localRotation;
-			temp.transform.localPosition = Singleton.currentShip[3].transform.localPosition;
-			temp.transform.localScale = Singleton.currentShip[3].transform.localScale;
+                ForceUpdatePart(newWing);
+			newWing.name = Singleton.currentShip[3].name + i;
+			newWing.transform.parent = wings[i].transform;
+			newWing.transform.localRotation = Singleton.currentShip[3].transform.localRotation;
+			newWing.transform.localPosition = Singleton.currentShip[3].transform.localPosition;
+			newWing.transform.localScale = Singleton.currentShip[3].transform.localScale;
 		}
         builtShip = true;
         print("DONE BUILDING ++++++++++++++++++++++++++");
