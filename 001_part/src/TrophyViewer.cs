@@ -69,8 +69,8 @@ public class TrophyViewer : MonoBehaviour {
 
                 // The slider range 0..padding moves the row by up to count*padding. Example: 4
                 // trophies, padding 5, slider 2.5 put them at -10, -5, 0, 5.
-                float tempPos = xOffset + (sliderValue * trophyGameObjects.Length) + (trophyPadding * i);
-                trophyGameObjects[i].transform.localPosition = new Vector3(tempPos, yOffset, trophyDepth);
+                float trophyX = xOffset + (sliderValue * trophyGameObjects.Length) + (trophyPadding * i);
+                trophyGameObjects[i].transform.localPosition = new Vector3(trophyX, yOffset, trophyDepth);
             }
         }
     }
