@@ -7,9 +7,9 @@ public class ThemeChanger : MonoBehaviour {
 	
 	void OnSpawned () {
 		// Requires a scene object named WaveControl that has the director on it.
-		GameObject counter = GameObject.Find ("WaveControl");
-		EndlessWaveDirector thisScript = counter.GetComponent<EndlessWaveDirector>();
-		thisScript.BossDefeated();
+		GameObject waveControl = GameObject.Find ("WaveControl");
+		EndlessWaveDirector director = waveControl.GetComponent<EndlessWaveDirector>();
+		director.BossDefeated();
 		PoolManager.Pools["SinglePool"].Despawn(transform, 1f);
 	}
 }
