@@ -108,11 +108,11 @@ public class SaveLoad
 		string str = string.Empty;
 		Type t = inputClass.GetType();
 		System.Reflection.FieldInfo[] fields = t.GetFields ();
-		foreach (var q in fields) {
-			Type tt = q.FieldType;
+		foreach (var field in fields) {
+			Type fieldType = field.FieldType;
 			str += i + ": ";
-			str += tt + ": ";
-			str += q.Name + " =  " + q.GetValue(inputClass) + "\n";
+			str += fieldType + ": ";
+			str += field.Name + " =  " + field.GetValue(inputClass) + "\n";
 			i++;
 		}
 		return str;
