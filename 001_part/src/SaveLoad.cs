@@ -238,14 +238,14 @@ public class SaveLoad
 		return mission;
 	}
 	
-	public static List<ProtoLibrary.MissionClass> ConvertMissionToProto(MissionClass[] protoMission)
+	public static List<ProtoLibrary.MissionClass> ConvertMissionToProto(MissionClass[] allMissions)
 	{
 		List<ProtoLibrary.MissionClass> missions = new List<ProtoLibrary.MissionClass>();
-		for(int i = 0; i < protoMission.Length; i ++){
+		for(int i = 0; i < allMissions.Length; i ++){
 			ProtoLibrary.MissionClass newMission = new ProtoLibrary.MissionClass();
-			newMission.highScore = protoMission[i].highScore;
-			newMission.mName = protoMission[i].mName;
-			newMission.mScene = protoMission[i].mScene;
+			newMission.highScore = allMissions[i].highScore;
+			newMission.mName = allMissions[i].mName;
+			newMission.mScene = allMissions[i].mScene;
 			missions.Add(newMission);
 		}
 		return missions;
