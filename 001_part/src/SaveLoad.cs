@@ -607,11 +607,7 @@ public class SaveLoad
 		
 		Singleton.totalInfPlays = data.totalInfPlays;
 		
-		bool test = false;
-		
-		test = data.gameUnlocked;
-
-		Singleton.campaignUnlocked = test;
+		Singleton.campaignUnlocked = data.gameUnlocked;
 		
 		// Inventories are assigned only after all parsing, so a throw above leaves them unchanged.
 		Singleton.weaponInventory = tempWeaponList;
