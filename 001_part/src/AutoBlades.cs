@@ -45,8 +45,8 @@ public class AutoBlades : MonoBehaviour
 			if(other.gameObject.tag == "enemy")
 			{
 				// Health may sit on the collider's object or on a child, and either counts.
-				hpRay[0] = (HealthScript)other.GetComponentInChildren<HealthScript>();
-				hpRay[1] = (HealthScript)other.GetComponent<HealthScript>();
+				hpRay[0] = other.GetComponentInChildren<HealthScript>();
+				hpRay[1] = other.GetComponent<HealthScript>();
 				
 				if(hpRay[0] || hpRay[1])
 				{
