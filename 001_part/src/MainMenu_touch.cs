@@ -29,7 +29,7 @@ public class MainMenu_touch : MonoBehaviour {
 		// The cover switches to the main menu once, after about 6 seconds. needsCoverFlip stops it
 		// from forcing the state back later.
 		if (coverTimer <= 0 && needsCoverFlip && currentState == 0){
-			currentState = 1;
+			currentState = MenuState.Front;
 			needsCoverFlip = false;
 		}
 		else if (coverTimer > 0){
