@@ -110,9 +110,9 @@ public class NotifyGUI : MonoBehaviour
 			
 					// GUI y runs downward, while WorldToScreenPoint y runs upward.
 					objectY = Screen.height - objectPos.y;
-					float x2 = -totalSize / 2f;
-					float y2 = -totalSize;
-					notifyRect = new Rect (objectPos.x + x2, objectY + y2 + oscNumber, totalSize, totalSize);
+					float offsetX = -totalSize / 2f;
+					float offsetY = -totalSize;
+					notifyRect = new Rect (objectPos.x + offsetX, objectY + offsetY + oscNumber, totalSize, totalSize);
 
 					// The touch area is 140 pixels wider and taller than the icon, 70 on each
 					// side. Its default of 100 gives a 240 square.
