@@ -344,10 +344,10 @@ public class LogicianLord : MonoBehaviour
 		
 		// An attack lasts 15/attackSpeed seconds, so this lands the second spawn half way, e.g.
 		// 7.5 s at speed 1.
-		float spawnSpeed = ((15/attackSpeed)/2);
+		float spawnDelay = ((15/attackSpeed)/2);
 		
-		print(spawnSpeed);
-		yield return new WaitForSeconds(spawnSpeed);
+		print(spawnDelay);
+		yield return new WaitForSeconds(spawnDelay);
 		print("Second Spawn!");
 		spawnOnce = false;
 	}
