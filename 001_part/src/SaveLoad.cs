@@ -108,11 +108,11 @@ public class SaveLoad
 		string str = string.Empty;
 		Type t = inputClass.GetType();
 		System.Reflection.FieldInfo[] fields = t.GetFields ();
-		foreach (var q in fields) {
-			Type tt = q.FieldType;
+		foreach (var field in fields) {
+			Type fieldType = field.FieldType;
 			str += i + ": ";
-			str += tt + ": ";
-			str += q.Name + " =  " + q.GetValue(inputClass) + "\n";
+			str += fieldType + ": ";
+			str += field.Name + " =  " + field.GetValue(inputClass) + "\n";
 			i++;
 		}
 		return str;
@@ -238,14 +238,14 @@ public class SaveLoad
 		return mission;
 	}
 	
-	public static List<ProtoLibrary.MissionClass> ConvertMissionToProto(MissionClass[] protoMission)
+	public static List<ProtoLibrary.MissionClass> ConvertMissionToProto(MissionClass[] allMissions)
 	{
 		List<ProtoLibrary.MissionClass> missions = new List<ProtoLibrary.MissionClass>();
-		for(int i = 0; i < protoMission.Length; i ++){
+		for(int i = 0; i < allMissions.Length; i ++){
 			ProtoLibrary.MissionClass newMission = new ProtoLibrary.MissionClass();
-			newMission.highScore = protoMission[i].highScore;
-			newMission.mName = protoMission[i].mName;
-			newMission.mScene = protoMission[i].mScene;
+			newMission.highScore = allMissions[i].highScore;
+			newMission.mName = allMissions[i].mName;
+			newMission.mScene = allMissions[i].mScene;
 			missions.Add(newMission);
 		}
 		return missions;
@@ -607,11 +607,7 @@ public class SaveLoad
 		
 		Singleton.totalInfPlays = data.totalInfPlays;
 		
-		bool test = false;
-		
-		test = data.gameUnlocked;
-
-		Singleton.campaignUnlocked = test;
+		Singleton.campaignUnlocked = data.gameUnlocked;
 		
 		// Inventories are assigned only after all parsing, so a throw above leaves them unchanged.
 		Singleton.weaponInventory = tempWeaponList;
