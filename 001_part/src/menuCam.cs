@@ -170,7 +170,7 @@ public class menuCam : MonoBehaviour
         // most.
         if (Input.touchCount > 0)
         {
-            if (touchMenu.currentState == MainMenu_touch.MenuState.Front || touchMenu.currentState == 0 || touchMenu.currentState == 2)
+            if (touchMenu.currentState == 1 || touchMenu.currentState == 0 || touchMenu.currentState == 2)
             {
                 Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 
