@@ -242,12 +242,9 @@ public class HealthScript : MonoBehaviour
     /// </summary>
     int AddPercentageToHealth(float initHealth)
     {
-        int returnValue;
         float increment = Singleton.currentInfWave;
         float percentageValue = increment * (extraHealthPerWave / 100);
-        returnValue = (int)initHealth + Mathf.RoundToInt((percentageValue * initHealth));
-
-        return returnValue;
+        return (int)initHealth + Mathf.RoundToInt((percentageValue * initHealth));
     }
 
     //on spawn

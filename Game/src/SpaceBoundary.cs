@@ -10,9 +10,9 @@ public class SpaceBoundary : MonoBehaviour {
             am.DespawnAmmo();
 		}
 		HealthScript enm = other.gameObject.GetComponent<HealthScript>();
-		AllyBehavoir enma = other.gameObject.GetComponent<AllyBehavoir>();
+		AllyBehavoir ally = other.gameObject.GetComponent<AllyBehavoir>();
 		// Enemies leaving are killed, except allies, bosses and boss parts.
-		if(enm && !enma && !enm.boss && !enm.bossPart)
+		if(enm && !ally && !enm.boss && !enm.bossPart)
 		{
 				print ("boundary box killed " + other.gameObject.name);
 				enm.Kill(other.transform);
